@@ -1,0 +1,40 @@
+using UnityEngine;
+using RennoVex;
+using RennoVex.Internal.Control;
+using System;
+using RennoVex.Internal.SpheroSoul;
+
+public class BoostRefillCoreProduct : RefillCoreProduct {
+
+	#region Data Members ***************************************************************
+    
+    private ISoulControl soulGameplayManager;
+	
+	#endregion
+	
+	#region 	Initializers **************************************************************
+
+	public BoostRefillCoreProduct()
+	{
+	}
+	
+	public override void InitWithSphero(ISphero sphero) 
+	{
+        soulGameplayManager = sphero.SoulControl;
+        // The price is the BoostQuantity attribute's RefillCost. It is set before SendEvent so
+        // listeners receive the new cost.
+        Cost = sphero.SoulControl.GetAttribute(SoulAttribute.SoulAttributeType.BoostQuantity).RefillCost;
+        SendEvent(CostUpdatedEvent);
+	}
+
+	#endregion
+
+	#region 	Interface **************************************************************
+	
+	public override event EventHandler<CoreProductUpdatedEventArgs> CostUpdatedEvent;
+	
+    // not paying with cores any more
+	public override void Buy() { }
+    
+	#endregion
+}

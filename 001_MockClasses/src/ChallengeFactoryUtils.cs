@@ -1,0 +1,6 @@
+/// <summary>
+/// Declares no members and has default internal access.
+/// </summary>
+class ChallengeFactoryUtils
+{
+}

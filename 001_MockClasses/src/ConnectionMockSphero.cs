@@ -1,0 +1,14 @@
+using RennoVex;
+
+[System.Obsolete("Base class exists in SDK, needs refactor to use that one")]
+public class ConnectionMockSphero : StubSphero
+{
+    /// <summary>
+    /// The id goes to StubSphero unchanged, and null is passed to it in this file.
+    /// </summary>
+    public ConnectionMockSphero( string id)
+        : base(id)
+    {
+
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using RennoVex;
+
+[System.Obsolete("Refactor this from SDK mock classes, code deprecated")]
+public class ConnectionMockSpheroProvider : StubSpheroProvider
+{
+    private List<Sphero> m_nativePairedSpheros = new List<Sphero>();
+
+    private bool m_isAdapterEnabled = false;
+
+    private bool m_isDiscoveryRunning = false;
+
+    /// <summary>
+    /// Adds the new robot only to the local list, with a null id.
+    /// </summary>
+    public void addDiscoveredSphero()
+    {
+        Sphero newSphero = new ConnectionMockSphero(null);
+        m_nativePairedSpheros.Add(newSphero);
+    }
+}

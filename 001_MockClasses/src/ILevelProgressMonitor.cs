@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// LevelProgress is progress within the current Level.
+/// </summary>
+public interface ILevelProgressMonitor
+{
+    int Level { get; }
+    float LevelProgress { get; }
+    event EventHandler<LevelProgressEventArgs> ExperienceUpdatedEvent;
+}

@@ -1,0 +1,8 @@
+#if IAP
+using System;
+
+public class InAppProductPurchaser : IProductPurchaser
+{
+	public void Purchase(InAppProduct product, Action<bool> callback) {}
+}
+#endif

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+using RennoVex.Internal.Control;
+
+
+/// <summary>
+/// Sets this component's string replace label to the current mac
+/// </summary>
+[RequireComponent(typeof(StringReplaceLabel))]
+public class MacVersionLabel : MonoBehaviour
+{
+	/// <summary>
+	/// The underlying label component
+	/// </summary>
+    private StringReplaceLabel label;
+
+    /// <summary>
+	/// Gets some of the references used by this component, and updates the label
+	/// </summary>
+    void Start()
+    {
+		SpheroApp app = SpheroApp.Instance;
+        label = GetComponent<StringReplaceLabel>();
+
+        GameUtils.EditorAssert(app != null, "App is null!");
+        GameUtils.EditorAssert(label != null, "label is null");
+        if (app == null || label == null)
+        {
+            return;
+        }
+
+        label.SetValue(app.StatusControl.Mac);
+    }
+}

@@ -1,0 +1,106 @@
+using UnityEngine;
+
+using RennoVex;
+
+public class ResetSoulButton : MonoBehaviour 
+{
+	[SerializeField] string m_sceneToLoadAfterReset = "MainMenu";
+	
+	RennoVex.ISphero m_sphero;
+	AnalyticsControl m_analyticsControl;
+	
+	private void Start()
+	{
+		SpheroApp spheroApp = SpheroApp.Instance;
+		if(spheroApp == null)
+		{
+			return;
+		}
+		
+		m_analyticsControl = spheroApp.AnalyticsControl;
+		m_sphero = spheroApp.Sphero;
+		if(m_sphero == null)
+		{
+			return;
+		}
+	}
+	
+	private void OnClick()
+	{
+		ShowConfirmation();
+	}
+	
+	/// <summary>
+	/// Stops sensor streaming, then subscribes to PersistentSoulReset before calling ResetSoul, so
+	/// a completion raised at once is not missed.
+	/// </summary>
+	void ShowConfirmation()
+	{
+		Localizer localzer = Localizer.DefaultLocalizer;
+		string title = localzer.Localize("RESET_SOUL_TITLE");
+		string message = localzer.Localize("RESET_SOUL_CONFIRMATION");
+		string yesString = localzer.Localize("YES");
+		string noString = localzer.Localize("NO");
+
+		if(m_sphero != null)
+		{
+			m_sphero.SensorControl.StopDataStreaming();
+			m_sphero.SoulControl.PersistentSoulReset += HandleSoulReset;
+			
+			DebugLogManager.Log("Resetting soul");
+			m_sphero.SoulControl.ResetSoul();
+		}
+	}
+	
+	void DismissConfirmation()
+	{
+		EtceteraAndroidManager.alertButtonClickedEvent -= OnAlertButtonClicked;
+	}
+	
+	/// <summary>
+	/// Compares the pressed label with the localized "YES" text, so both must come from the same
+	/// Localizer.
+	/// </summary>
+	void OnAlertButtonClicked( string button )
+	{
+		Localizer localzer = Localizer.DefaultLocalizer;
+		string yesString = localzer.Localize("YES");
+		
+		if(button.Equals(yesString) && m_sphero != null)
+		{
+			m_sphero.SoulControl.PersistentSoulReset += HandleSoulReset;
+			m_sphero.SoulControl.ResetSoul();
+			
+			m_analyticsControl.Log( "ResetSoulPressed" );
+		}
+		
+		DismissConfirmation();
+	}
+	
+	/// <summary>
+	/// Unsubscribes first so a repeated reset event does not stack handlers, and listens for the
+	/// reconnect before Reset() so that event is not missed.
+	/// </summary>
+	void HandleSoulReset (IRobot robot)
+	{
+		DebugLogManager.Log("Soul reset");
+		
+		m_sphero.SoulControl.PersistentSoulReset -= HandleSoulReset;
+		SpheroApp.Instance.ConnectionControl.ConnectedEvent += ConnectionControl_ConnectedEvent;
+		DebugLogManager.Log("Invoking Robot.Reset()");
+		robot.Reset();
+
+		m_analyticsControl.Log( "ResetSoulComplete" );
+	}
+
+	
+	/// <summary>
+	/// Runs once per reset: the handler removes itself before loading the configured scene.
+	/// </summary>
+	void ConnectionControl_ConnectedEvent (object sender, ConnectedEventArgs e)
+	{
+		DebugLogManager.Log("Robot reconnected, going to main menu.");
+		SpheroApp.Instance.ConnectionControl.ConnectedEvent -= ConnectionControl_ConnectedEvent;
+		Application.LoadLevel(m_sceneToLoadAfterReset);
+	}
+}

@@ -1,0 +1,79 @@
+namespace RennoVex.Internal.Mock.Firmware
+{
+    using System.Collections;
+    using UnityEngine;
+    using RennoVex.Utils;
+
+    /// <summary>
+    /// MonoBehaviour that hosts a coroutine raising PowerStateNeedsUpdate every 10 seconds while
+    /// notices are running.
+    /// </summary>
+    internal class MockNativeRobotCoroutineManager : MonoBehaviour
+    {
+        private const float SecondsBetweenPowerNotifications = 10f;
+        bool _powerNotificationsRunning = false;
+        public delegate void PowerStateNeedsUpdateHandler();
+        PowerStateNeedsUpdateHandler _powerStateNeedsUpdateInvoker;
+
+        public event PowerStateNeedsUpdateHandler PowerStateNeedsUpdate
+        {
+            add
+            {
+                _powerStateNeedsUpdateInvoker += value;
+            }
+            remove
+            {
+                _powerStateNeedsUpdateInvoker -= value;
+            }
+        }
+        /// <summary>
+        /// We use this class to handle coroutines to simulate responses for non mobile devices.
+        /// This logic lives in the native robots in mobile and is exposed in the native bridge. Because we are testing
+        /// using the Unity engine only, we need to use coroutines to order the write and read of bytes in a natural order.
+        /// </summary>
+        internal static MockNativeRobotCoroutineManager Create()
+        {
+            // Each call creates a new GameObject, which survives scene loads because of Awake.
+            var emulatedSuspendedCoroutinesManager = new GameObject("EditorNativeDeviceCoroutineManager");
+            return emulatedSuspendedCoroutinesManager.AddComponent<MockNativeRobotCoroutineManager>();
+        }
+
+        void Awake()
+        {
+            DontDestroyOnLoad(gameObject);
+        }
+
+        internal void StartPowerNotifications()
+        {
+            // The guard stops a second coroutine chain from starting and doubling the notice rate.
+            if (_powerNotificationsRunning)
+            {
+                Utils.DLog.Warn("ENDCM: Attempted to start power notifications while they are already running");
+                return;
+            }
+            _powerNotificationsRunning = true;
+            StartCoroutine(Coroutine_PowerNotificationsOnDelay());
+        }
+
+        internal void StopPowerNotifications()
+        {
+            _powerNotificationsRunning = false;
+            StopCoroutine(Coroutine_PowerNotificationsOnDelay());
+        }
+
+        IEnumerator Coroutine_PowerNotificationsOnDelay()
+        {
+            yield return new WaitForSeconds(SecondsBetweenPowerNotifications);
+            // The flag is checked after the wait, so clearing it ends the chain at the next tick.
+            if (_powerNotificationsRunning)
+            {
+                // This throws if there is no subscriber. MockNativeRobot subscribes before it
+                // starts notices.
+                _powerStateNeedsUpdateInvoker();
+
+                // Kickoff the coroutine again so that power notifications are still being received on the interval.
+                StartCoroutine(Coroutine_PowerNotificationsOnDelay());
+            }
+        }
+    }
+}
