@@ -207,8 +207,8 @@ namespace RennoVex
         public bool IsConnected
         {
             // Depends on the order of the RobotState values: everything from Connecting up to just
-            // before Visible counts as connected.
-            get { return State >= RobotState.Connecting && State < RobotState.Visible; }
+            // before Disconnected counts as connected.
+            get { return State >= RobotState.Connecting && State < RobotState.Disconnected; }
         }
 
         public bool IsOnline

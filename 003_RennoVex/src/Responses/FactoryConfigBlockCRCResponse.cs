@@ -8,7 +8,7 @@ namespace RennoVex.Responses
             : base(robot, code, seqNum, data, cmd)
         {
             // Any other code or length leaves the CRC at zero.
-            if (code == ResponseCode.OK && data.Length == 4)
+            if (code == ResponseCode.Ok && data.Length == 4)
             {
                 var arr = data;
 

@@ -10,7 +10,7 @@ namespace RennoVex.Responses
         public GetBluetoothInfoResponse(Robot sytavan, ResponseCode code, byte seqNum, byte[] data, DeviceMessage cmd = null)
             : base(sytavan, code, seqNum, data, cmd)
         {
-            if (code != ResponseCode.OK)
+            if (code != ResponseCode.Ok)
             {
                 Name = "Unknown";
                 Uuid = "Unknown";

@@ -19,6 +19,28 @@ namespace RennoVex.Internal.Bridge
             return new ResponseUpdate(robotId, data);
         }
 
+        /// <summary>
+        /// A reply the native plug-in has already parsed; see NativeResponseUpdate.
+        /// </summary>
+        public static IBridgeUpdate CreateResponseUpdate(string robotId, byte code, byte did, byte cid, byte[] data)
+        {
+            return new NativeResponseUpdate(robotId, code, new DeviceCommandId(did, cid), data);
+        }
+
+        /// <summary>
+        /// An asynchronous message the native plug-in has already parsed. The command byte is its
+        /// asynchronous id; it is packed again as a notification packet.
+        /// </summary>
+        public static IBridgeUpdate CreateAsyncUpdate(string robotId, byte did, byte cid, byte[] data)
+        {
+            return new ResponseUpdate(robotId, RobotCommandProcessorSession.PacketForNotification(cid, data));
+        }
+
+        public static IBridgeUpdate CreateBluetoothStateUpdate(BluetoothState state)
+        {
+            return new BluetoothStateUpdate(state);
+        }
+
         public static IBridgeUpdate CreateNotificationUpdate(string robotId, int modelNumber, byte notification)
         {
             // Qualified because the firmware namespace has its own NotificationUpdate. The byte is

@@ -6,8 +6,6 @@ using RennoVex.Utils;
 
 namespace RennoVex.Internal.Control
 {
-	public delegate void SyncPagesCompleteDelegate(Robot robot, ushort[] updatedBlockIds);
-
 	//This class syncs blocks of persistent data
 	// to/from the robot.
 	//Blocks are at the moment 2046 bytes in size.

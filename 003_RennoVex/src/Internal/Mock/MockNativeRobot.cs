@@ -86,14 +86,14 @@ namespace RennoVex.Internal.Mock
 
         public void Connect()
         {
-            // The last argument is 0 on connect and 1 on disconnect. Both notices use the same
-            // factory call.
+            // The last argument is the native notification: 0 (Connecting) on connect and 4
+            // (Disconnected) on disconnect. Both notices use the same factory call.
             _bridgeBase.Dispatch(BridgeUpdateFactory.CreateNotificationUpdate(this.Identifier, this.ModelNumber, 0));
         }
 
         public void Disconnect()
         {
-            _bridgeBase.Dispatch(BridgeUpdateFactory.CreateNotificationUpdate(this.Identifier, this.ModelNumber, 1));
+            _bridgeBase.Dispatch(BridgeUpdateFactory.CreateNotificationUpdate(this.Identifier, this.ModelNumber, 4));
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ namespace RennoVex.Internal.Mock.Firmware
             // The guard stops a second coroutine chain from starting and doubling the notice rate.
             if (_powerNotificationsRunning)
             {
-                Utils.DLog.Warn("ENDCM: Attempted to start power notifications while they are already running");
+                DLog.Warn("ENDCM: Attempted to start power notifications while they are already running");
                 return;
             }
             _powerNotificationsRunning = true;

@@ -79,6 +79,13 @@ namespace RennoVex.Internal.SytavanSoul.Firmware
             }
         }
 
+        public void AddConsumable(SoulConsumable consumable, byte amount)
+        {
+            // Free stock: the robot's soul block is written back with the higher count.
+            m_privateSoulManager.Soul.Consumables[consumable.Id].AvailableCount += amount;
+            m_privateSoulManager.SaveSoul();
+        }
+
         public void BuyConsumable(SoulConsumable consumable, byte amount)
         {
             DeviceMessage message = new DeviceMessage(BuyConsumableCmdId, new byte[] { consumable.Id, amount });

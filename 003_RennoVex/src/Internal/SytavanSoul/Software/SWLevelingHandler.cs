@@ -188,7 +188,7 @@ namespace RennoVex.Internal.SytavanSoul.Software
         public void UpgradeAttribute(SoulAttributeType type)
         {
             UInt16 availablePts = _privateSoulManager.Soul.AttributePoints;
-            var attribute = _privateSoulManager.AttributeForType(type);
+            var attribute = (SoulAttribute)_privateSoulManager.AttributeForType(type);
             DLog.Verbose(string.Format("Pre upgrade pts={0} {1}", availablePts, attribute));
 
 

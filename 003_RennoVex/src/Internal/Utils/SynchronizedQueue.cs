@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+
+namespace RennoVex.Internal.Utils
+{
+    /// <summary>
+    /// A first-in first-out queue that native callback threads can fill while the main thread
+    /// drains it.
+    /// </summary>
+    public class SynchronizedQueue<T>
+    {
+        private readonly Queue<T> _queue = new Queue<T>();
+
+        public int Count
+        {
+            get { lock (_queue) return _queue.Count; }
+        }
+
+        public void Enqueue(T item)
+        {
+            lock (_queue) _queue.Enqueue(item);
+        }
+
+        public T Dequeue()
+        {
+            lock (_queue) return _queue.Dequeue();
+        }
+    }
+}

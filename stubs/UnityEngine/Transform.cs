@@ -1,0 +1,146 @@
+// Stand-in for the Unity engine: Transform, the parent/child tree with positions, rotations and scales as plain data.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space { World = 0, Self = 1 }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform m_parent;
+        internal readonly List<Transform> m_children = new List<Transform>();
+
+        public Vector3 localPosition { get; set; }
+        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        public Vector3 localScale { get; set; } = Vector3.one;
+
+        public Transform parent { get => m_parent; set => SetParent(value, true); }
+        public Transform root { get { var t = this; while (!(t.m_parent is null)) t = t.m_parent; return t; } }
+        public int childCount => m_children.Count;
+        public Transform GetChild(int index) => m_children[index];
+        public IEnumerator GetEnumerator() => new List<Transform>(m_children).GetEnumerator();
+        public int GetSiblingIndex() => m_parent is null ? 0 : m_parent.m_children.IndexOf(this);
+        public void SetSiblingIndex(int index) { if (m_parent is null) return; m_parent.m_children.Remove(this); m_parent.m_children.Insert(Mathf.Clamp(index, 0, m_parent.m_children.Count), this); }
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+
+        public bool IsChildOf(Transform other)
+        {
+            for (var t = this; !(t is null); t = t.m_parent) if (ReferenceEquals(t, other)) return true;
+            return false;
+        }
+
+        // Finds a child by name, or a descendant by path "a/b".
+        public Transform Find(string name)
+        {
+            var t = this;
+            foreach (var part in name.Split('/'))
+            {
+                t = t.m_children.Find(c => c.gameObject.name == part);
+                if (t is null) return null;
+            }
+            return t;
+        }
+        public Transform FindChild(string name) => Find(name);
+
+        public void SetParent(Transform newParent) => SetParent(newParent, true);
+        public void SetParent(Transform newParent, bool worldPositionStays)
+        {
+            if (ReferenceEquals(newParent, m_parent)) return;
+            Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
+            bool was = gameObject.activeInHierarchy;
+            m_parent?.m_children.Remove(this);
+            m_parent = newParent;
+            newParent?.m_children.Add(this);
+            if (worldPositionStays)
+            {
+                position = pos;
+                rotation = rot;
+                var ps = newParent is null ? Vector3.one : newParent.lossyScale;
+                localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+            if (was != gameObject.activeInHierarchy) Engine.Refresh(gameObject);
+        }
+        static float Div(float a, float b) => b == 0f ? a : a / b;
+
+        public Vector3 position
+        {
+            get => m_parent is null ? localPosition : m_parent.TransformPoint(localPosition);
+            set => localPosition = m_parent is null ? value : m_parent.InverseTransformPoint(value);
+        }
+        public Quaternion rotation
+        {
+            get => m_parent is null ? localRotation : m_parent.rotation * localRotation;
+            set => localRotation = m_parent is null ? value : Quaternion.Inverse(m_parent.rotation) * value;
+        }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        public Vector3 lossyScale
+        {
+            get
+            {
+                var ps = m_parent is null ? Vector3.one : m_parent.lossyScale;
+                return Vector3.Scale(ps, localScale);
+            }
+        }
+        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.FromToRotation(Vector3.forward, value); }
+        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
+        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            var local = localRotation * Vector3.Scale(localScale, p) + localPosition;
+            return m_parent is null ? local : m_parent.TransformPoint(local);
+        }
+        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            var inParent = m_parent is null ? p : m_parent.InverseTransformPoint(p);
+            var v = Quaternion.Inverse(localRotation) * (inParent - localPosition);
+            return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
+        }
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+        public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
+
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
+            position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
+        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
+        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
+        {
+            var q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) localRotation = localRotation * q;
+            else rotation = q * rotation;
+        }
+        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
+        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
+        {
+            var q = Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self) localRotation = localRotation * q;
+            else rotation = q * rotation;
+        }
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            var q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
+        public void LookAt(Transform target) => LookAt(target.position);
+
+        public Matrix4x4 localToWorldMatrix => Matrix4x4.TRS(position, rotation, lossyScale);
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                var m = Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(rotation), Vector3.one);
+                var s = lossyScale;
+                for (int j = 0; j < 3; j++) { m[0, j] = Div(m[0, j], s.x); m[1, j] = Div(m[1, j], s.y); m[2, j] = Div(m[2, j], s.z); }
+                var t = m.MultiplyVector(position);
+                m.m03 = -t.x; m.m13 = -t.y; m.m23 = -t.z;
+                return m;
+            }
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.Linq;
+using RennoVex;
+using RennoVex.Internal;
+using RennoVex.Internal.SytavanSoul;
+using RennoVex.Responses;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class RobotSdkTests
+    {
+        [Fact]
+        public void DiscoveryFindsTheMockRobotWhichConnectsAndInitializes()
+        {
+            var states = new List<(Robot, RobotState)>();
+            RobotChangedStateDelegate record = (robot, previous, state) => states.Add((robot, state));
+            RobotProvider.Instance.RobotChangedState += record;
+            var connected = World.ConnectMockRobot();
+            RobotProvider.Instance.RobotChangedState -= record;
+
+            Assert.IsType<MockRobot>(connected);
+            Assert.StartsWith("MK-", connected.Name);
+            // The mock's versioning reply was decoded and the init steps all finished.
+            Assert.Equal("255", connected.ConfigurationControl.Version.MainSytavanApp.Major);
+            Assert.Equal(new[] { RobotState.Connecting, RobotState.Connected, RobotState.Online },
+                states.Where(s => s.Item1 == connected).Select(s => s.Item2).Distinct());
+        }
+
+        [Fact]
+        public void ACommandIsAnsweredThroughTheBridgeWithItsRegisteredReplyType()
+        {
+            var robot = World.ConnectMockRobot();
+            var replies = new List<Response>();
+            robot.RobotReceivedResponse += (r, response) => replies.Add(response);
+
+            robot.Sleep();
+            EngineLoop.RunFrame(1f / 60f);
+
+            // The mock does not know the sleep command, but the reply still decodes as a SleepResponse.
+            var reply = Assert.IsType<SleepResponse>(Assert.Single(replies));
+            Assert.Equal(ResponseCode.UnknownCommand, reply.ResponseCode);
+        }
+
+        [Fact]
+        public void DisconnectTakesTheRobotToDisconnected()
+        {
+            var robot = World.ConnectMockRobot();
+            robot.Disconnect();
+            EngineLoop.RunFrame(1f / 60f);
+            Assert.Equal(RobotState.Disconnected, robot.State);
+            Assert.Empty(RobotProvider.Instance.ConnectedRobots);
+        }
+
+        [Fact]
+        public void APacketWithABadChecksumDecodesAsBadMessage()
+        {
+            var robot = World.ConnectMockRobot();
+            var session = new RobotCommandProcessorSession(robot);
+            var handled = new List<Response>();
+            session.RegisterResponseType(new DeviceCommandId(0x00, 0x22), typeof(SleepResponse));
+
+            byte seq = session.GetPacketForMessage(new DeviceMessage(0x00, 0x22), (r, response) => handled.Add(response))[4];
+            Assert.Equal(ResponseCode.BadMessage, session.ProcessRawBytes(new byte[] { 0xFF, 0xFF, 0x00, seq, 0x01, 0x00 }).ResponseCode);
+            Assert.Empty(handled);
+
+            seq = session.GetPacketForMessage(new DeviceMessage(0x00, 0x22), (r, response) => handled.Add(response))[4];
+            session.ProcessRawBytes(new byte[] { 0xFF, 0xFF, 0x00, seq, 0x01, (byte)~(seq + 0x01) });
+            Assert.Equal(ResponseCode.Ok, Assert.IsType<SleepResponse>(Assert.Single(handled)).ResponseCode);
+        }
+
+        [Fact]
+        public void ASoulSurvivesItsByteFormAndRejectsBadData()
+        {
+            var soul = Soul.DefaultSoul();
+            soul.Cores = 42;
+            soul.RobotXP = 1234;
+            var copy = new Soul(soul.ToByteArray());
+            Assert.Equal(42u, copy.Cores);
+            Assert.Equal(1234u, copy.RobotXP);
+            Assert.Equal(soul.ToByteArray(), copy.ToByteArray());
+            Assert.Throws<System.FormatException>(() => new Soul(new byte[10]));
+        }
+    }
+}
