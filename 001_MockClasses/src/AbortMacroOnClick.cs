@@ -9,7 +9,7 @@ public class AbortMacroOnClick : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-        var sytavanApp = SingletonBehaviour<SytavanApp>.Instance;
+        var sytavanApp = SingletonBehaviour<SpheroApp>.Instance;
         if (sytavanApp == null)
         {
             return;

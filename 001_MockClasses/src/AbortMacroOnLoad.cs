@@ -8,7 +8,7 @@ public class AbortMacroOnLoad : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-        var sytavanApp = SingletonBehaviour<SytavanApp>.Instance;
+        var sytavanApp = SingletonBehaviour<SpheroApp>.Instance;
 		if (sytavanApp == null)
 		{
 			return;

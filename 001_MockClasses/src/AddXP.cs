@@ -18,7 +18,7 @@ public class AddXP : MonoBehaviour {
 			return;
 		}
 		
-		ISphero sphero = app.Sphero;
+		Sytavan sphero = app.Sphero;
 		
 		sphero.SoulControl.AddExperienceMinutes( (uint)m_driveMinutes );
 		

@@ -35,16 +35,16 @@ public class AirTrickRunnable : ITrickRunnable
     bool OrbBasicEventsRegistered = false;
     private OrbBasicControl m_orbBasicControl;
 
-    void RegisterOrbBasicEvents(ISphero s)
+    void RegisterOrbBasicEvents(Sytavan s)
     {
         s.ReceivedAsyncMessage += Sphero_ReceivedAsyncMessage; 
     }
-    void UnregisterOrbBasicEvents(ISphero s)
+    void UnregisterOrbBasicEvents(Sytavan s)
     {       
         s.ReceivedAsyncMessage -= Sphero_ReceivedAsyncMessage;
     }
 
-    void Sphero_ReceivedAsyncMessage(IRobot robot, RennoVex.AsyncMessages.AsyncMessage message)
+    void Sphero_ReceivedAsyncMessage(Robot robot, RennoVex.AsyncMessages.AsyncMessage message)
     {
         OrbBasicPrintMessageMessage temp = message as OrbBasicPrintMessageMessage;
         if (temp != null)

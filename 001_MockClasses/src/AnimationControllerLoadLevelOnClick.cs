@@ -17,7 +17,7 @@ public class AnimationControllerLoadLevelOnClick : MonoBehaviour
         	animationController.LoadLevel(m_levelName);
 		}
 
-        var sytavanApp = SingletonBehaviour<SytavanApp>.Instance;
+        var sytavanApp = SingletonBehaviour<SpheroApp>.Instance;
 
         if (sytavanApp != null)
         {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 
 /// <summary>
 /// Class containing information about a soul attribute and its current state

@@ -2,7 +2,7 @@ using UnityEngine;
 using RennoVex;
 using RennoVex.Internal.Control;
 using System;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 
 public class BoostRefillCoreProduct : RefillCoreProduct {
 
@@ -18,12 +18,12 @@ public class BoostRefillCoreProduct : RefillCoreProduct {
 	{
 	}
 	
-	public override void InitWithSphero(ISphero sphero) 
+	public override void InitWithSphero(Sytavan sphero) 
 	{
         soulGameplayManager = sphero.SoulControl;
         // The price is the BoostQuantity attribute's RefillCost. It is set before SendEvent so
         // listeners receive the new cost.
-        Cost = sphero.SoulControl.GetAttribute(SoulAttribute.SoulAttributeType.BoostQuantity).RefillCost;
+        Cost = sphero.SoulControl.GetAttribute(SoulAttributeType.BoostQuantity).RefillCost;
         SendEvent(CostUpdatedEvent);
 	}
 

@@ -23,7 +23,7 @@ public class ChallengeCompleteListener : SingletonBehaviour<ChallengeCompleteLis
 
     private MissionControl m_challengeControl;
     private UIStateManager m_stateManager;
-    private RennoVex.ISphero m_sphero;
+    private RennoVex.Sytavan m_sphero;
 
     [SerializeField]
     private bool m_immediate;

@@ -6,7 +6,7 @@ using RennoVex;
 using RennoVex.Internal;
 using RennoVex.Internal.Bridge;
 using RennoVex.Internal.Control;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 using RennoVex.Utils;
 
 /// <summary>
@@ -75,7 +75,7 @@ public class ConnectionControl : MonoBehaviour
     [SerializeField]
     private int m_spheroStreamingFrequency = 10;
     
-    private SpheroBridgeBehaviour _spheroBridge;
+    private SytavanBridgeBehaviour _spheroBridge;
     
     // flag used to determine when the app has resumed
     private bool _appDidBackground = false;
@@ -120,7 +120,7 @@ public class ConnectionControl : MonoBehaviour
         
         BluetoothStateMonitor.BluetoothStateReceived += BluetoothStateMonitor_BluetoothStateReceived;
         
-        _spheroBridge = LazySingletonBehaviour<SpheroBridgeBehaviour>.Instance;
+        _spheroBridge = LazySingletonBehaviour<SytavanBridgeBehaviour>.Instance;
         _spheroBridge.ApplicationBackgroundStateChanged += HandleApplicationWillEnterBackground;
 
         // we listen to the scene loaded event because we want to reset some settings when we end up back at the scene
@@ -163,14 +163,14 @@ public class ConnectionControl : MonoBehaviour
     /// Chooses the version file by model: SPRKPlus first, then S3, then V2. Any robot that is not a
     /// SPRKPlus must be a Sphero, or the cast throws InvalidCastException.
     /// </summary>
-    private void SetLocalFirmwareVersioningPath(IRobot robot)
+    private void SetLocalFirmwareVersioningPath(Robot robot)
     {
         string asset;
         if (robot is SPRKPlus)
         {
             asset = SpheroApp.Instance.SPRKPlusFirmwareVersionFileName;
         }
-        else if (((Sphero) robot).IsS3)
+        else if (((Sytavan) robot).HasFirmwareSoul)
         {
             asset = SpheroApp.Instance.V3FirmwareVersionFileName;
         }
@@ -197,16 +197,14 @@ public class ConnectionControl : MonoBehaviour
     /// <summary>
     /// States not listed here are ignored, and they leave IsConnected unchanged.
     /// </summary>
-    private void HandleRobotChangedState(IRobot robot, RobotState previousState, RobotState newState)
+    private void HandleRobotChangedState(Robot robot, RobotState previousState, RobotState newState)
     {
         switch (newState)
         {
-            case RobotState.Online:
-                _robotProvider.StopDiscovery();
-                break;
             // ConnectedEvent is not raised here. It fires only after the update check reports no
-            // update; otherwise the firmware scene is queued.
-            case RobotState.Connected:
+            // update; otherwise the firmware scene is queued. The SDK's robot is ready (versioning
+            // read, soul loaded) once Online; Connected comes before that.
+            case RobotState.Online:
                 DebugLogManager.Log("Robot Is Le Connected YAY!");
                 m_currentState = ConnectionControlState.Idle;
                 IsConnected = true;
@@ -221,12 +219,12 @@ public class ConnectionControl : MonoBehaviour
                 if (robot.MainAppCorrupt) 
                 {
                     DebugLogManager.LogInfo("Firmware: Found MainAppCorrupt, updating to latest.", DebugLogManager.Category.INTERNAL);
-                    RunNeedFirmwareUpdateEvent((ISphero)robot);
+                    RunNeedFirmwareUpdateEvent((Sytavan)robot);
                 } 
                 else if (robot.ConfigurationControl.Version.RequiresFirmwareUpdate()) 
                 {
-                    DebugLogManager.LogInfo("Firmware: " + robot.ConfigurationControl.Version.MainSpheroApp + " not compatible with current SDK", DebugLogManager.Category.INTERNAL);
-                    RunNeedFirmwareUpdateEvent((ISphero)robot);
+                    DebugLogManager.LogInfo("Firmware: " + robot.ConfigurationControl.Version.MainSytavanApp + " not compatible with current SDK", DebugLogManager.Category.INTERNAL);
+                    RunNeedFirmwareUpdateEvent((Sytavan)robot);
                 } 
                 else 
                 {
@@ -236,7 +234,7 @@ public class ConnectionControl : MonoBehaviour
                     robot.FirmwareControl.CheckForUpdate(true);
                 }
                 break;
-            case RobotState.DisconnectedManually:
+            case RobotState.Disconnected:
                 SpheroApp.Instance.AnalyticsControl.EndTimedEvent("Connected");
                 IsConnected = false;
                 if (DisconnectedEvent != null) 
@@ -245,7 +243,7 @@ public class ConnectionControl : MonoBehaviour
                     DisconnectedEvent(this, new DisconnectedEventArgs());
                 }        
                 break;
-            case RobotState.Failed:
+            case RobotState.FailedConnect:
                 IsConnected = false;
                 if (FailedEvent != null) 
                 {
@@ -257,7 +255,7 @@ public class ConnectionControl : MonoBehaviour
                 break;
             // Only a radio-link loss queues the disconnect scene. A manual disconnect just raises
             // DisconnectedEvent.
-            case RobotState.DisconnectedRadioLink:
+            case RobotState.Offline:
                 SpheroApp.Instance.AnalyticsControl.EndTimedEvent("Connected");
                 IsConnected = false;
                 if (m_loadConnectionSceneOnDisconnect) 
@@ -272,17 +270,17 @@ public class ConnectionControl : MonoBehaviour
         }
     }
     
-    private void Robot_FirmwareControl_OnFirmwareUpdateCheckForUpdateResponse(IRobot robot, bool needsUpdate)
+    private void Robot_FirmwareControl_OnFirmwareUpdateCheckForUpdateResponse(Robot robot, bool needsUpdate)
     {
         if (needsUpdate)
         {
-            RunNeedFirmwareUpdateEvent((ISphero)robot);
+            RunNeedFirmwareUpdateEvent((Sytavan)robot);
         }
         else 
         {
-            DebugLogManager.LogInfo("Firmware: " + robot.ConfigurationControl.Version.MainSpheroApp, DebugLogManager.Category.INTERNAL);
+            DebugLogManager.LogInfo("Firmware: " + robot.ConfigurationControl.Version.MainSytavanApp, DebugLogManager.Category.INTERNAL);
             DebugLogManager.LogInfo("Firmware Streaming Assets: " + Application.streamingAssetsPath, DebugLogManager.Category.INTERNAL);
-            RunConnectedEvent((ISphero)robot);
+            RunConnectedEvent((Sytavan)robot);
             // Streaming starts after ConnectedEvent, so handlers run before sensor data arrives.
             robot.SensorControl.StartDataStreaming(m_spheroStreamingFrequency);
         }
@@ -365,7 +363,7 @@ public class ConnectionControl : MonoBehaviour
     
     #region Helpers
     
-    private void RunConnectedEvent(ISphero sphero) 
+    private void RunConnectedEvent(Sytavan sphero) 
     {
         if (ConnectedEvent != null) 
         {      
@@ -380,20 +378,20 @@ public class ConnectionControl : MonoBehaviour
     /// <summary>
     /// With a null sphero the args keep their default values.
     /// </summary>
-    private ConnectedEventArgs GetConnectedEventArgs(ISphero sphero)
+    private ConnectedEventArgs GetConnectedEventArgs(Sytavan sphero)
     {
         var args = new ConnectedEventArgs();
         if (sphero != null)
         {              
             args.Name = sphero.Name;
             args.ColorName = sphero.ConfigurationControl.ColorCode;
-            args.UniqueId = sphero.BluetoothAddress;
+            args.UniqueId = sphero.SerialNumber;
             args.Sphero = sphero;
         }
         return args;
     }
 
-    private void RunNeedFirmwareUpdateEvent(ISphero sphero) 
+    private void RunNeedFirmwareUpdateEvent(Sytavan sphero) 
     {
         NeedFirmwareUpdateEvent(this, new NeedFirmwareUpdateEventArgs() { Sphero = sphero});
         // Set after the event is raised, so Update switches to the firmware scene on the next
@@ -419,7 +417,7 @@ public class ConnectionControl : MonoBehaviour
     
     public void Sleep()
     {
-        foreach (IRobot robot in _robotProvider.ConnectedRobots)
+        foreach (Robot robot in _robotProvider.ConnectedRobots)
         {
            robot.Sleep();
         }

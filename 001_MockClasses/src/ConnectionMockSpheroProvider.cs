@@ -5,7 +5,7 @@ using RennoVex;
 [System.Obsolete("Refactor this from SDK mock classes, code deprecated")]
 public class ConnectionMockSpheroProvider : StubSpheroProvider
 {
-    private List<Sphero> m_nativePairedSpheros = new List<Sphero>();
+    private List<Sytavan> m_nativePairedSpheros = new List<Sytavan>();
 
     private bool m_isAdapterEnabled = false;
 
@@ -16,7 +16,7 @@ public class ConnectionMockSpheroProvider : StubSpheroProvider
     /// </summary>
     public void addDiscoveredSphero()
     {
-        Sphero newSphero = new ConnectionMockSphero(null);
+        Sytavan newSphero = new ConnectionMockSphero(null);
         m_nativePairedSpheros.Add(newSphero);
     }
 }

@@ -34,7 +34,7 @@ public class ConnectionStatusLabel : MonoBehaviour
         }
     }
 
-    private void OnConnectionStatusChanged(IRobot robot, RobotState oldState, RobotState newState)
+    private void OnConnectionStatusChanged(Robot robot, RobotState oldState, RobotState newState)
     {
         // Shows the new state's enum name as is, so the first state change replaces the localized
         // default with unlocalized text.

@@ -1,7 +1,7 @@
 using RennoVex;
 using RennoVex.Internal;
 using RennoVex.Internal.Control;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 using UnityEngine;
 using System;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using RennoVex;
 using RennoVex.Internal.Bridge;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 using RennoVex.Internal.Control;
 
 public class CoresNotificationEventArgs : EventArgs
@@ -53,7 +53,7 @@ public class ConsumableControl :
             }
         }
         
-        public void InitWithSphero(ISphero sphero) 
+        public void InitWithSphero(Sytavan sphero) 
         {
             // RainbowDrive is backed by the DefaultDriveAddon soul consumable.
             RainbowDrive.SoulConsumable = sphero.SoulControl.GetConsumable(SoulConsumable.ConsumableType.DefaultDriveAddon);
@@ -115,7 +115,7 @@ public class ConsumableControl :
             private set;
         }
         
-        public void InitWithSphero(ISphero sphero)
+        public void InitWithSphero(Sytavan sphero)
         {
             // Null checks let a refill slot stay empty without failing initialisation.
             if (BoostRefill != null) {
@@ -214,12 +214,12 @@ public class ConsumableControl :
         private set;
     }
 
-    private ISphero m_sphero;
+    private Sytavan m_sphero;
     /// <summary>
     /// Unsubscribes from the old robot before switching so its updates stop. Assigning null, as
     /// OnDestroy does, only detaches.
     /// </summary>
-    private ISphero Sphero 
+    private Sytavan Sphero 
     {
         get 
         {
@@ -257,7 +257,7 @@ public class ConsumableControl :
     #region Interface
     
     // Externals
-    public void InitWithSphero(ISphero sphero) 
+    public void InitWithSphero(Sytavan sphero) 
     {
         Sphero = sphero;
     }
@@ -279,7 +279,7 @@ public class ConsumableControl :
     }
     
     // Handlers
-    private void HandleConsumableUpdatedEvent(IRobot robot, SoulConsumable soulConsumable)
+    private void HandleConsumableUpdatedEvent(Robot robot, SoulConsumable soulConsumable)
     {
         // The id is resolved through the ConsumableList.Type values.
         var consumable_id = (int)soulConsumable.Id;
@@ -289,7 +289,7 @@ public class ConsumableControl :
         p.Count = consumable_count;
     }
     
-    private void HandleCoresUpdatedEvent(IRobot robot, uint cores)
+    private void HandleCoresUpdatedEvent(Robot robot, uint cores)
     {
         Cores = cores;
     }

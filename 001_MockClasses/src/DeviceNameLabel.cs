@@ -31,14 +31,14 @@ public class DeviceNameLabel : MonoBehaviour
         {
             return;
         }
-        ISphero robot = sphero.Sphero;
+        Sytavan robot = sphero.Sphero;
 
         if (robot == null)
         {
             return;
         }
 
-        string name = ((IRobot)robot).Name;
+        string name = ((Robot)robot).Name;
         m_label.SetValue(name);
     }
 }

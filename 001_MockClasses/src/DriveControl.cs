@@ -28,7 +28,7 @@ public class DriveControl : MonoBehaviour, ILocationMonitor, ICalibrationMonitor
     public int PreviousHeading { get; private set; }
 
     private ISoulControl _soulControl;
-    private ISphero m_sphero;
+    private Sytavan m_sphero;
 
     [SerializeField]
     private float m_levelUpAnimationTime = 5.0f;
@@ -186,7 +186,7 @@ public class DriveControl : MonoBehaviour, ILocationMonitor, ICalibrationMonitor
     /// Location updates are detached from the old robot before it is replaced. Color and motion
     /// timeout are pushed only when the new robot is already online.
     /// </summary>
-    public ISphero Sphero {
+    public Sytavan Sphero {
         private get { return m_sphero; }
         set {
             if(Sphero != null) {
@@ -223,7 +223,7 @@ public class DriveControl : MonoBehaviour, ILocationMonitor, ICalibrationMonitor
         Sphero.DriveControl.Stabilization = Stabilization;
     }
 
-    private void HandleLocationUpdatedEvent(IRobot robot, LocatorReading reading) {
+    private void HandleLocationUpdatedEvent(Robot robot, LocatorReading reading) {
         OnLocationUpdatedEvent(new LocationUpdatedEventArgs(reading.X, reading.Y));
     }
 
@@ -235,12 +235,12 @@ public class DriveControl : MonoBehaviour, ILocationMonitor, ICalibrationMonitor
 
     public AnalyticsControl AnalyticsControl { private get; set; }
 
-    private IEnumerator DelaySpecialFlags(Sphero sphero) {
+    private IEnumerator DelaySpecialFlags(Sytavan sphero) {
         yield return new WaitForSeconds(15);
         TurnOnSpecialFlags(sphero);
     }
 
-    private void TurnOnSpecialFlags(ISphero sphero) {
+    private void TurnOnSpecialFlags(Sytavan sphero) {
         Sphero.ConfigurationControl.MotionTimeOutEnabled = true;
     }
 
@@ -463,15 +463,15 @@ public class DriveControl : MonoBehaviour, ILocationMonitor, ICalibrationMonitor
         m_locatorRunning = false;
     }
 
-    private void HandleBoostUpdatedEvent(IRobot robot, float boostRemaining) {
+    private void HandleBoostUpdatedEvent(Robot robot, float boostRemaining) {
         SendBoostEvent(BoostNotificationEvent, boostRemaining);
     }
 
-    private void HandleBoostStartedEvent(IRobot robot) {
+    private void HandleBoostStartedEvent(Robot robot) {
         SendBoostEvent(BoostStartedEvent, _soulControl.BoostRemaining);
     }
 
-    private void HandleBoostEndedEvent(IRobot robot) {
+    private void HandleBoostEndedEvent(Robot robot) {
         SendBoostEvent(BoostEndedEvent, _soulControl.BoostRemaining);
     }
 
@@ -840,7 +840,7 @@ public class DriveControl : MonoBehaviour, ILocationMonitor, ICalibrationMonitor
     /// </summary>
     private class Aimer {
         private bool m_aiming = false;
-        private ISphero m_sphero;
+        private Sytavan m_sphero;
         private UnityEngine.Color m_previousColor;
         private int m_previousHeading;
 
@@ -848,7 +848,7 @@ public class DriveControl : MonoBehaviour, ILocationMonitor, ICalibrationMonitor
             get { return m_aiming; }
         }
 
-        public ISphero Sphero {
+        public Sytavan Sphero {
             set { m_sphero = value; }
         }
 

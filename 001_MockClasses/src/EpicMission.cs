@@ -6,7 +6,7 @@ using System.Collections.Generic;
 public class EpicMission : Mission
 {
     private MissionPhasesMissionPart m_goal;
-    private MissionDescription m_originalDescription;
+    private string m_originalDescription;
 
     public EpicMission()
     {
@@ -59,22 +59,22 @@ public class EpicMission : Mission
         // Once all phases are complete, the description keeps showing the last phase's text.
         if (!m_goal.IsCompleted)
         {
-            MissionDescription = m_goal.CurrentPhase.Mission.MissionDescription;
+            Description = m_goal.CurrentPhase.Mission.Description;
         }
     }
 
     protected override void OnStart()
     {
         // Keeps the epic's own description so that OnStop can restore it.
-        m_originalDescription = MissionDescription;
+        m_originalDescription = Description;
         // Needs at least one phase. Without one, CurrentPhase is dereferenced with nothing to
         // return.
-        MissionDescription = m_goal.CurrentPhase.Mission.MissionDescription;
+        Description = m_goal.CurrentPhase.Mission.Description;
         base.OnStart();
     }
 
     protected override void OnStop()
     {
-        MissionDescription = m_originalDescription;
+        Description = m_originalDescription;
     }
 }

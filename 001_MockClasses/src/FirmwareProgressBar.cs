@@ -24,7 +24,7 @@ public class FirmwareProgressBar : MonoBehaviour
         // Reset so the bar starts empty rather than showing the value it was saved with.
         m_slider.value = 0.0f;
 
-        m_firmware = ((IRobot)SingletonBehaviour<SpheroApp>.Instance.Sphero).FirmwareControl;
+        m_firmware = ((Robot)SingletonBehaviour<SpheroApp>.Instance.Sphero).FirmwareControl;
 
         GameUtils.EditorAssert(m_firmware != null, "cannot find FirmwareControl");
 
@@ -45,7 +45,7 @@ public class FirmwareProgressBar : MonoBehaviour
         }
     }
 
-    private void OnFirmwareProgressChanged(IRobot robot, float progress)
+    private void OnFirmwareProgressChanged(Robot robot, float progress)
     {
         // The value is passed straight through, so the slider assumes progress arrives in the 0 to
         // 1 range.

@@ -21,7 +21,7 @@ public class FirmwareProgressLabel : MonoBehaviour
 	
 	void Start()
 	{		
-		m_firmwareControl = ((IRobot)SingletonBehaviour<SpheroApp>.Instance.Sphero).FirmwareControl;
+		m_firmwareControl = ((Robot)SingletonBehaviour<SpheroApp>.Instance.Sphero).FirmwareControl;
         GameUtils.EditorAssert(m_firmwareControl != null, "Cannot find FirmwareControl");
 		// Shows zero until the first progress event arrives.
 		m_label.SetValue(0f);
@@ -35,7 +35,7 @@ public class FirmwareProgressLabel : MonoBehaviour
 		UnregisterEventHandlers();
 	}
 	
-	private void OnProgressUpdated(IRobot robot, float progress)
+	private void OnProgressUpdated(Robot robot, float progress)
 	{
 		m_label.SetValue(progress);
 	}

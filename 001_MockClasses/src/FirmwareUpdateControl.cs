@@ -50,7 +50,7 @@ public class FirmwareUpdateControl : MonoBehaviour
             return;
         }
 
-        m_firmwareControl = ((IRobot)SingletonBehaviour<SpheroApp>.Instance.Sphero).FirmwareControl;
+        m_firmwareControl = ((Robot)SingletonBehaviour<SpheroApp>.Instance.Sphero).FirmwareControl;
         if (m_firmwareControl == null)
         {
             DLog.Error("Bailing due to missing FirmwareControl");
@@ -139,14 +139,14 @@ public class FirmwareUpdateControl : MonoBehaviour
         m_firmwareControl.OnFirmwareUpdateSuccess -= OnFirmwareUpdateSuccess;
     }
 
-    private void OnFirmwareUpdateFailed(IRobot robot, FirmwareError message)
+    private void OnFirmwareUpdateFailed(Robot robot, FirmwareError message)
     {
         DLog.Error("Firmware update failed with message: " + message);
         // A failed update is retried at once, with no limit on the number of attempts.
         StartUpdate();
     }
 
-    private void OnFirmwareUpdateSuccess(IRobot robot)
+    private void OnFirmwareUpdateSuccess(Robot robot)
     {
         GameUtils.LoadLevel(_levelToLoadOnComplete);
     }

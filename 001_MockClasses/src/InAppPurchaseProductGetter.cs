@@ -39,7 +39,7 @@ public abstract class InAppPurchaseProductGetter : IProductGetter
 	/// </summary>
 	public void RequestProducts(Action<List<InAppProduct>> callback)
 	{
-		IAP.requestProductData(IosProductIds, AndroidSkus, products => { ReceiveProducts(products); });
+		IAP.requestProductData(IosProductIds, AndroidSkus, products => { ReceiveProducts(products); callback(Products); });
 	}
 	
 	private void ReceiveProducts(List<IAPProduct> products)

@@ -20,7 +20,7 @@ public class JoinedMailingListClickHandler : MonoBehaviour
 
 	private void Start()
 	{
-		RennoVex.ISphero sphero = null;
+		RennoVex.Sytavan sphero = null;
 		SpheroApp app = SpheroApp.Instance;
 		if (app != null)
 		{
@@ -44,13 +44,13 @@ public class JoinedMailingListClickHandler : MonoBehaviour
 		}
 	}
 
-	private void ConfigureFinalLink(RennoVex.ISphero sphero)
+	private void ConfigureFinalLink(RennoVex.Sytavan sphero)
 	{
 		// Placeholder {0} takes the robot's Bluetooth address, or "FAILED" when there is none, and
 		// {1} takes this object's name. The link is built once in Start.
 		m_finalMailingListLink = string.Format(
 										m_mailingListLink,
-										sphero == null ? "FAILED" : sphero.BluetoothAddress,
+										sphero == null ? "FAILED" : sphero.SerialNumber,
 										name);
 	}
 

@@ -4,8 +4,8 @@ using RennoVex.Internal.Control;
 
 public class L1DiagButton : MonoBehaviour
 {
-    ISphero m_sphero;
-    ISphero Sphero
+    Sytavan m_sphero;
+    Sytavan Sphero
     {
         get
         {
@@ -29,12 +29,12 @@ public class L1DiagButton : MonoBehaviour
         }
     }
 
-    void Sphero_ConfigurationControl_L1DiagnosticsReceived(IRobot robot, string l1Diags)
+    void Sphero_ConfigurationControl_L1DiagnosticsReceived(Robot robot, string l1Diags)
     {
         // Runs only when the robot answers GetL1Diagnostics; the address in the subject comes from
         // the robot in use now.
         EtceteraAndroid.showEmailComposer("l1@diagnostics.example",
-                                          "L1 Diagnostics from " + Sphero.BluetoothAddress,
+                                          "L1 Diagnostics from " + Sphero.SerialNumber,
                                           l1Diags,
                                           false);
 

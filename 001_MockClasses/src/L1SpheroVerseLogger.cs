@@ -9,8 +9,8 @@ using System.Text;
 /// diagnostics service.
 /// </summary>
 public class L1SpheroVerseLogger : MonoBehaviour {
-    private Sphero m_sphero = null;
-    private Sphero Sphero {
+    private Sytavan m_sphero = null;
+    private Sytavan Sphero {
         get { return m_sphero; }
 
         // Unhooks the previous robot before hooking the new one, so a robot that is replaced or
@@ -53,7 +53,7 @@ public class L1SpheroVerseLogger : MonoBehaviour {
 	/// Assigning the robot first subscribes to its responses, so the reply to the delayed request
 	/// can be caught.
 	/// </summary>
-	public void SaveDiagnosticsForSphero(Sphero sphero) {
+	public void SaveDiagnosticsForSphero(Sytavan sphero) {
         Sphero = sphero;
         StartCoroutine(DelayedDiagCall());
 	}

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 
 /// <summary>
 /// Class used to received level updates from the manager
@@ -16,14 +16,14 @@ public class LevelControl : MonoBehaviour, IExperienceAdder, ILevelMonitor, ILev
 		/// Each soul attribute is wrapped once here. The Attribute levels are snapshots taken now,
 		/// and this class never refreshes them afterwards.
 		/// </summary>
-		public AttributeControl(RennoVex.ISphero sphero)
+		public AttributeControl(RennoVex.Sytavan sphero)
 		{
-			Speed = new Attribute(sphero.SoulControl.GetAttribute(SoulAttribute.SoulAttributeType.Speed));
-			Boost = new Attribute(sphero.SoulControl.GetAttribute(SoulAttribute.SoulAttributeType.Boost));
+			Speed = new Attribute(sphero.SoulControl.GetAttribute(SoulAttributeType.Speed));
+			Boost = new Attribute(sphero.SoulControl.GetAttribute(SoulAttributeType.Boost));
 			Brightness =
-				new Attribute(sphero.SoulControl.GetAttribute(SoulAttribute.SoulAttributeType.Brightness));
+				new Attribute(sphero.SoulControl.GetAttribute(SoulAttributeType.Brightness));
 			CoreReactor =
-				new Attribute(sphero.SoulControl.GetAttribute(SoulAttribute.SoulAttributeType.CoreReactor));
+				new Attribute(sphero.SoulControl.GetAttribute(SoulAttributeType.CoreReactor));
 		}
 
 		/// <summary>
@@ -135,7 +135,7 @@ public class LevelControl : MonoBehaviour, IExperienceAdder, ILevelMonitor, ILev
 	/// Sets the sphero attribute control.
 	/// </summary>
 	/// <param name="sphero">Sphero.</param>
-	public void InitWithSphero(RennoVex.ISphero sphero)
+	public void InitWithSphero(RennoVex.Sytavan sphero)
 	{
 	    // Subscribe before reading the current values so later updates are not missed; sphero must
 	    // be non-null. Listeners get one level and one progress event.
@@ -199,7 +199,7 @@ public class LevelControl : MonoBehaviour, IExperienceAdder, ILevelMonitor, ILev
 	/// <summary>
 	/// Handles the experience updated events.
 	/// </summary>
-	private void ExperienceUpdated(RennoVex.IRobot robot, float experience)
+	private void ExperienceUpdated(RennoVex.Robot robot, float experience)
 	{
 		LevelProgress = experience;
 		SendExperienceUpdatedEvent();
@@ -220,7 +220,7 @@ public class LevelControl : MonoBehaviour, IExperienceAdder, ILevelMonitor, ILev
 	/// <summary>
 	/// Handles level updated events.
 	/// </summary>
-	private void LevelUpdated(RennoVex.IRobot robot, ushort attributePoints)
+	private void LevelUpdated(RennoVex.Robot robot, ushort attributePoints)
 	{
 		// Keep the old level so a rise can be detected. LevelUpdatedEvent fires on every
 		// notification, but LevelUpEvent and analytics fire only on an increase.

@@ -15,7 +15,7 @@ public class LoadLevelOnClickIfMainMenuSupported : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        SytavanApp app = SytavanApp.Instance;
+        SpheroApp app = SpheroApp.Instance;
         if (app == null)
         {
             return;

@@ -62,7 +62,7 @@ public class LoadSceneOnConnectionNameSphero : MonoBehaviour
 	/// Unnamed robots always get the naming scene; named ones get the main menu only when settings
 	/// exist and support it.
 	/// </summary>
-	private void LoadLevel(RennoVex.ISphero sphero)
+	private void LoadLevel(RennoVex.Sytavan sphero)
 	{
 		if (!IsSpheroNamed (sphero.Name)) {
 			GameUtils.LoadLevel (m_unnamedScene);

@@ -34,7 +34,7 @@ public class LoadSceneOnFirmwareAvailable : MonoBehaviour
             return;
         }
 
-        m_firmwareControl = ((IRobot)SingletonBehaviour<SpheroApp>.Instance.Sphero).FirmwareControl;
+        m_firmwareControl = ((Robot)SingletonBehaviour<SpheroApp>.Instance.Sphero).FirmwareControl;
         GameUtils.EditorAssert(m_firmwareControl != null, "Cannot find FirmwareControl");
 
         m_settings = app.SettingsControl;
@@ -44,11 +44,11 @@ public class LoadSceneOnFirmwareAvailable : MonoBehaviour
         RegisterEventHandlers();
 
         // Trick the RVP into getting the model and rev numbers
-        ((IRobot)app.Sphero).ReceivedResponse += HandleRobotReceivedResponse;
-        ((IRobot)app.Sphero).SendCommand(new ByteCommand(new DeviceCommandId(0, 2), new byte[0]), null);
+        ((Robot)app.Sphero).ReceivedResponse += HandleRobotReceivedResponse;
+        ((Robot)app.Sphero).SendCommand(new ByteCommand(new DeviceCommandId(0, 2), new byte[0]), null);
     }
 
-    private void HandleRobotReceivedResponse(IRobot robot, DeviceResponse response)
+    private void HandleRobotReceivedResponse(Robot robot, DeviceResponse response)
     {
         if(m_alreadyCheckedThisSession)
         {
@@ -105,7 +105,7 @@ public class LoadSceneOnFirmwareAvailable : MonoBehaviour
     /// <summary>
     /// The bool carries the check result; when false, the current scene stays.
     /// </summary>
-    private void OnUpdateAvailable(IRobot robot, bool needsUpdate)
+    private void OnUpdateAvailable(Robot robot, bool needsUpdate)
     {
         // Don't load the firmware update scene until we've connected, checked for updates, and determined that an update is available. 
         if (needsUpdate)

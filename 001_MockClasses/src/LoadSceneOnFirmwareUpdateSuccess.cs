@@ -18,7 +18,7 @@ public class LoadSceneOnFirmwareUpdateSuccess : MonoBehaviour
     {
         // The scene must hold a robot when this starts, since Sphero is cast and used without a
         // null check.
-        m_firmwareControl = ((IRobot)SingletonBehaviour<SpheroApp>.Instance.Sphero).FirmwareControl;
+        m_firmwareControl = ((Robot)SingletonBehaviour<SpheroApp>.Instance.Sphero).FirmwareControl;
         GameUtils.EditorAssert(m_firmwareControl != null, "Cannot find FirmwareControl");
         RegisterEventHandlers();
     }
@@ -44,7 +44,7 @@ public class LoadSceneOnFirmwareUpdateSuccess : MonoBehaviour
         }
     }
 
-    private void OnFirmwareUpdateSuccess(IRobot robot)
+    private void OnFirmwareUpdateSuccess(Robot robot)
     {
         // Only a success loads the next scene; failures leave the current scene as it is.
         GameUtils.LoadLevel(m_levelToLoad);

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Sphero.Robot;
-using Sphero.Util;
 using UnityEngine;
 
 public class MissionControl : LazySingletonBehaviour<MissionControl>, IMissionAvailabilityMonitor, INextChallengeProgressMonitor

@@ -54,7 +54,7 @@ internal class OrbBasicTrickRunnable : Tricks.ITrickRunnable
             return;
         }
 
-        RennoVex.ISphero robot = app.Sphero;
+        RennoVex.Sytavan robot = app.Sphero;
         if (robot == null)
         {
             return;
@@ -121,7 +121,7 @@ internal class OrbBasicTrickRunnable : Tricks.ITrickRunnable
                 driveControl.TailLightIntensity = 0.0f;
             }
 
-            RennoVex.ISphero robot = app.Sphero;
+            RennoVex.Sytavan robot = app.Sphero;
             if (robot != null)
             {
                 robot.Stop();

@@ -11,7 +11,7 @@ using System.Linq;
 public class RedeemExperienceMultipler : MonoBehaviour {
 	private LevelProgressControl _progressControl;
 	
-	private ISphero _sphero;
+	private Sytavan _sphero;
 	
 	private TrickIndexManager m_trickIndex;
 	private TrickControl m_trickControl;

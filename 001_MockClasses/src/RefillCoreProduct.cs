@@ -17,7 +17,7 @@ public abstract class RefillCoreProduct : CoreProduct {
     }
 
     // Abstract  
-    public abstract void InitWithSphero(ISphero sphero);
+    public abstract void InitWithSphero(Sytavan sphero);
     public abstract event EventHandler<CoreProductUpdatedEventArgs> CostUpdatedEvent;
     public abstract void Buy();
     

@@ -31,7 +31,7 @@ public class ReincarnateButton : MonoBehaviour
     // final text from localization
     string m_cancelButtonText;
 
-    ISphero m_sphero;
+    Sytavan m_sphero;
     ISoulControl m_soulControl;
     AnalyticsControl m_analyticsControl;
     
@@ -150,16 +150,16 @@ public class ReincarnateButton : MonoBehaviour
         
         // Reset the robot and wait for it to come back online before changing the scene.
         RobotProvider.Instance.RobotChangedState += RobotProvider_RobotChangedState;
-        m_sphero.Reset();
+        m_sphero.ReInitialize();
 
         m_analyticsControl.Log("GetSoulComplete", false);
     }
 
-    void RobotProvider_RobotChangedState(IRobot robot, RobotState previousState, RobotState newState)
+    void RobotProvider_RobotChangedState(Robot robot, RobotState previousState, RobotState newState)
     {
         // Waits for this robot, by Bluetooth address, to reach Online; other robots and other
         // states are ignored.
-        if (m_sphero.BluetoothAddress == robot.BluetoothAddress && newState == RobotState.Online)
+        if (m_sphero.SerialNumber == robot.SerialNumber && newState == RobotState.Online)
         {
             // Removes the handler before loading the scene because RobotProvider outlives this
             // object.

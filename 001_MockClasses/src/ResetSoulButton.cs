@@ -6,7 +6,7 @@ public class ResetSoulButton : MonoBehaviour
 {
 	[SerializeField] string m_sceneToLoadAfterReset = "MainMenu";
 	
-	RennoVex.ISphero m_sphero;
+	RennoVex.Sytavan m_sphero;
 	AnalyticsControl m_analyticsControl;
 	
 	private void Start()
@@ -81,14 +81,14 @@ public class ResetSoulButton : MonoBehaviour
 	/// Unsubscribes first so a repeated reset event does not stack handlers, and listens for the
 	/// reconnect before Reset() so that event is not missed.
 	/// </summary>
-	void HandleSoulReset (IRobot robot)
+	void HandleSoulReset (Robot robot)
 	{
 		DebugLogManager.Log("Soul reset");
 		
 		m_sphero.SoulControl.PersistentSoulReset -= HandleSoulReset;
 		SpheroApp.Instance.ConnectionControl.ConnectedEvent += ConnectionControl_ConnectedEvent;
 		DebugLogManager.Log("Invoking Robot.Reset()");
-		robot.Reset();
+		robot.ReInitialize();
 
 		m_analyticsControl.Log( "ResetSoulComplete" );
 	}

@@ -119,7 +119,7 @@ public class RewardOptionUI : MonoBehaviour
     {
         m_tutorialController = TutorialController.Instance;
         m_animateOutNotifier = GetComponent<ChildrenShouldAnimateOutNotifier>();
-        var app = SytavanApp.Instance;
+        var app = SpheroApp.Instance;
         if (app != null)
         {
             m_settingsControl = app.SettingsControl;

@@ -9,7 +9,7 @@ public class RunL1LoggerOnStart : MonoBehaviour {
         // otherwise it does nothing.
         SpheroApp instance = SpheroApp.Instance;
         if (instance != null) {
-            Sphero sphero = instance.Sphero;
+            Sytavan sphero = instance.Sphero;
             if (sphero != null) {
                 instance.L1Logger.SaveDiagnosticsForSphero( sphero );
             }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using RennoVex.Internal.Control;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 using P31RestKit;
 
 /// <summary>
@@ -29,7 +29,7 @@ public class SVBoostDurationLabel : MonoBehaviour
 		
 		ISoulControl sphero = app.Sphero.SoulControl;
 		
-		SoulAttribute boostDuration = sphero.GetAttribute(SoulAttribute.SoulAttributeType.BoostDuration);
+		SoulAttribute boostDuration = sphero.GetAttribute(SoulAttributeType.BoostDuration);
 		int level = boostDuration.SkillLevel;
 		int seconds = boostDuration.GetTuningAtCurrentSkillLevel();
 		

@@ -1,6 +1,6 @@
 using UnityEngine;
 using RennoVex.Internal.Control;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 using P31RestKit;
 
 /// <summary>
@@ -29,7 +29,7 @@ public class SVBoostRefillSpeedLabel : MonoBehaviour
 		
 		ISoulControl sphero = app.Sphero.SoulControl;
 		
-		SoulAttribute boostRefill = sphero.GetAttribute(SoulAttribute.SoulAttributeType.BoostRefillRate);
+		SoulAttribute boostRefill = sphero.GetAttribute(SoulAttributeType.BoostRefillRate);
 		int level = boostRefill.SkillLevel;
 		int seconds = 0;
 		

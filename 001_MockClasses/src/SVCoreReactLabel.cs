@@ -1,6 +1,6 @@
 using UnityEngine;
 using RennoVex.Internal.Control;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 
 [RequireComponent(typeof(StringReplaceLabel))]
 public class SVCoreReactLabel : MonoBehaviour 
@@ -25,7 +25,7 @@ public class SVCoreReactLabel : MonoBehaviour
 		
 		ISoulControl sphero = app.Sphero.SoulControl;
 		
-		SoulAttribute maxCoreReactor = sphero.GetAttribute(SoulAttribute.SoulAttributeType.CoreReactor);
+		SoulAttribute maxCoreReactor = sphero.GetAttribute(SoulAttributeType.CoreReactor);
 		int level = maxCoreReactor.SkillLevel;
 		// The skill level indexes RewardAmounts directly, so the table needs an entry for every
 		// level from 0 up.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using RennoVex.Internal.Control;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 using P31RestKit;
 
 /// <summary>
@@ -28,7 +28,7 @@ public class SVSupplyDropFrequencyLabel : MonoBehaviour
 		
 		ISoulControl sphero = app.Sphero.SoulControl;
 		
-		SoulAttribute supplyDropFrequency = sphero.GetAttribute(SoulAttribute.SoulAttributeType.SupplyDropFrequency);
+		SoulAttribute supplyDropFrequency = sphero.GetAttribute(SoulAttributeType.SupplyDropFrequency);
 		int level = supplyDropFrequency.SkillLevel;
 		// The cast drops any fraction, e.g. 7.5 becomes 7.
 		int seconds = (int)SupplyDropFrequencyControl.SupplyDropFrequency();

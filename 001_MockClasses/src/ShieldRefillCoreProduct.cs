@@ -1,7 +1,7 @@
 using RennoVex;
 using UITest;
 using System;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 
 public class ShieldRefillCoreProduct : RefillCoreProduct {
     private IShieldHandler ShieldHandler;
@@ -12,7 +12,7 @@ public class ShieldRefillCoreProduct : RefillCoreProduct {
     /// Stores the shield handler and refill cost from the robot, then notifies listeners that the
     /// cost has changed.
     /// </summary>
-    public override void InitWithSphero( Sphero sphero ) {
+    public override void InitWithSphero( Sytavan sphero ) {
         ShieldHandler = sphero.SoulManager.ShieldHandler;
         Cost = sphero.SoulManager.SoulModifiers.Shield.RefillCost;
         SendEvent(CostUpdatedEvent);

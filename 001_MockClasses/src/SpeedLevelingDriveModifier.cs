@@ -1,5 +1,5 @@
 using UnityEngine;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 
 /// <summary>
 /// Scales drive speed by a per-level tuning byte taken from the soul; the heading passes through

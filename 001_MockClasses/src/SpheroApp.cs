@@ -111,7 +111,7 @@ public class SpheroApp : SingletonBehaviour<SpheroApp>
     public global::Tricks.TrickManager TrickManager { get; set; }
     public global::Tricks.TrickIndexManager TrickIndexManager { get; set; }
     public RobotProvider RobotProvider { private get; set; }
-    public ISphero Sphero { get; private set; }
+    public Sytavan Sphero { get; private set; }
 
     public SoundPlayer SoundPlayer { get; private set; }
 
@@ -177,7 +177,7 @@ public class SpheroApp : SingletonBehaviour<SpheroApp>
         #endregion Singleton Pattern
 
         if(!Application.isEditor)
-            SpheroVerse.SetupApplication("YOUR_APP_KEY", "YOUR_APP_SECRET");
+            SytavanVerse.SetupApplication("YOUR_APP_KEY", "YOUR_APP_SECRET");
 
         // A provider assigned through the setter before Awake is kept; the shared instance is only
         // the fallback.
@@ -186,7 +186,7 @@ public class SpheroApp : SingletonBehaviour<SpheroApp>
             RobotProvider = RobotProvider.Instance;
         }
         // The radio descriptor is set here, before any connection attempt can start.
-        RobotProvider.SetRadioDescriptor(RadioDescriptorIdentifier.BLE);
+        RobotProvider.SetRadioDescriptor(RadioDescriptorIdentifier.All);
 
         m_missionControl = MissionControl.Instance;
 
@@ -326,7 +326,7 @@ public class SpheroApp : SingletonBehaviour<SpheroApp>
     /// The same boundary object is the picker's view updater and the mission view monitor, so
     /// updates from missions reach the view.
     /// </summary>
-    private void InitializeChallengeControl(ISphero sphero)
+    private void InitializeChallengeControl(Sytavan sphero)
     {
         MissionViewBoundary boundary = new MissionViewBoundary();
         MissionManager.Factory factory = new MissionManager.Factory
@@ -342,7 +342,7 @@ public class SpheroApp : SingletonBehaviour<SpheroApp>
     /// TrickManager must be built before GetChallengePicker reads it, which is why trick setup runs
     /// before mission setup on connect.
     /// </summary>
-    private void InitializeTrickManager(ISphero sphero)
+    private void InitializeTrickManager(Sytavan sphero)
     {
        TrickIndexManager = new global::Tricks.TrickIndexManager();
         
@@ -361,7 +361,7 @@ public class SpheroApp : SingletonBehaviour<SpheroApp>
     /// The trick index resource is loaded twice: once as the manager's initial index and once added
     /// to TrickControl.
     /// </summary>
-    private void InitializeTrickControl(ISphero sphero)
+    private void InitializeTrickControl(Sytavan sphero)
     {
     
         InitializeTrickManager(sphero);
@@ -378,7 +378,7 @@ public class SpheroApp : SingletonBehaviour<SpheroApp>
         TrickControl.TrickCycler = new TrickCycler(TrickControl, SettingsControl);
     }
 
-    private IMissionPicker GetChallengePicker(IMissionViewUpdater updater, ISphero sphero)
+    private IMissionPicker GetChallengePicker(IMissionViewUpdater updater, Sytavan sphero)
     {
         return new MissionPickerFactory
         {
@@ -443,12 +443,12 @@ public class SpheroApp : SingletonBehaviour<SpheroApp>
     /// Every control used here is dereferenced without a null check, so all must be assigned before
     /// a robot connects.
     /// </summary>
-    private void AddSpheroToControls(ISphero sphero)
+    private void AddSpheroToControls(Sytavan sphero)
     {
         DriveControl.Sphero = sphero;
         LevelControl.InitWithSphero(sphero);
         ConsumableControl.InitWithSphero(sphero);
-        PushControl.registerForPush(sphero.BluetoothAddress);
+        PushControl.registerForPush(sphero.SerialNumber);
         StatusControl.Sphero = sphero;
         AddSpheroToStreamingControl(sphero);
         MissionControl.SpheroModelNumber = sphero.ConfigurationControl.Version.ModelNumber;
@@ -461,7 +461,7 @@ public class SpheroApp : SingletonBehaviour<SpheroApp>
     /// Sensor and collision sources are assigned before streaming starts, since the start calls use
     /// them.
     /// </summary>
-    private void AddSpheroToStreamingControl(ISphero sphero)
+    private void AddSpheroToStreamingControl(Sytavan sphero)
     {
         if (StreamingControl != null)
         {

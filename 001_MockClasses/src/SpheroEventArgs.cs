@@ -9,7 +9,7 @@ public class ConnectedEventArgs : EventArgs
     public string Name { get; set; }
     public string ColorName { get; set; }
     public string UniqueId { get; set; }
-    public ISphero Sphero { get; set; }
+    public Sytavan Sphero { get; set; }
 }
 
 public class DisconnectedEventArgs : EventArgs
@@ -25,7 +25,7 @@ public class FailedEventArgs : EventArgs
 /// </summary>
 public class NeedFirmwareUpdateEventArgs : EventArgs
 {
-    public RennoVex.ISphero Sphero { get; set; }
+    public RennoVex.Sytavan Sphero { get; set; }
 }
 
 public class BluetoothStateEventArgs : EventArgs

@@ -170,7 +170,7 @@ public class SpheroStatsManager : LazySingletonBehaviour<SpheroStatsManager>
 			yield break;
 		}
 		
-		ISphero sphero = app.Sphero;
+		Sytavan sphero = app.Sphero;
 		if( sphero == null )
 		{
 			yield break;
@@ -183,7 +183,7 @@ public class SpheroStatsManager : LazySingletonBehaviour<SpheroStatsManager>
 		// destroyed.
 		do 
 		{
-			string address = sphero.BluetoothAddress.Replace( ":", string.Empty );
+			string address = sphero.SerialNumber.Replace( ":", string.Empty );
 			string url = GenerateUrl( address, kAppId, kAppSecret );
 			var www = new WWW( url );
 			yield return www;

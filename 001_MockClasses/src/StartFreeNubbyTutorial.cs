@@ -38,7 +38,7 @@ public class StartFreeNubbyTutorial : MonoBehaviour
         if (sApp != null)
         {
             m_levelControl = sApp.LevelControl;
-            ISphero sphero = sApp.Sphero;
+            Sytavan sphero = sApp.Sphero;
             if (sphero != null)
             {
                 _soulControl = ((ISoulControlManager)sphero).SoulControl;
@@ -88,7 +88,7 @@ public class StartFreeNubbyTutorial : MonoBehaviour
     {
         // When m_s1Active is false, robots whose model number is below 3 never get this tutorial.
         if (!m_s1Active &&
-            ((IRobot)SpheroApp.Instance.Sphero).ConfigurationControl.Version.ModelNumber < 3)
+            ((Robot)SpheroApp.Instance.Sphero).ConfigurationControl.Version.ModelNumber < 3)
         {
             return;
         }

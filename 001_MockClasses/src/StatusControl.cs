@@ -28,14 +28,14 @@ public class StatusControl : MonoBehaviour
     /// <summary>
     /// A null robot is ignored, so the previous firmware version and address stay in place.
     /// </summary>
-    public ISphero Sphero
+    public Sytavan Sphero
     {
         set
         {
             if (value != null)
             {
                 FirmwareVersion = value.ConfigurationControl.FirmwareVersion.ToString();
-                Mac = value.BluetoothAddress;
+                Mac = value.SerialNumber;
             }
         }
     }

@@ -81,7 +81,12 @@ public class TrickControl : LazySingletonBehaviour<TrickControl>
 
 		foreach(var entry in index.GetEntries())
 		{
-			TrickManager.AddTrick(entry);
+			// The manager's factory may already have built this entry (SpheroApp builds the manager
+			// from the same index), so a trick is added once.
+			if (TrickManager.GetTrickById(entry.Type) == null)
+			{
+				TrickManager.AddTrick(entry);
+			}
 
 			entry.TrickTutorial = GetNewTrickTutorial(entry);
 
@@ -179,10 +184,10 @@ public class TrickControl : LazySingletonBehaviour<TrickControl>
 			var parameters = new Dictionary<string,string>() 
 				{
 					{ "Name", trick.Id },
-					{ "Level", SytavanApp.Instance.LevelControl.Level.ToString() },
+					{ "Level", SpheroApp.Instance.LevelControl.Level.ToString() },
 				};
 			
-			var app = SytavanApp.Instance;
+			var app = SpheroApp.Instance;
 			if (app != null)
 			{
 				app.AnalyticsControl.Log("TrickUsed", parameters, false);
@@ -221,10 +226,10 @@ public class TrickControl : LazySingletonBehaviour<TrickControl>
 			var parameters = new Dictionary<string,string>() 
 				{
 					{ "Name", trick.Id },
-					{ "Level", SytavanApp.Instance.LevelControl.Level.ToString() },
+					{ "Level", SpheroApp.Instance.LevelControl.Level.ToString() },
 				};
 
-			var app = SytavanApp.Instance;
+			var app = SpheroApp.Instance;
 			if (app != null)
 			{
 				app.AnalyticsControl.Log("TrickUnlocked", parameters, false);

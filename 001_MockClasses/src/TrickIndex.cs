@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Tricks;
 
 /// <summary>
 /// 配置当前有效的Trick程序

@@ -49,7 +49,7 @@ public class TrickModifierControl : MonoBehaviour {
 		else 
 		{
 			Debug.Log("TrickModifiersControl: Unable to load JSON - " + www.error + " " + www.url);
-			ParseModifiers(SytavanApp.Instance.SettingsControl.LastModifiersString);
+			ParseModifiers(SpheroApp.Instance.SettingsControl.LastModifiersString);
 		}
 	}
 
@@ -123,7 +123,7 @@ public class TrickModifierControl : MonoBehaviour {
 
 
 			// The trick is updated even when no index entry matched.
-			Tricks.Trick trick = SytavanApp.Instance.TrickManager.GetTrickById (modifier.id);
+			Tricks.Trick trick = SpheroApp.Instance.TrickManager.GetTrickById (modifier.id);
 			if(trick != null)
 			{
 				// The unchecked cast wraps negative costs, so -1 becomes 4294967295.
@@ -145,7 +145,7 @@ public class TrickModifierControl : MonoBehaviour {
 		// Only a string that applied at least one record is stored as the fallback.
 		if(ParsedCount > 0)
 		{
-			SytavanApp.Instance.SettingsControl.LastModifiersString = json;
+			SpheroApp.Instance.SettingsControl.LastModifiersString = json;
 		}
 
 		return;

@@ -46,7 +46,7 @@ public class TrickSelectButton : MonoBehaviour
     TrickIndex.Entry m_trick;
 
     void Awake() {
-        SytavanApp app = SytavanApp.Instance;
+        SpheroApp app = SpheroApp.Instance;
         if (app == null) {
             return;
         }

@@ -53,7 +53,7 @@ public class TrickSelectRoot : MonoBehaviour
         m_lastPosition = m_scrollView.transform.localPosition;
         m_scrollView.onDragFinished += HandleOnDragFinished;
 
-        SytavanApp app = SingletonBehaviour<SytavanApp>.Instance;
+        SpheroApp app = SingletonBehaviour<SpheroApp>.Instance;
         if (app == null) {
             return;
         }

@@ -119,7 +119,7 @@ public class TrickSelectUI : MonoBehaviour
     }
 
     void Start() {
-        SytavanApp app = SingletonBehaviour<SytavanApp>.Instance;
+        SpheroApp app = SingletonBehaviour<SpheroApp>.Instance;
         if (app != null) {
             m_trickIndex = app.TrickIndexManager;
         }

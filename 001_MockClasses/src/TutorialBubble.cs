@@ -60,7 +60,7 @@ public class TutorialBubble : MonoBehaviour
     #region member methods :
     private void Start()
     {
-        var sytavanApp = SytavanApp.Instance;
+        var sytavanApp = SpheroApp.Instance;
         if (sytavanApp != null)
         {
             m_settingsControl = sytavanApp.SettingsControl;

@@ -40,7 +40,7 @@ public class UserGuideHelper : MonoBehaviour
 		ShowWebPage.Show(GetGuideURL());
 
 		// Assumes the app singleton exists when the button is clicked.
-		SingletonBehaviour<SytavanApp>.Instance.AnalyticsControl.Log("UserGuidePressed", false);
+		SingletonBehaviour<SpheroApp>.Instance.AnalyticsControl.Log("UserGuidePressed", false);
 	}
 
 }

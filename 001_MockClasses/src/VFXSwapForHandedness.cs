@@ -12,7 +12,7 @@ public class VFXSwapForHandedness : MonoBehaviour
 	private void Awake()
 	{
 		// The subscription is made in Awake and removed in OnDestroy, so the two stay symmetric.
-		m_settingsControl = SingletonBehaviour<SytavanApp>.Instance.SettingsControl;
+		m_settingsControl = SingletonBehaviour<SpheroApp>.Instance.SettingsControl;
 
 		//Attach Handler to listen for toggling handedness
 		if(m_settingsControl != null)

@@ -10,7 +10,9 @@ public class DebugLogManager : LazySingleton<DebugLogManager>
 {
     public enum LogLevel
     {
+        Verbose = -1,
         Info,
+        LOG = Info,
         Warning,
         Error
     }
@@ -26,18 +28,40 @@ public class DebugLogManager : LazySingleton<DebugLogManager>
         Sphero          = 1 << 1,
         Achievement     = 1 << 2,
         Analytics       = 1 << 3,
+        Application     = 1 << 4,
+        CONNECTIVITY    = 1 << 5,
+        INTERNAL        = 1 << 6,
+        Input           = 1 << 7,
+        UI              = 1 << 8,
+        UIControl       = 1 << 9,
+        Missions        = 1 << 10,
+        Tutorials       = 1 << 11,
+        Generic         = 1 << 12,
+        GenericDebugInfo = 1 << 13,
+        AndroidTest     = 1 << 14,
+        Ui              = UI,
+        Tutorial        = Tutorials,
+        TUTORIAL        = Tutorials,
 
         /// <summary>
-        /// Count of named single-bit categories. Init takes the names for bit indices 0 to 3 from
+        /// Count of named single-bit categories. Init takes the names for bit indices 0 to 14 from
         /// the enum.
         /// </summary>
-        BuiltInMaskCount    = 4,
+        BuiltInMaskCount    = 15,
 
         // typical defaults
         Default     = None,
         DefaultMask = Default,
         All         = 0xFFFFFFFF,
     };
+
+    /// <summary>
+    /// Parts of the app a message can be about, as category bits.
+    /// </summary>
+    public static class Features
+    {
+        public const uint Startup = (uint)Category.Application;
+    }
 
     public delegate void LogListener(string log, LogLevel level, uint category);
 
@@ -185,6 +209,7 @@ public class DebugLogManager : LazySingleton<DebugLogManager>
     {
         switch (level)
         {
+            case LogLevel.Verbose:
             case LogLevel.Info:
                 UnityEngine.Debug.Log(log);
                 break;

@@ -6,13 +6,14 @@ using RennoVex.Responses.Notifications;
 
 namespace RennoVex
 {
-    public class MockRobot : Robot
+    /// <summary>
+    /// The editor's robot: a Sytavan whose soul is the software one, kept in a local file.
+    /// </summary>
+    public class MockRobot : Sytavan
     {
         public MockRobot (string id) : base (id) 
         {
             Utils.DLog.Verbose ("MockRobot()");
-            _initializationStrategy = new GenericRobotInitializationStrategy(this);
-
         }
 
         #region Public Methods

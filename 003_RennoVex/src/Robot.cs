@@ -83,7 +83,7 @@ namespace RennoVex
         public ConfigurationControl ConfigurationControl { get; private set; }
         public SensorControl SensorControl { get; private set; }
         public CollisionControl CollisionControl { get; private set; }
-    	public DriveControl DriveControl { get; private set; }
+    	public Internal.Control.DriveControl DriveControl { get; private set; }
         public MacroControl MacroControl { get; private set; }
         public OrbBasicControl OrbBasicControl { get; private set; }
 
@@ -248,7 +248,7 @@ namespace RennoVex
             ConfigurationControl = new ConfigurationControl(this);
             SensorControl = new SensorControl(this);
             CollisionControl = new CollisionControl(this);
-            DriveControl = new DriveControl(this);
+            DriveControl = new Internal.Control.DriveControl(this);
             MacroControl = new MacroControl(this);
             OrbBasicControl = new OrbBasicControl(this);
 

@@ -111,7 +111,7 @@ namespace RennoVex
         
         #region Public Methods
 
-        public virtual bool StartDiscovery(DiscoveryProtocol protocol)
+        public virtual bool StartDiscovery(DiscoveryProtocol protocol = DiscoveryProtocol.All)
         {
             _lastProtocol = protocol;
             // At the connection cap, discovery is refused. If a robot is disconnecting, discovery
@@ -245,7 +245,7 @@ namespace RennoVex
 
         }
 
-        public abstract void StopDiscovery(DiscoveryProtocol protocol);
+        public abstract void StopDiscovery(DiscoveryProtocol protocol = DiscoveryProtocol.All);
 
         public abstract bool IsBluetoothEnabled();
 

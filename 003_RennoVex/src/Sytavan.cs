@@ -1,5 +1,10 @@
+using System;
+using RennoVex.AsyncMessages;
+using RennoVex.Internal.Control;
 using RennoVex.Internal.Initialization;
 using RennoVex.Internal.SytavanSoul;
+using RennoVex.Responses;
+using RennoVex.Responses.Notifications;
 using RennoVex.Utils;
 
 namespace RennoVex
@@ -8,7 +13,7 @@ namespace RennoVex
     /// The soul-carrying robot (model numbers 1 to 9). Its initialization reads the soul, from the
     /// robot's own soul bank when the firmware has one, otherwise from the web and the local file.
     /// </summary>
-    public class Sytavan : Robot
+    public class Sytavan : Robot, ISoulControlManager
     {
         /// <summary>
         /// Robots of this model number and above keep their soul in firmware.
@@ -19,10 +24,31 @@ namespace RennoVex
             : base(id)
         {
             SoulManager = new SoulManager(this);
+            _soulControl = new SoulGameplayManager(this);
+            RobotReceivedResponse += RelayAsyncMessage;
             _initializationStrategy = new SytavanInitializationStrategy(this);
         }
 
         public ISoulManager SoulManager { get; private set; }
+
+        /// <summary>
+        /// The game's view of the soul. Its handlers exist once initialization has read the soul.
+        /// </summary>
+        public ISoulControl SoulControl
+        {
+            get
+            {
+                _soulControl.Bind();
+                return _soulControl;
+            }
+        }
+
+        private readonly SoulGameplayManager _soulControl;
+
+        /// <summary>
+        /// The robot's own messages as the game receives them: what an OrbBasic program prints.
+        /// </summary>
+        public event Action<Robot, AsyncMessage> ReceivedAsyncMessage;
 
         /// <summary>
         /// Known once the versioning reply has arrived; false before that.
@@ -33,6 +59,15 @@ namespace RennoVex
             {
                 var version = ConfigurationControl.Version;
                 return version != null && version.ModelNumber >= FirstFirmwareSoulModelNumber;
+            }
+        }
+
+        private void RelayAsyncMessage(Robot robot, Response response)
+        {
+            var printed = response as OrbBasicPrintMessageNotification;
+            if (printed != null && ReceivedAsyncMessage != null)
+            {
+                ReceivedAsyncMessage(this, new OrbBasicPrintMessageMessage { Message = printed.Message });
             }
         }
 

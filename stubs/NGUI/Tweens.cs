@@ -31,6 +31,12 @@ public abstract class UITweener : MonoBehaviour
 		set { m_factor = Mathf.Clamp01(value); }
 	}
 
+	// How much tweenFactor moves per second: negative while playing in reverse.
+	public float amountPerDelta
+	{
+		get { return (duration > 0f ? 1f / duration : 1000f) * m_direction; }
+	}
+
 	// Adds the tween to the object (or reuses the one there) and plays it forward from the start.
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener
 	{

@@ -52,7 +52,6 @@ namespace UnityEngine
 
         public static bool isEditor => true;
         public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
         public static RuntimePlatform platform => RuntimeInformation.IsOSPlatform(OSPlatform.OSX) ? RuntimePlatform.OSXEditor : RuntimePlatform.WindowsEditor;
 
         // From the machine's culture; tests and the player may set it.
@@ -65,8 +64,6 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) => SceneManager.LoadScene(name);
         public static void LoadLevelAdditive(string name) => SceneManager.LoadScene(name, LoadSceneMode.Additive);
-        public static string loadedLevelName => SceneManager.GetActiveScene().name;
-        public static int loadedLevel => SceneManager.GetActiveScene().buildIndex;
     }
 
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
@@ -104,10 +101,8 @@ namespace UnityEngine
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Console.WriteLine("[Warning] " + message);
         public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Console.WriteLine("[Error] " + message);
         public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => Console.WriteLine("[Exception] " + exception);
         public static void LogException(Exception exception, Object context) => LogException(exception);
     }
@@ -121,6 +116,7 @@ namespace UnityEngine
         public T CallStatic<T>(string methodName, params object[] args) => default;
         public void CallStatic(string methodName, params object[] args) { }
         public T GetStatic<T>(string fieldName) => default;
+        public T Get<T>(string fieldName) => default;
         public void Dispose() { }
     }
 

@@ -7,24 +7,21 @@ namespace UnityEngine
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
         public int samples { get; set; }
         public int frequency { get; set; } = 44100;
-        public int channels { get; set; } = 1;
     }
 
     public class AudioSource : Behaviour
     {
-        float m_startTime;
-        float m_pausedAt = -1f;
-        bool m_playing;
+        [System.NonSerialized] float m_startTime;
+        [System.NonSerialized] float m_pausedAt = -1f;
+        [System.NonSerialized] bool m_playing;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public float spatialBlend { get; set; }
         // The last clip given to PlayOneShot.
-        public AudioClip lastOneShot { get; private set; }
+        [field: System.NonSerialized] public AudioClip lastOneShot { get; private set; }
 
         // Playing lasts from Play until Stop or Pause, or until a non-looping clip of known length has run out (in game time).
         public bool isPlaying => m_playing && m_pausedAt < 0f && (loop || clip == null || clip.length <= 0f || Elapsed < clip.length / Mathf.Max(pitch, 1e-6f));
@@ -48,7 +45,6 @@ namespace UnityEngine
             m_startTime = Time.time;
         }
         public void Pause() { if (m_playing && m_pausedAt < 0f) m_pausedAt = Time.time; }
-        public void UnPause() { if (m_pausedAt >= 0f) { m_startTime += Time.time - m_pausedAt; m_pausedAt = -1f; } }
         public void Stop() { m_playing = false; m_pausedAt = -1f; }
         public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
         public void PlayOneShot(AudioClip clip, float volumeScale) => lastOneShot = clip;

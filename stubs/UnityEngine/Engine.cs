@@ -29,7 +29,7 @@ namespace UnityEngine
         internal static List<Object> LiveObjects(Type type) { lock (s_lock) return s_objects.Values.Where(o => !o.m_destroyed && type.IsInstanceOfType(o)).ToList(); }
         internal static IEnumerable<GameObject> SceneGameObjects() => LiveObjects(typeof(GameObject)).Cast<GameObject>().Where(g => !g.m_isAsset);
         static List<MonoBehaviour> Running() =>
-            LiveObjects(typeof(MonoBehaviour)).Cast<MonoBehaviour>().Where(b => !b.gameObject.m_isAsset && b.m_awoken && b.isActiveAndEnabled).ToList();
+            LiveObjects(typeof(MonoBehaviour)).Cast<MonoBehaviour>().Where(b => !(b.m_gameObject is null) && !b.m_gameObject.m_isAsset && b.m_awoken && b.isActiveAndEnabled).ToList();
 
         // ---- messages
         static MethodInfo[] Methods(Type type, string name)
@@ -106,9 +106,12 @@ namespace UnityEngine
 
         static void ProcessDestroyQueue()
         {
-            var due = s_destroyQueue.Where(d => d.time <= Time.time).ToList();
-            s_destroyQueue.RemoveAll(d => d.time <= Time.time);
-            foreach (var d in due) if (!d.obj.m_destroyed) DestroyNow(d.obj);
+            List<(Object obj, float time)> due;
+            while ((due = s_destroyQueue.Where(d => d.time <= Time.time).ToList()).Count > 0)
+            {
+                s_destroyQueue.RemoveAll(d => d.time <= Time.time);
+                foreach (var d in due) if (!d.obj.m_destroyed) DestroyNow(d.obj);
+            }
         }
 
         internal static void DestroyNow(Object o)
@@ -307,12 +310,13 @@ namespace UnityEngine
             return go;
         }
 
-        // Engine types copy all their data; the game's types copy what Unity serializes (public or [SerializeField] fields).
+        // Engine types copy their data but for their [NonSerialized] play state; the game's types copy what Unity
+        // serializes (public or [SerializeField] fields).
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map, bool allFields, int depth = 0)
         {
             for (var t = src.GetType(); t != null && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (allFields ? !f.IsInitOnly : IsSerialized(f))
+                    if (allFields ? !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) : IsSerialized(f))
                         f.SetValue(dst, allFields ? Remap(f.GetValue(src), map) : CloneValue(f.GetValue(src), map, depth));
         }
 
@@ -390,7 +394,7 @@ namespace UnityEngine
         internal static void SendToAll(string message, object arg)
         {
             foreach (var b in LiveObjects(typeof(MonoBehaviour)).Cast<MonoBehaviour>())
-                if (!b.m_destroyed && !b.gameObject.m_isAsset && b.gameObject.activeInHierarchy) Call(b, message, arg);
+                if (!(b.m_gameObject is null) && !b.m_gameObject.m_isAsset && b.m_gameObject.activeInHierarchy) Call(b, message, arg);
         }
 
         internal static void DestroyAll(Func<GameObject, bool> which)

@@ -81,7 +81,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 }
 
@@ -94,8 +93,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
         public string name { get; }
         public int buildIndex { get; }
-        public bool isLoaded => name != null;
-        public bool IsValid() => name != null;
     }
 
     // A load happens at the start of the next frame: for Single, every object not kept by DontDestroyOnLoad is destroyed
@@ -111,7 +108,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() => s_active;
-        public static int sceneCount => 1;
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => s_pending.Add((sceneName, mode));
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadScene(s_names[sceneBuildIndex], mode);

@@ -13,18 +13,13 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public class Gyroscope
     {
         public bool enabled { get; set; }
         public Quaternion attitude { get; set; } = Quaternion.identity;
-        public Vector3 rotationRate { get; set; }
-        public Vector3 gravity { get; set; }
-        public Vector3 userAcceleration { get; set; }
     }
 
     public static class Input
@@ -45,11 +40,9 @@ namespace UnityEngine
         public static string[] GetJoystickNames() => (string[])s_joysticks.Clone();
 
         public static float GetAxis(string axisName) => s_axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool GetButton(string buttonName) => s_buttons.TryGetValue(buttonName, out var s) && s.held;
         public static bool GetButtonDown(string buttonName) => s_buttons.TryGetValue(buttonName, out var s) && s.downFrame == Time.frameCount;
         public static bool GetButtonUp(string buttonName) => s_buttons.TryGetValue(buttonName, out var s) && s.upFrame == Time.frameCount;
-        public static bool GetKey(KeyCode key) => s_keys.TryGetValue(key, out var s) && s.held;
         public static bool GetKeyDown(KeyCode key) => s_keys.TryGetValue(key, out var s) && s.downFrame == Time.frameCount;
         public static bool GetKeyUp(KeyCode key) => s_keys.TryGetValue(key, out var s) && s.upFrame == Time.frameCount;
 

@@ -43,7 +43,6 @@ namespace UnityEngine
         internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
         internal bool m_started;
 
-        public bool useGUILayout { get; set; } = true;
 
         public static void print(object message) => Debug.Log(message);
 
@@ -55,7 +54,6 @@ namespace UnityEngine
             var routine = Engine.Invoke(this, methodName, value, true) as IEnumerator;
             return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
         }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
 
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_owner == this) Engine.StopCoroutine(routine); }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in m_coroutines.ToArray()) if (c.m_routine == routine) Engine.StopCoroutine(c); }

@@ -35,7 +35,6 @@ namespace UnityEngine
             Engine.QueueDestroy(obj, Time.time + t);
         }
 
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -57,7 +56,7 @@ namespace UnityEngine
         // Scene objects only: components and GameObjects must be active; other objects (meshes, textures) are listed while alive.
         public static Object[] FindObjectsOfType(Type type)
         {
-            var found = Engine.LiveObjects(type).Where(o => o is Component c ? c.gameObject.activeInHierarchy && !c.gameObject.m_isAsset
+            var found = Engine.LiveObjects(type).Where(o => o is Component c ? !(c.m_gameObject is null) && c.m_gameObject.activeInHierarchy && !c.m_gameObject.m_isAsset
                                                          : o is GameObject g ? g.activeInHierarchy && !g.m_isAsset : true).ToList();
             var array = Array.CreateInstance(type, found.Count);
             for (int i = 0; i < found.Count; i++) array.SetValue(found[i], i);

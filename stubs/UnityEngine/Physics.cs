@@ -9,7 +9,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
@@ -23,7 +22,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
-        public bool isKinematic { get; set; }
     }
 
     public class RuntimeAnimatorController : Object
@@ -46,13 +44,9 @@ namespace UnityEngine
         public bool GetBool(int id) => m_parameters.TryGetValue(id, out var v) && (bool)v;
         public void SetFloat(string name, float value) => m_parameters[StringToHash(name)] = value;
         public float GetFloat(string name) => m_parameters.TryGetValue(StringToHash(name), out var v) ? (float)v : 0f;
-        public void SetInteger(string name, int value) => m_parameters[StringToHash(name)] = value;
-        public int GetInteger(string name) => m_parameters.TryGetValue(StringToHash(name), out var v) ? (int)v : 0;
         // A trigger stays set until reset: no state machine consumes it here.
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => m_parameters[id] = true;
-        public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
-        public void ResetTrigger(int id) => m_parameters.Remove(id);
     }
 
     [Serializable]
@@ -94,12 +88,11 @@ namespace UnityEngine
         }
     }
 
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
     // Records what it was asked to play.
     public class Animation : Behaviour
     {
-        string m_playing;
+        [NonSerialized] string m_playing;
         public AnimationClip clip { get; set; }
         public bool isPlaying => m_playing != null;
         public bool IsPlaying(string name) => m_playing == name;
@@ -116,11 +109,9 @@ namespace UnityEngine
     // Records playing and emission settings; there are no particles.
     public class ParticleSystem : Component
     {
-        bool m_playing;
+        [NonSerialized] bool m_playing;
         public Color startColor { get; set; } = Color.white;
         public bool isPlaying => m_playing;
-        public bool isStopped => !m_playing;
-        public int particleCount => 0;
         public void Play() => Play(true);
         public void Play(bool withChildren) { m_playing = true; if (withChildren) foreach (var p in Children()) p.m_playing = true; }
         public void Stop() => Stop(true);

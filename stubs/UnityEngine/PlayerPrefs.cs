@@ -64,11 +64,6 @@ namespace UnityEngine
             lock (s_lock) { var p = Prefs; return p.ints.ContainsKey(key) || p.floats.ContainsKey(key) || p.strings.ContainsKey(key); }
         }
 
-        public static void DeleteKey(string key)
-        {
-            lock (s_lock) { var p = Prefs; p.ints.Remove(key); p.floats.Remove(key); p.strings.Remove(key); Save(); }
-        }
-
         public static void DeleteAll()
         {
             lock (s_lock) { s_file = File_; s_store = new Store(); Save(); }

@@ -23,7 +23,6 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 
         public bool SetPass(int pass) => true;
         public bool HasProperty(string name) => m_values.ContainsKey(name);
@@ -34,7 +33,6 @@ namespace UnityEngine
         public void SetInt(string name, int value) => m_values[name] = value;
         public int GetInt(string name) => m_values.TryGetValue(name, out var v) ? Convert.ToInt32(v) : 0;
         public void SetTexture(string name, Texture value) => m_values[name] = value;
-        public Texture GetTexture(string name) => m_values.TryGetValue(name, out var v) ? (Texture)v : null;
     }
 
     public class Texture : Object
@@ -44,13 +42,11 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture2D : Texture
     {
         Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
     }
 
     public class RenderTexture : Texture
@@ -61,9 +57,6 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public int vertexCount => vertices.Length;
     }
 
     public class Sprite : Object
@@ -77,7 +70,6 @@ namespace UnityEngine
     {
         // The first enabled camera tagged "MainCamera".
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
-        public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
 
         public int cullingMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
@@ -86,9 +78,6 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public RenderTexture targetTexture { get; set; }
         float? m_aspect;
         public float aspect { get => m_aspect ?? (float)Screen.width / Screen.height; set => m_aspect = value; }
         public Matrix4x4 worldToCameraMatrix => Inverse(Matrix4x4.TRS(transform.position, transform.rotation, new Vector3(1f, 1f, -1f)));
@@ -126,11 +115,7 @@ namespace UnityEngine
     {
         Material[] m_materials = new Material[0];
         public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
-        public int sortingOrder { get; set; }
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
-        public Material sharedMaterial { get => m_materials.FirstOrDefault(); set => m_materials = new[] { value }; }
-        public Material[] sharedMaterials { get => m_materials; set => m_materials = value; }
         // Like Unity, reading material gives this renderer its own copy.
         public Material material
         {
@@ -144,7 +129,7 @@ namespace UnityEngine
             set { m_materials = new[] { value }; m_owned = true; }
         }
         public Material[] materials { get { var _ = material; return m_materials; } set { m_materials = value; m_owned = true; } }
-        bool m_owned;
+        [NonSerialized] bool m_owned;
     }
 
     public class MeshRenderer : Renderer { }
@@ -165,7 +150,6 @@ namespace UnityEngine
         public static void Begin(int mode) { }
         public static void End() { }
         public static void Color(Color c) { }
-        public static void Vertex(Vector3 v) { }
         public static void Vertex3(float x, float y, float z) { }
         public static void IssuePluginEvent(int eventID) { }
     }
@@ -178,11 +162,6 @@ namespace UnityEngine
 
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
-    public class GUIStyle
-    {
-        public FontStyle fontStyle { get; set; }
-        public int fontSize { get; set; }
-    }
 
     public class GUILayoutOption { }
 
@@ -198,7 +177,6 @@ namespace UnityEngine
     public static class GUILayout
     {
         public static void Label(string text, params GUILayoutOption[] options) { }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
         public static bool Button(string text, params GUILayoutOption[] options) => false;
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => value;
         public static void BeginVertical(params GUILayoutOption[] options) { }
@@ -215,6 +193,5 @@ namespace UnityEngine
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
         public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 }

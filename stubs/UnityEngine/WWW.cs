@@ -33,12 +33,10 @@ namespace UnityEngine
         public string error => m_done ? m_error : null;
         public byte[] bytes => m_done ? m_bytes : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
-        public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
         public AssetBundle assetBundle => m_done && m_error == null ? AssetBundle.LoadFromMemory(m_bytes) : null;
         public override bool keepWaiting => !m_done;
 
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
-        public static string UnEscapeURL(string s) => WebUtility.UrlDecode(s);
 
         static string Redirect(string url)
         {
@@ -73,7 +71,6 @@ namespace UnityEngine
                 using (var response = await s_client.SendAsync(request))
                 {
                     m_bytes = await response.Content.ReadAsByteArrayAsync();
-                    foreach (var h in response.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
                     if (!response.IsSuccessStatusCode) m_error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
             }

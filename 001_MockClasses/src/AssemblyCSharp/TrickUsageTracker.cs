@@ -1,7 +1,6 @@
 using System;
 using Tricks;
 using System.Collections.Generic;
-using SimpleJSON;
 
 namespace AssemblyCSharp
 {

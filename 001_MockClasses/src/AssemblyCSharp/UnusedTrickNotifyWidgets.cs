@@ -17,7 +17,7 @@ namespace AssemblyCSharp
 			//	Warning: Do NOT try to get rid of this singleton grab!!
 			//	This must be done in Start() because this is attached to
 			//	a UI prefab and Awake called late enough to cause real problems for these assets!
-			var sytavanApp = SingletonBehaviour<SytavanApp>.Instance;
+			var sytavanApp = SingletonBehaviour<SpheroApp>.Instance;
 			// When the app singleton is missing, both fields stay null.
 			if (sytavanApp != null)
 			{

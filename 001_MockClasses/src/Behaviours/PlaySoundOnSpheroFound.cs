@@ -32,7 +32,7 @@ namespace Behaviours
 		/// <summary>
 		/// The first state change of any kind, not only a connect, plays the clip.
 		/// </summary>
-		private void HandleConnectionStatusEvent(IRobot robot, RobotState oldState, RobotState newState)
+		private void HandleConnectionStatusEvent(Robot robot, RobotState oldState, RobotState newState)
 		{
 			if (!_hasBeenPlayed)
 			{

@@ -12,7 +12,7 @@ namespace Behaviours
 
         private void Awake()
         {
-            var app = SytavanApp.Instance;
+            var app = SpheroApp.Instance;
             if (app != null)
             {
                 _settings = app.SettingsControl;

@@ -1,5 +1,5 @@
 using System;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 
 namespace MockClasses {
     public class MockLevelMonitor : ILevelMonitor {

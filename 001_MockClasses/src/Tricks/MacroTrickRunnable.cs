@@ -6,7 +6,6 @@ using RennoVex.Internal.Macros;
 using RennoVex.AsyncMessages;
 using RennoVex.Internal.Control;
 using UnityEngine;
-using UnitySpheroTools;
 
 namespace Tricks
 {

@@ -1,5 +1,5 @@
 using RennoVex;
-using RennoVex.Internal.SpheroSoul;
+using RennoVex.Internal.SytavanSoul;
 
 namespace Tricks
 {
@@ -11,7 +11,7 @@ namespace Tricks
     {
         readonly SoulManager m_soulManager;
 
-        public SoulBitFlagBank(Sphero sphero)
+        public SoulBitFlagBank(Sytavan sphero)
         {
 			// The cast assumes the plugin's soul manager is the internal SoulManager type; any
 			// other implementation throws InvalidCastException here.

@@ -1,7 +1,5 @@
-using SimpleJSON;
 using System.Collections.Generic;
 using System;
-using Tricks.Exchange;
 using UnityEngine;
 using System.Linq;
 

@@ -41,5 +41,14 @@ namespace RennoVex.Internal.Macros
         BypassSpeed =  0x8001,
         BypassBrightness =  0x8002,
         BypassShields =  0x8004,
+        /// <summary>
+        /// The game's flags for its temporary macros, on the bits the flags above leave free: play
+        /// the macro once saved, reset the robot's state when it is aborted, clean up after it ends,
+        /// and keep it only until the robot sleeps.
+        /// </summary>
+        Play =  0x8008,
+        ResetOnAbort =  0x8010,
+        Cleanup =  0x8020,
+        TEMPORARY_VOLATILE =  0x8040,
     }
 }

@@ -12,5 +12,16 @@ namespace RennoVex.Internal.SytavanSoul
         Boost = 1,
         Brightness = 2,
         Cores = 3,
+
+        /// <summary>
+        /// The game's names for the same four attributes: the boost refill rate rides on speed,
+        /// the supply drop frequency on brightness, and the core reactor on the cores (shield) bank.
+        /// </summary>
+        BoostRefillRate = Speed,
+        BoostDuration = Boost,
+        BoostQuantity = Boost,
+        SupplyDropFrequency = Brightness,
+        CoreReactor = Cores,
+        SHIELD = Cores,
     }
 }

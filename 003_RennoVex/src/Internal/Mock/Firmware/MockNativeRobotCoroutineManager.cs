@@ -1,5 +1,6 @@
 namespace RennoVex.Internal.Mock.Firmware
 {
+    using System;
     using System.Collections;
     using UnityEngine;
     using RennoVex.Utils;
@@ -26,6 +27,11 @@ namespace RennoVex.Internal.Mock.Firmware
                 _powerStateNeedsUpdateInvoker -= value;
             }
         }
+        /// <summary>
+        /// Raised once a frame with the frame's game time in seconds, from StartFrameUpdates on.
+        /// </summary>
+        internal event Action<float> FrameElapsed;
+
         /// <summary>
         /// We use this class to handle coroutines to simulate responses for non mobile devices.
         /// This logic lives in the native robots in mobile and is exposed in the native bridge. Because we are testing
@@ -59,6 +65,23 @@ namespace RennoVex.Internal.Mock.Firmware
         {
             _powerNotificationsRunning = false;
             StopCoroutine(Coroutine_PowerNotificationsOnDelay());
+        }
+
+        internal void StartFrameUpdates()
+        {
+            StartCoroutine(Coroutine_FrameUpdates());
+        }
+
+        IEnumerator Coroutine_FrameUpdates()
+        {
+            while (true)
+            {
+                yield return null;
+                if (FrameElapsed != null)
+                {
+                    FrameElapsed(Time.deltaTime);
+                }
+            }
         }
 
         IEnumerator Coroutine_PowerNotificationsOnDelay()

@@ -1,0 +1,10 @@
+namespace RennoVex.AsyncMessages
+{
+    /// <summary>
+    /// A message the robot sends on its own (not as the answer to a command), as the game receives
+    /// it through ISphero.ReceivedAsyncMessage.
+    /// </summary>
+    public class AsyncMessage
+    {
+    }
+}

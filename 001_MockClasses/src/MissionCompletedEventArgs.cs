@@ -1,0 +1,6 @@
+using System;
+
+public class MissionCompletedEventArgs : EventArgs
+{
+    public Mission Mission { get; set; }
+}

@@ -1,0 +1,6 @@
+using System;
+
+public class MissionStartedEventArgs : EventArgs
+{
+    public Mission Mission { get; set; }
+}

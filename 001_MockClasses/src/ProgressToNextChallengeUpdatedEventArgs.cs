@@ -1,0 +1,6 @@
+using System;
+
+public class ProgressToNextChallengeUpdatedEventArgs : EventArgs
+{
+    public float Progress { get; set; }
+}
