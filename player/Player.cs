@@ -1,16 +1,20 @@
 // The start (../shared/DESIGN.md, "The player"): plays the Unity player's part and no more. It makes the objects the
 // game's first scene holds, runs frames at 60 a second of game time and takes typed host commands, one a line.
-// Game time moves only in `wait` and in one start-up run of StartSeconds, long enough for the search to find the SDK's
-// mock robot, connect it and load the next scene. Game types are found by name, so the player starts whatever of the
-// game is in the build, says what is missing, and starts discovery itself when the game's search is not there.
+// Game time moves only in `wait` and in one start-up run: frames in step with the clock (as on a phone: the robot's
+// connection waits on a web request for its soul) until the game has loaded its next scene (without the game's scene
+// loader: until the robot is online), at most StartSeconds. Game types are found by name, so the player starts whatever
+// of the game is in the build, says what is missing, and starts discovery itself when the game's search is not there.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using RennoVex;
 using RennoVex.Internal;
+using RennoVex.Internal.Mock;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
@@ -20,7 +24,7 @@ namespace Start
     public static class Player
     {
         const float FrameSeconds = 1f / 60f;
-        const float StartSeconds = 1f;
+        const float StartSeconds = 10f;
         const string FirstSceneName = "ConnectionScene";
 
         // The first scene as the editor holds it: object, component (by type name), and its serialized fields as
@@ -46,7 +50,6 @@ namespace Start
         };
 
         static TextWriter s_out;
-        static readonly Dictionary<Robot, Wire> s_wires = new Dictionary<Robot, Wire>();
 
         public static void Main()
         {
@@ -114,7 +117,15 @@ namespace Start
                 s_out.WriteLine("player: no search behaviour; starting discovery on RobotProvider.Instance");
                 RobotProvider.Instance.StartDiscovery(DiscoveryProtocol.All);
             }
-            EngineLoop.RunFor(StartSeconds, FrameSeconds);
+            bool loads = !missing.Contains("LoadSceneOnConnectionSuccess");
+            var clock = Stopwatch.StartNew();
+            for (int frame = 1; frame * FrameSeconds <= StartSeconds; frame++)
+            {
+                EngineLoop.RunFrame(FrameSeconds);
+                if (loads ? SceneManager.GetActiveScene().name != FirstSceneName : RobotProvider.Instance.Robots.Any(r => r.IsOnline)) break;
+                var due = TimeSpan.FromSeconds(frame * FrameSeconds) - clock.Elapsed;
+                if (due > TimeSpan.Zero) Thread.Sleep(due);
+            }
             s_out.WriteLine("player: scene " + SceneManager.GetActiveScene().name + " at " + Time.time.ToString("0.00") + " s");
         }
 
@@ -148,11 +159,15 @@ namespace Start
                     break;
                 case "press":
                     Need(a, 2, "press <object> [up]");
-                    UICamera.Press(Find(a[1]), 0, ScreenCentre, a.Length < 3 || a[2] != "up");
+                    bool down = a.Length < 3 || a[2] != "up";
+                    if (down) s_touchPos = ScreenCentre;   // a release lifts the finger where the drags left it
+                    UICamera.Press(Find(a[1]), 0, s_touchPos, down);
                     break;
                 case "drag":
                     Need(a, 4, "drag <object> <dx> <dy>");
-                    UICamera.Drag(Find(a[1]), 0, new Vector2(Number(a[2]), Number(a[3])));
+                    var delta = new Vector2(Number(a[2]), Number(a[3]));
+                    s_touchPos += delta;
+                    UICamera.Drag(Find(a[1]), 0, delta);
                     break;
                 case "axis":
                     Need(a, 3, "axis <name> <value>");
@@ -162,6 +177,23 @@ namespace Start
                     Need(a, 4, "tilt <x> <y> <z>");
                     Input.SetAcceleration(new Vector3(Number(a[1]), Number(a[2]), Number(a[3])));
                     break;
+                case "shake":
+                    Need(a, 2, "shake <g>");
+                    Ball().Shake(Number(a[1]));
+                    break;
+                case "bump":
+                    Ball().Bump();
+                    break;
+                case "type":
+                    Need(a, 3, "type <object> <text>");
+                    var input = Find(a[1]).GetComponent<UIInput>() ?? throw new ArgumentException(a[1] + " has no UIInput");
+                    input.Insert(string.Join(" ", a.Skip(2)));
+                    input.Submit();
+                    break;
+                case "call":
+                    Need(a, 4, "call <object>|- <Component> <method> [<arg>...]");
+                    Call(a[1], a[2], a[3], a.Skip(4).ToArray());
+                    break;
                 case "show":
                     Show();
                     break;
@@ -169,12 +201,13 @@ namespace Start
                     ShowRobot();
                     break;
                 default:
-                    throw new ArgumentException("unknown command '" + a[0] + "' (wait, create, set, click, press, drag, axis, tilt, show, robot, quit)");
+                    throw new ArgumentException("unknown command '" + a[0] + "' (wait, create, set, click, press, drag, type, call, axis, tilt, shake, bump, show, robot, quit)");
             }
             return true;
         }
 
         // Touches start at the screen's centre; a drag moves the touch by its delta in pixels.
+        static Vector2 s_touchPos;
         static Vector2 ScreenCentre => new Vector2(Screen.width / 2f, Screen.height / 2f);
 
         static void Need(string[] a, int count, string usage)
@@ -190,6 +223,8 @@ namespace Start
             foreach (var label in Object.FindObjectsOfType<UILabel>()) s_out.WriteLine("label " + label.name + ": \"" + label.text + "\"");
             foreach (var sprite in Object.FindObjectsOfType<UISprite>()) s_out.WriteLine("sprite " + sprite.name + ": " + sprite.spriteName);
             foreach (var slider in Object.FindObjectsOfType<UISlider>()) s_out.WriteLine("slider " + slider.name + ": " + slider.value.ToString("0.00"));
+            foreach (var movie in Object.FindObjectsOfType<MMT.MobileMovieTexture>())
+                s_out.WriteLine("movie " + movie.name + ": " + (movie.IsPlaying ? "playing" : "stopped") + " at " + movie.ElapsedTime.ToString("0.00") + " s");
             foreach (var audio in Object.FindObjectsOfType<AudioSource>())
             {
                 if (audio.isPlaying && audio.clip != null) s_out.WriteLine("audio " + audio.name + ": " + audio.clip.name + (audio.loop ? " (loop)" : ""));
@@ -203,10 +238,10 @@ namespace Start
             if (robots.Count == 0) s_out.WriteLine("robot: none");
             foreach (var robot in robots)
             {
-                s_wires.TryGetValue(robot, out var wire);
-                s_out.WriteLine("robot " + (robot.Name ?? robot.Identifier) + " " + robot.State
-                    + (wire?.Led != null ? ", LED " + wire.Led : "")
-                    + (wire?.Roll != null ? ", last roll " + wire.Roll : ""));
+                var ball = MockNativeRobot.WithIdentifier(robot.Identifier);
+                s_out.WriteLine("robot " + (robot.Name ?? robot.Identifier) + " " + robot.State + (ball == null ? "" :
+                    ", heading " + ball.Heading + " speed " + (ball.Speed / 255f).ToString("0.00")
+                    + (ball.LedColor != null ? ", LED " + string.Join(",", ball.LedColor.Take(3)) : "")));
                 var soul = robot.GetType().GetProperty("SoulControl")?.GetValue(robot);
                 if (soul != null)
                     s_out.WriteLine("soul " + string.Join(", ", new[] { "CurrentLevel", "Experience", "Cores", "BoostRemaining" }
@@ -220,31 +255,52 @@ namespace Start
             catch (TargetInvocationException) { return "unknown"; }   // a soul not read from the robot yet
         }
 
-        // Prints the robot's state changes and puts a wire on its link to the device, to see the drive and LED commands.
-        static void Report(Robot robot, RobotState previous, RobotState state)
-        {
+        // Prints the robot's state changes.
+        static void Report(Robot robot, RobotState previous, RobotState state) =>
             s_out.WriteLine("robot " + (robot.Name ?? robot.Identifier) + ": " + state);
-            if (s_wires.ContainsKey(robot)) return;
-            var link = typeof(Robot).GetField("_nativeDeviceBridge", BindingFlags.Instance | BindingFlags.NonPublic);
-            var wire = new Wire((INativeDeviceBridge)link.GetValue(robot));
-            link.SetValue(robot, wire);
-            s_wires[robot] = wire;
+
+        // The mock robot that is the connected ball, for what a person does to it.
+        static MockNativeRobot Ball() =>
+            RobotProvider.Instance.ConnectedRobots.Select(r => MockNativeRobot.WithIdentifier(r.Identifier)).FirstOrDefault(b => b != null)
+            ?? throw new ArgumentException("no robot connected");
+
+        // Sets a serialized field or a property of a component of the object (or of the GameObject itself), the value
+        // converted to its type. A path "a.b" sets field b of the [Serializable] class in field a.
+        static void Set(GameObject go, string componentName, string path, string value)
+        {
+            var type = componentName == nameof(GameObject) ? typeof(GameObject) : FindType(componentName) ?? throw new ArgumentException("no component type " + componentName);
+            object target = type == typeof(GameObject) ? go : (object)go.GetComponent(type) ?? throw new ArgumentException(go.name + " has no " + componentName);
+            var members = path.Split('.');
+            for (int i = 0; i < members.Length; i++)
+            {
+                var member = Member(target, members[i]) ?? throw new ArgumentException(target.GetType().Name + " has no field or property " + members[i]);
+                if (i < members.Length - 1) target = member is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)member).GetValue(target);
+                else if (member is FieldInfo field) field.SetValue(target, Value(value, field.FieldType));
+                else ((PropertyInfo)member).SetValue(target, Value(value, ((PropertyInfo)member).PropertyType));
+            }
         }
 
-        // Sets a serialized field or a property of a component of the object, the value converted to its type.
-        static void Set(GameObject go, string componentName, string member, string value)
+        static MemberInfo Member(object target, string name)
         {
-            var type = FindType(componentName) ?? throw new ArgumentException("no component type " + componentName);
-            object target = (object)go.GetComponent(type) ?? throw new ArgumentException(go.name + " has no " + componentName);
+            const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (var t = target.GetType(); t != null; t = t.BaseType)
             {
-                const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-                var field = t.GetField(member, any);
-                if (field != null) { field.SetValue(target, Value(value, field.FieldType)); return; }
-                var property = t.GetProperty(member, any);
-                if (property != null && property.CanWrite) { property.SetValue(target, Value(value, property.PropertyType)); return; }
+                if (t.GetField(name, any) is FieldInfo field) return field;
+                if (t.GetProperty(name, any) is PropertyInfo property && property.CanWrite) return property;
             }
-            throw new ArgumentException(componentName + " has no field or property " + member);
+            return null;
+        }
+
+        // Calls a method of a component of the object, or a static one with "-" for the object, as a scene's event or
+        // another script would; each argument is converted to its parameter's type.
+        static void Call(string obj, string componentName, string method, string[] args)
+        {
+            var type = FindType(componentName) ?? throw new ArgumentException("no component type " + componentName);
+            object target = obj == "-" ? null : (object)Find(obj).GetComponent(type) ?? throw new ArgumentException(obj + " has no " + componentName);
+            var call = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(m => m.Name == method && m.IsStatic == (target == null) && m.GetParameters().Length == args.Length)
+                ?? throw new ArgumentException(componentName + " has no " + (target == null ? "static " : "") + "method " + method + " of " + args.Length + " arguments");
+            call.Invoke(target, call.GetParameters().Select((p, i) => Value(args[i], p.ParameterType)).ToArray());
         }
 
         static object Value(string s, Type type)
@@ -252,6 +308,14 @@ namespace Start
             if (type == typeof(string)) return s;
             if (type.IsEnum) return Enum.Parse(type, s, true);
             if (type.IsPrimitive) return Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
+            var element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+            if (element != null)
+            {
+                var items = s.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(item => Value(item, element)).ToArray();
+                var array = Array.CreateInstance(element, items.Length);
+                Array.Copy(items, array, items.Length);
+                return type.IsArray ? array : Activator.CreateInstance(type, array);
+            }
             if (type == typeof(Vector2) || type == typeof(Vector3))
             {
                 var v = s.Split(',').Select(Number).Concat(new[] { 0f, 0f }).ToArray();
@@ -260,6 +324,8 @@ namespace Start
             if (typeof(Object).IsAssignableFrom(type))
             {
                 if (s == "null") return null;
+                // An asset (a clip, a texture ...) is named by its Resources path; a missing one is a blank placeholder.
+                if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject)) return Resources.Load(s, type);
                 var go = Find(s);
                 if (type == typeof(GameObject)) return go;
                 return go.GetComponent(type) ?? throw new ArgumentException(s + " has no " + type.Name);
@@ -267,47 +333,20 @@ namespace Start
             throw new ArgumentException("cannot set a " + type.Name + " from text");
         }
 
-        // A scene object by name, the active one first.
+        // A scene object by name, the active one first; else the button an active label with that text sits on.
         static GameObject Find(string name) =>
-            Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.name == name).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault()
+            GameObject.Find(name)   // an active scene object, before any inactive one or a loaded prefab of that name
+            ?? Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.name == name).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault()
+            ?? Object.FindObjectsOfType<UILabel>().Where(l => l.text == name).Select(l => Touchable(l.transform)).FirstOrDefault()
             ?? throw new ArgumentException("no object " + name);
+
+        static GameObject Touchable(Transform t) => t.GetComponent<Collider>() != null || t.parent == null ? t.gameObject : Touchable(t.parent);
 
         // A component type of the game, NGUI or the engine, by full or plain name.
         static Type FindType(string name) =>
             s_components.FirstOrDefault(t => t.FullName == name) ?? s_components.FirstOrDefault(t => t.Name == name);
 
-        static readonly List<Type> s_components = new[] { typeof(Robot), typeof(UICamera), typeof(GameObject) }
+        static readonly List<Type> s_components = new[] { typeof(Robot), typeof(UICamera), typeof(GameObject), typeof(MMT.MobileMovieTexture) }
             .SelectMany(a => a.Assembly.GetTypes()).Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract).ToList();
-
-        // The robot's link to its device, passed through: roll and LED commands on their way are noted and printed when they change.
-        sealed class Wire : INativeDeviceBridge
-        {
-            readonly INativeDeviceBridge m_link;
-            public string Roll, Led;
-
-            public Wire(INativeDeviceBridge link) { m_link = link; }
-
-            public void WriteToNativeDevice(byte[] data)
-            {
-                // A packet: FF, SOP2, device id, command id, sequence number, length, data..., checksum.
-                if (data.Length >= 10 && data[2] == 0x02 && data[3] == 0x30)
-                    Note(ref Roll, "heading " + (data[7] << 8 | data[8]) + " speed " + (data[6] / 255f).ToString("0.00"), "roll");
-                else if (data.Length >= 9 && data[2] == 0x02 && data[3] == 0x20)
-                    Note(ref Led, data[6] + "," + data[7] + "," + data[8], "LED");
-                m_link.WriteToNativeDevice(data);
-            }
-
-            void Note(ref string last, string now, string what)
-            {
-                if (now != last) s_out.WriteLine("robot <- " + what + " " + now);
-                last = now;
-            }
-
-            public void Connect() => m_link.Connect();
-            public void Disconnect() => m_link.Disconnect();
-            public string GetSerialNumber() => m_link.GetSerialNumber();
-            public void SetMaintainBackgroundConnection(bool value) => m_link.SetMaintainBackgroundConnection(value);
-            public void SetRemoteSignalStrengthUpdateInterval(double updateInterval) => m_link.SetRemoteSignalStrengthUpdateInterval(updateInterval);
-        }
     }
 }

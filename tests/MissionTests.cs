@@ -1,15 +1,179 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using MockClasses;
+using RennoVex;
 using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
-    public class MissionTests
+    /// <summary>The challenge jobs, on the game as the player starts it with the mock robot connected.</summary>
+    public class MissionTests : IDisposable
     {
-        // ---- the rules the challenge jobs rest on ----
+        public MissionTests()
+        {
+            EngineLoop.Reset(clearPlayerPrefs: true);
+            _ = RennoVex.Internal.SytavanBridgeBehaviour.Instance;
+            RobotProvider.Instance.DisconnectRobots();
+            EngineLoop.RunFor(0.1f);
+            RobotProvider.Instance.StopDiscovery(DiscoveryProtocol.All);
+            Start.Player.Run(new StringReader(""), new StringWriter());
+            World.RunUntil(() => SpheroApp.Instance.Sphero != null && SpheroApp.Instance.Sphero.IsOnline);
+        }
+
+        public void Dispose() => EngineLoop.Reset();
+
+        static MissionControl Missions => MissionControl.Instance;
+
+        static T Make<T>(string name, params Type[] before) where T : Component
+        {
+            var go = new GameObject(name);
+            foreach (var type in before) go.AddComponent(type);
+            return go.AddComponent<T>();
+        }
+
+        static void Click(Component c) => UICamera.Click(c.gameObject, 0, Vector2.zero);
+
+        /// <summary>
+        /// The player reaches level 4 (driving minutes, as the game's AddXP button adds them) and the scene's
+        /// ChallengeIntervalStart starts receiving challenges. The mock robot reports no model number, so the Ollie
+        /// model is set for the drive-distance challenges.
+        /// </summary>
+        static void ReceiveChallenges()
+        {
+            var xp = Make<AddXP>("XP");
+            World.SetField(xp, "m_driveMinutes", 60);
+            Click(xp);
+            Missions.SpheroModelNumber = (int)RobotModelNumbers.Ollie;
+            Make<ChallengeIntervalStart>("Challenges");
+            EngineLoop.RunFrame(1f / 60f);
+        }
+
+        static Mission Available(string id) => Missions.AvailableChallenges.First(m => m.Id == id);
+
+        [Fact]
+        public void ADriveDistanceChallengeIsPickedPreparedAndStartedAfterTheCountdown()
+        {
+            ReceiveChallenges();
+            var driveDistance = Available(MissionManager.DRIVE_DISTANCE_ID);
+            var preparation = Make<ChallengePreparationUI>("Preparation");
+            var prepare = Make<ChallengePreparationButton>("Prepare", typeof(BoxCollider));
+            World.SetField(prepare, "m_preparationUi", preparation);
+            var go = Make<ChallengePreparationConfirmationButton>("Go", typeof(BoxCollider));
+            World.SetField(go, "m_preparationUi", preparation);
+            var select = Make<ChallengeSelectUI>("Select", typeof(BoxCollider), typeof(UIToggleButton), typeof(UILabel),
+                typeof(UISprite), typeof(ChallengeIconSprite), typeof(PaletteButton), typeof(ChallengeButton));
+            World.SetField(select, "m_preparationButton", prepare);
+            World.SetField(select.GetComponent<ChallengeButton>(), "m_index", Missions.AvailableChallenges.IndexOf(driveDistance));
+            EngineLoop.RunFrame(1f / 60f);
+            Assert.Equal(driveDistance.Name, select.GetComponent<UILabel>().text);
+
+            Click(select);
+            Click(prepare);
+            Assert.Same(driveDistance, preparation.Mission);
+            Assert.True(ChallengePreparationUI.UIActive);
+            Click(go);
+            EngineLoop.RunFor(2.9f);
+            Assert.Null(Missions.CurrentMission);
+            EngineLoop.RunFor(0.2f);
+
+            Assert.Same(driveDistance, Missions.CurrentMission);
+            Assert.True(driveDistance.IsStarted);
+            Assert.False(ChallengePreparationUI.UIActive);
+        }
+
+        [Fact]
+        public void DrivingCompletesTheDriveDistanceChallengeAndItsRewardReachesTheSoul()
+        {
+            ReceiveChallenges();
+            var app = SpheroApp.Instance;
+            var soul = app.Sphero.SoulControl;
+            Make<UIStateManager>("UIState");
+            var rewards = Make<ChallengeCompleteListener>("ChallengeComplete");
+            EngineLoop.RunFrame(1f / 60f);
+            var driveDistance = Available(MissionManager.DRIVE_DISTANCE_ID);
+            var cores = soul.Cores;
+            var level = app.LevelControl.Level + app.LevelControl.LevelProgress;
+
+            Missions.StartChallenge(driveDistance);
+            app.DriveControl.Drive(0, 1f);
+            EngineLoop.RunFor(5f);
+            Assert.InRange(driveDistance.GoalProgress.ProgressRatio, 0.2f, 0.8f);
+            EngineLoop.RunFor(10f);
+
+            Assert.Null(Missions.CurrentMission);
+            Assert.True(rewards.HasReward);
+            Make<ClaimChallengeRewardOnStart>("Claim");
+            EngineLoop.RunFor(3.1f);
+            Assert.Equal(cores + 300, soul.Cores);
+            Assert.True(app.LevelControl.Level + app.LevelControl.LevelProgress > level);
+            Assert.DoesNotContain(driveDistance, Missions.AvailableChallenges);
+        }
+
+        [Fact]
+        public void ACrashChallengeFailsWhenItsTimeRunsOut()
+        {
+            ReceiveChallenges();
+            Make<UIStateManager>("UIState");
+            var failures = Make<ChallengeFailedListener>("ChallengeFailed");
+            EngineLoop.RunFrame(1f / 60f);
+            var crash = Available(MissionManager.CRASH_ID);
+
+            Missions.StartChallenge(crash);
+            EngineLoop.RunFor(14.9f);
+            Assert.Same(crash, Missions.CurrentMission);
+            EngineLoop.RunFor(0.2f);
+
+            Assert.Null(Missions.CurrentMission);
+            Assert.Same(crash, failures.Challenge);
+            Assert.Equal("MISSION_FAILED_TIME_LIMIT", failures.FailureReason);
+            Assert.Contains(crash, Missions.AvailableChallenges);
+        }
+
+        [Fact]
+        public void ThePauseScreenHoldsTheChallengeUntilResumedAndRetryStartsItAgain()
+        {
+            ReceiveChallenges();
+            var crash = Available(MissionManager.CRASH_ID);
+            var view = Missions.ChallengeViewMonitor;
+            var pauseButton = Make<ChallengePauseButton>("PauseButton", typeof(BoxCollider));
+            ChallengePauseUI Pause()
+            {
+                var pause = Make<ChallengePauseUI>("Pause");
+                World.SetField(pause, "m_parametersView", Make<ShowPauseScreenChallengeParameters>("Parameters", typeof(ChallengeParameterViewBehaviour)));
+                World.SetField(pauseButton, "m_pauseUi", pause);
+                Click(pauseButton);
+                return pause;
+            }
+            T Button<T>(ChallengePauseUI pause) where T : Component
+            {
+                var button = Make<T>(typeof(T).Name, typeof(BoxCollider));
+                World.SetField(button, "m_pauseUi", pause);
+                return button;
+            }
+            Missions.StartChallenge(crash);
+            EngineLoop.RunFor(1f);
+
+            var paused = Pause();
+            EngineLoop.RunFor(5f);
+            Assert.InRange(view.Time, 13.95f, 14.05f);
+            Assert.Equal(new[] { "0/2", "0:14" }, GameObject.Find("Parameters").GetComponentsInChildren<UILabel>().Select(l => l.text));
+            Click(Button<ChallengeResumeButton>(paused));
+            EngineLoop.RunFor(1f);
+            Assert.InRange(view.Time, 12.95f, 13.05f);
+
+            Click(Button<ChallengePauseRetryButton>(Pause()));
+            EngineLoop.RunFor(0.5f);
+            Assert.Same(crash, Missions.CurrentMission);
+            Assert.InRange(view.Time, 14.45f, 14.55f);
+        }
+    }
+
+    /// <summary>The rules the challenge jobs rest on: goals and constraints, timers, availability.</summary>
+    public class MissionRuleTests
+    {
 
         static Mission StepsWithinTimeLimit(int steps, int milliseconds, out MockChallengePart goal, out TimeLimitMissionPart limit)
         {
@@ -53,6 +217,7 @@ namespace Tests
             mission.Update(1.5f);
             Assert.Null(failure);
             Assert.Equal(1500, limit.CurrentProgress);
+            Assert.Equal("0:01", MissionFactory<Mission>.GetCurrentTimeString(limit));
             mission.Update(0.6f);
 
             Assert.Same(mission, failure.Mission);
@@ -83,6 +248,52 @@ namespace Tests
             mission.Start();
             Assert.Equal(0, limit.CurrentProgress);
             Assert.Equal(0, goal.CurrentProgress);
+        }
+
+        [Fact]
+        public void AShakeCountsOnceTheAccelerationRisesAndFallsBack()
+        {
+            var accelerometer = new MockAccelerationMonitor();
+            var shakes = new ShakeChallengePart(accelerometer, new MockShakeSoundPlayer()) { Goal = 2 };
+            shakes.Start();
+            accelerometer.SendAccelerationEvent(1f);
+            accelerometer.SendAccelerationEvent(2.5f);
+            accelerometer.SendAccelerationEvent(3f);
+            Assert.Equal(0, shakes.CurrentProgress);
+            accelerometer.SendAccelerationEvent(1f);
+            Assert.Equal(1, shakes.CurrentProgress);
+            accelerometer.SendAccelerationEvent(2.5f);
+            accelerometer.SendAccelerationEvent(1f);
+            Assert.True(shakes.IsCompleted);
+        }
+
+        [Fact]
+        public void AnEpicMissionPlaysItsPhasesInTurnAndFailsWhenAPhaseFails()
+        {
+            var first = StepsWithinTimeLimit(1, 5000, out var firstGoal, out _);
+            var second = StepsWithinTimeLimit(1, 5000, out var secondGoal, out _);
+            first.Description = "first";
+            second.Description = "second";
+            var epic = new EpicMission { Description = "epic" };
+            epic.InitializeWithPhases(new[] { new MissionPhase { Mission = first }, new MissionPhase { Mission = second } });
+            var completed = false;
+            epic.CompletedEvent += (s, e) => completed = true;
+
+            epic.Start();
+            Assert.Equal("first", epic.Description);
+            firstGoal.Advance();
+            Assert.True(second.IsStarted);
+            Assert.Equal("second", epic.Description);
+            secondGoal.Advance();
+            Assert.True(completed);
+            Assert.Equal("epic", epic.Description);
+
+            MissionFailedEventArgs failure = null;
+            epic.FailedEvent += (s, e) => failure = e;
+            epic.Start();
+            first.Update(6f);
+            Assert.Equal("MISSION_FAILED_TIME_LIMIT", failure.Message);
+            Assert.False(epic.IsStarted);
         }
 
         [Fact]

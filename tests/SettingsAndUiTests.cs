@@ -1,14 +1,53 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using RennoVex;
+using RennoVex.Internal.Mock;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
 {
     /// <summary>The screens that hold the game together: UI states, dialogs, the back button, settings, palettes, sounds.</summary>
-    public class SettingsAndUiTests
+    public class SettingsAndUiTests : System.IDisposable
     {
         const float Frame = 1f / 60f;
+
+        public void Dispose() => EngineLoop.Reset();
+
+        // The game as the player starts it, run until its robot is online. A restart keeps the PlayerPrefs.
+        static SpheroApp StartApp(bool clearPlayerPrefs)
+        {
+            EngineLoop.Reset(clearPlayerPrefs);
+            _ = RennoVex.Internal.SytavanBridgeBehaviour.Instance;
+            RobotProvider.Instance.DisconnectRobots();
+            EngineLoop.RunFor(0.1f);
+            RobotProvider.Instance.StopDiscovery(DiscoveryProtocol.All);
+            Start.Player.Run(new StringReader(""), new StringWriter());
+            World.RunUntil(() => SpheroApp.Instance.Sphero != null && SpheroApp.Instance.Sphero.IsOnline);
+            Assert.True(SpheroApp.Instance.Sphero.IsOnline);
+            return SpheroApp.Instance;
+        }
+
+        static MockNativeRobot Device => MockNativeRobot.WithIdentifier(SpheroApp.Instance.Sphero.Identifier);
+
+        // A screen element as a scene holds it: its serialized fields in place before Awake.
+        static T Make<T>(string name, params (string field, object value)[] fields) where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            var component = go.AddComponent<T>();
+            foreach (var (field, value) in fields) Serialize(component, field, value);
+            go.SetActive(true);
+            return component;
+        }
+
+        static void Click(Component c)
+        {
+            UICamera.Click(c.gameObject, 0, Vector2.zero);
+            EngineLoop.RunFrame(Frame);
+        }
 
         // A serialized field as the scene would hold it.
         static void Serialize(object component, string field, object value)
@@ -152,6 +191,303 @@ namespace Tests
 
             Assert.All(seen, offset => Assert.True(offset.magnitude <= 0.5f + 1e-4f && offset.z == 0f));
             Assert.True(seen[0] != seen[179]);
+        }
+        [Fact]
+        public void SoundSwitchedOffOnTheSettingsScreenSilencesButtonsAndStaysOffAfterARestart()
+        {
+            var app = StartApp(clearPlayerPrefs: true);
+            var listener = Make<AudioListener>("Camera");
+            var click = Resources.Load<AudioClip>("Sounds/Click");
+            var button = Make<ButtonSoundWithSettings>("PlayButton", ("audioClip", click));
+            var soundToggle = Make<SoundToggleButton>("SoundToggle");
+            EngineLoop.RunFrame(Frame);
+            Assert.True(soundToggle.GetComponent<UIToggleButton>().IsToggled);
+
+            Click(button);
+            var source = listener.GetComponent<AudioSource>();
+            Assert.Same(click, source.lastOneShot);
+
+            Click(soundToggle);
+            Assert.False(app.SettingsControl.HasSound);
+            button.audioClip = Resources.Load<AudioClip>("Sounds/Other");
+            Click(button);
+            Assert.Same(click, source.lastOneShot);
+
+            StartApp(clearPlayerPrefs: false);
+            Assert.False(SpheroApp.Instance.SettingsControl.HasSound);
+            var again = Make<SoundToggleButton>("SoundToggle");
+            EngineLoop.RunFrame(Frame);
+            Assert.False(again.GetComponent<UIToggleButton>().IsToggled);
+        }
+
+        [Fact]
+        public void TheHandednessButtonMirrorsTheAnchoredUIAndTheChoiceSurvivesARestart()
+        {
+            var app = StartApp(clearPlayerPrefs: true);
+            var root = new GameObject("UIRoot");
+            var corner = new GameObject("BoostCorner");
+            corner.transform.parent = root.transform;
+            corner.AddComponent<UIAnchor>().side = UIAnchor.Side.BottomLeft;
+            root.AddComponent<HandednessAwareUIRoot>();
+            var swap = Make<HandednessSwapButton>("Handedness");
+            EngineLoop.RunFor(0.1f);
+            Assert.False(app.SettingsControl.IsRightHanded);
+            Assert.Equal(UIAnchor.Side.BottomLeft, corner.GetComponent<UIAnchor>().side);
+
+            Click(swap);
+            Assert.True(app.SettingsControl.IsRightHanded);
+            Assert.Equal(UIAnchor.Side.BottomRight, corner.GetComponent<UIAnchor>().side);
+            Assert.True(corner.transform.localScale.x < 0f);
+
+            StartApp(clearPlayerPrefs: false);
+            Assert.True(SpheroApp.Instance.SettingsControl.IsRightHanded);
+        }
+
+        [Fact]
+        public void SpeedExpoAndDriveTypeSettingsChangeTheRollsAndSurviveARestart()
+        {
+            var app = StartApp(clearPlayerPrefs: true);
+            var speed = Make<SpeedSlider>("Speed");
+            var expo = Make<ExpoDriveToggle>("Expo");
+            var tilt = Make<TiltDriveButton>("Tilt");
+            EngineLoop.RunFrame(Frame);
+            Assert.True(expo.GetComponent<UIToggle>().value);
+
+            speed.GetComponent<UISlider>().value = 0.2f;   // the slider runs against the speed
+            app.DriveControl.Drive(new Vector2(0f, 0.5f));
+            EngineLoop.RunFrame(Frame);
+            Assert.Equal(0.8f, app.DriveControl.SpeedScale, 3);
+            Assert.Equal((byte)(0.5f * 0.5f * 0.8f * 255), Device.Speed);
+
+            Click(expo);
+            app.DriveControl.Drive(new Vector2(0f, 0.5f));
+            EngineLoop.RunFrame(Frame);
+            Assert.Equal((byte)(0.5f * 0.8f * 255), Device.Speed);
+
+            Click(tilt);
+            Assert.Equal(DriveControlType.TILT, app.SettingsControl.DriveControlType);
+
+            app = StartApp(clearPlayerPrefs: false);
+            Assert.Equal(0.8f, app.DriveControl.SpeedScale, 3);
+            Assert.False(app.DriveControl.SpeedExponential);
+            Assert.Equal(DriveControlType.TILT, app.SettingsControl.DriveControlType);
+        }
+
+        // The colour wheel: a 100 x 100 sprite seen by an orthographic camera 50 units high, so a screen point maps to
+        // the wheel's local point (x, y) = ((px / W * 2 - 1) * aspect, (py / H * 2 - 1)) * 50.
+        static ColorSelectController ColorWheel()
+        {
+            var camera = new GameObject("UICamera").AddComponent<Camera>();
+            camera.orthographic = true;
+            camera.orthographicSize = 50f;
+            camera.transform.position = new Vector3(0f, 0f, -10f);
+            var go = new GameObject("ColorWheel");
+            go.SetActive(false);
+            var wheel = go.AddComponent<ColorSelectController>();
+            Serialize(wheel, "m_reticule", new GameObject("Reticule").transform);
+            Serialize(wheel, "m_selectedColorSprite", new GameObject("Swatch").AddComponent<UISprite>());
+            Serialize(wheel, "m_minRadius", 0.2f);
+            var level = typeof(ColorSelectController).GetField("m_colorLevel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wheel);
+            Serialize(level, "m_ringRadius", 0.9f);
+            Serialize(level, "m_ringMaxRadius", 1f);
+            go.SetActive(true);
+            return wheel;
+        }
+
+        static void Touch(ColorSelectController wheel, float x, float y)
+        {
+            var screen = new Vector2((x / 50f / ((float)Screen.width / Screen.height) + 1f) / 2f * Screen.width, (y / 50f + 1f) / 2f * Screen.height);
+            UICamera.Press(wheel.gameObject, 0, screen, true);
+            UICamera.Press(wheel.gameObject, 0, screen, false);
+            EngineLoop.RunFrame(Frame);
+        }
+
+        [Fact]
+        public void TheColourWheelLightsTheBallCommitKeepsTheColourAndRevertGoesBackToIt()
+        {
+            var app = StartApp(clearPlayerPrefs: true);
+            var wheel = ColorWheel();
+            var commit = Make<CommitColorButton>("Commit");
+            var revert = Make<RevertColorButton>("Revert");
+            EngineLoop.RunFrame(Frame);
+
+            Touch(wheel, 0f, 40f);   // top of the wheel: hue 0, lightness (0.8 - 0.2) / (0.86 - 0.2) / 2
+            Assert.Equal(0f, app.DriveControl.Color.Hue, 3);
+            Assert.Equal(0.6f / 0.66f / 2f, app.DriveControl.Color.Lightness, 3);
+            Assert.Equal(new byte[] { 231, 0, 0 }, Device.LedColor);
+            Click(commit);
+
+            Touch(wheel, -40f, 0f);  // left: a quarter turn on, hue pi / 2
+            Assert.Equal(Mathf.PI / 2f, app.DriveControl.Color.Hue, 3);
+            Assert.NotEqual(new byte[] { 231, 0, 0 }, Device.LedColor);
+
+            Click(revert);
+            Assert.Equal(new byte[] { 231, 0, 0 }, Device.LedColor);
+
+            StartApp(clearPlayerPrefs: false);
+            Assert.Equal(0.6f / 0.66f / 2f, SpheroApp.Instance.DriveControl.Color.Lightness, 3);
+            Assert.Equal(new byte[] { 231, 0, 0 }, Device.LedColor);
+        }
+
+        static ColorScheme Scheme(string name, Color active)
+        {
+            var palettes = new PaletteManager.ElementPalette[(int)PaletteManager.ElementPaletteTypes.Count];
+            for (int i = 0; i < palettes.Length; i++)
+                palettes[i] = new PaletteManager.ElementPalette { ActiveColor = active, InactiveColor = Color.black, PressedColor = Color.white };
+            return Make<ColorScheme>(name, ("m_name", name), ("m_aElementPalettes", palettes));
+        }
+
+        static UISprite PaletteSprite(string name, System.Type element)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            var sprite = go.AddComponent<UISprite>();
+            go.AddComponent<ColorizableWidget>();
+            var palette = go.AddComponent(element);
+            if (palette is PaletteElementBase) Serialize(palette, "m_elementPaletteType", PaletteManager.ElementPaletteTypes.Button);
+            go.SetActive(true);
+            return sprite;
+        }
+
+        [Fact]
+        public void AColourSchemeChangeRecoloursThePaletteElementsAndTheHighlightFollowsTheBall()
+        {
+            var app = StartApp(clearPlayerPrefs: true);
+            Make<ColorSchemeConfigurator>("Schemes", ("m_colorSchemes", new[] { Scheme("DriveBlue", new Color(0f, 0f, 1f)), Scheme("Red", Color.red) }));
+            var button = PaletteSprite("PlayButton", typeof(PaletteColorizable));
+            var highlight = PaletteSprite("Ring", typeof(PaletteHighlightColorElement));
+            var redTheme = Make<ChangeColorSchemeOnClick>("RedTheme", ("m_schemeName", "Red"));
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal(new Color(0f, 0f, 1f), button.color);
+
+            Click(redTheme);
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal(Color.red, button.color);
+
+            app.DriveControl.Color = new HSLColor(2f * Mathf.PI / 3f, 1f, 0.5f);
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal(app.DriveControl.Color.ToColor(), highlight.color);
+        }
+        [Fact]
+        public void RobotSettingsReachTheRobotAndTheSleepTimerIsSentAgainAfterARestart()
+        {
+            var app = StartApp(clearPlayerPrefs: true);
+            var sleep = Make<AutoSleepSlider>("AutoSleep");
+            var reconnect = Make<AutoReconnectSlider>("AutoReconnect");
+            var tailLight = Make<UIToggle>("TailLight");
+            tailLight.gameObject.AddComponent<TailLightToggle>();
+            EngineLoop.RunFrame(Frame);
+            Assert.Equal(600, Device.InactivityTimeout);   // the saved timer goes to the robot when the screen opens
+            bool tailLightWasOn = tailLight.value;
+
+            sleep.GetComponent<UISlider>().value = 0.5f;   // 60 + 0.5 * (6000 - 60) seconds
+            Click(tailLight);
+            reconnect.GetComponent<UISlider>().value = 0.1f;
+            Object.Destroy(reconnect.gameObject);         // the delay is sent when the screen closes
+            EngineLoop.RunFor(0.1f);
+
+            Assert.Equal(3030, app.SettingsControl.AutoSleepTimer);
+            Assert.Equal(3030, Device.InactivityTimeout);
+            Assert.Equal(!tailLightWasOn, (Device.PersistentOptionFlags & 8) != 0);
+            Assert.Equal(new byte[] { 1, 25 }, Device.AutoReconnect);
+            Assert.Equal(25, app.Sphero.ConfigurationControl.AutoReconnectDelay);
+
+            StartApp(clearPlayerPrefs: false);
+            Make<AutoSleepSlider>("AutoSleep");
+            EngineLoop.RunFrame(Frame);
+            Assert.Equal(3030, Device.InactivityTimeout);
+        }
+
+        [Fact]
+        public void AutoHeadingTurnsDrivingWithThePhoneAndPushCanBeSwitchedOffBothSurvivingARestart()
+        {
+            var app = StartApp(clearPlayerPrefs: true);
+            var autoHeading = Make<AutoHeadingAdjustCheckbox>("AutoHeading");
+            var pushLabel = new GameObject("PushLabel").AddComponent<UILabel>();
+            var push = Make<DisablePush>("Push", ("m_label", pushLabel));
+            EngineLoop.RunFrame(Frame);
+            Input.SetGyroAttitude(Quaternion.Euler(0f, 0f, 90f));   // the phone turned a quarter
+
+            app.DriveControl.Drive(Vector2.up);
+            EngineLoop.RunFrame(Frame);
+            Assert.Equal(0, Device.Heading);
+            app.DriveControl.Drive(Vector2.zero);
+
+            Click(autoHeading);
+            app.DriveControl.Drive(Vector2.up);
+            EngineLoop.RunFrame(Frame);
+            Assert.Equal(270, Device.Heading);
+
+            Click(push);
+            Click(push);
+            Assert.Equal(-1, app.SettingsControl.PushEnabled);
+            Assert.Null(app.PushControl.RegisteredAddress);
+            Assert.Equal("ADV_SET_PUSHOFF", pushLabel.text);
+
+            app = StartApp(clearPlayerPrefs: false);
+            Assert.True(app.DriveControl.AutoHeadingAdjust);
+            Assert.Equal(-1, app.SettingsControl.PushEnabled);
+        }
+        // The back button as a screen holds it: leave for a level, or (while a challenge or drop runs) ask to cancel it.
+        static GameObject BackButton(string level)
+        {
+            var dialog = new GameObject("CancelDialog");
+            dialog.SetActive(false);
+            var prefab = dialog.AddComponent<Dialog>();
+            Serialize(dialog.AddComponent<DialogDestroyWhenDismissed>(), "m_dialog", prefab);
+            foreach (var result in new[] { Dialog.Result.OK, Dialog.Result.Cancel })
+            {
+                var button = new GameObject(result.ToString()).AddComponent<DialogDismissButton>();
+                button.transform.parent = dialog.transform;
+                Serialize(button, "m_dialog", prefab);
+                Serialize(button, "m_result", result);
+            }
+            var back = new GameObject("Back");
+            back.SetActive(false);
+            back.AddComponent<ButtonClickedBehaviour>();
+            Serialize(back.AddComponent<LoadLevelOnClickedEvent>(), "m_levelToLoad", level);
+            Serialize(back.AddComponent<CancelChallengeOnClickedEvent>(), "m_dialogPrefab", prefab);
+            back.AddComponent<BackButtonStateManager>();
+            back.SetActive(true);
+            return back;
+        }
+
+        static GameObject ShownDialog() => Assert.Single(Object.FindObjectsOfType<Dialog>()).gameObject;
+
+        [Fact]
+        public void BackLeavesForItsLevel()
+        {
+            StartApp(clearPlayerPrefs: true);
+            var back = BackButton("MainMenu");
+            EngineLoop.RunFrame(Frame);
+
+            Click(back.transform);
+            EngineLoop.RunFrame(Frame);
+
+            Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void WhileADropRunsBackAsksFirstCancelKeepsPlayingAndOKAbandonsTheDrop()
+        {
+            StartApp(clearPlayerPrefs: true);
+            var back = BackButton("MainMenu");
+            EngineLoop.RunFrame(Frame);
+            var drop = SupplyDrop.Instance;
+            drop.StartGameWithKnownConfiguration(SupplyDrop.KnownConfigurations.Tutorial);
+            EngineLoop.RunFrame(Frame);
+            Assert.False(back.GetComponent<LoadLevelOnClickedEvent>().enabled);
+
+            Click(back.transform);
+            Assert.True(drop.Mission.IsPaused);
+            Click(ShownDialog().transform.Find("Cancel"));
+            Assert.False(drop.Mission.IsPaused);
+            Assert.Empty(Object.FindObjectsOfType<Dialog>());
+
+            Click(back.transform);
+            Click(ShownDialog().transform.Find("OK"));
+            Assert.False(drop.IsRunning);
+            Assert.NotEqual("MainMenu", SceneManager.GetActiveScene().name);
         }
     }
 }

@@ -1,7 +1,7 @@
 using RennoVex;
 
 [System.Obsolete("Base class exists in SDK, needs refactor to use that one")]
-public class ConnectionMockSphero : StubSphero
+public class ConnectionMockSphero : MockRobot
 {
     /// <summary>
     /// The id goes to StubSphero unchanged, and null is passed to it in this file.

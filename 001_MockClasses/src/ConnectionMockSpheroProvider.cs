@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using RennoVex;
 
 [System.Obsolete("Refactor this from SDK mock classes, code deprecated")]
-public class ConnectionMockSpheroProvider : StubSpheroProvider
+public class ConnectionMockSpheroProvider : RennoVex.Platform.EditorRobotProvider
 {
     private List<Sytavan> m_nativePairedSpheros = new List<Sytavan>();
 

@@ -45,14 +45,6 @@ public static class GameUtils
     }
 
     /// <summary>
-    /// The components of the object that implement the interface T.
-    /// </summary>
-    public static T[] GetInterfaces<T>(this GameObject gameObject) where T : class
-    {
-        return gameObject.GetComponents<Component>().OfType<T>().ToArray();
-    }
-
-    /// <summary>
     /// Moves child under parent, keeping its local position, rotation and scale.
     /// </summary>
     public static void ChangeParentsLocally(Transform child, Transform parent)

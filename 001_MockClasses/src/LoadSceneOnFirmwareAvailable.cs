@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using RennoVex;
-using RennoVex.Commands;
 using RennoVex.Internal.Control;
 using RennoVex.Responses;
 
@@ -44,11 +43,11 @@ public class LoadSceneOnFirmwareAvailable : MonoBehaviour
         RegisterEventHandlers();
 
         // Trick the RVP into getting the model and rev numbers
-        ((Robot)app.Sphero).ReceivedResponse += HandleRobotReceivedResponse;
-        ((Robot)app.Sphero).SendCommand(new ByteCommand(new DeviceCommandId(0, 2), new byte[0]), null);
+        ((Robot)app.Sphero).RobotReceivedResponse += HandleRobotReceivedResponse;
+        ((Robot)app.Sphero).WriteMessage(new DeviceMessage(new DeviceCommandId(0, 2), new byte[0]));
     }
 
-    private void HandleRobotReceivedResponse(Robot robot, DeviceResponse response)
+    private void HandleRobotReceivedResponse(Robot robot, Response response)
     {
         if(m_alreadyCheckedThisSession)
         {

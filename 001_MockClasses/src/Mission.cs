@@ -61,8 +61,6 @@ public class Mission
     public bool IsStarted { get; private set; }
     public bool IsPaused { get; private set; }
 
-    public IEnumerable<IMissionPart> Goals { get { return m_goals; } }
-    public IEnumerable<IMissionPart> Constraints { get { return m_constraints; } }
     public IEnumerable<IMissionPart> Modifiers { get { return m_modifiers; } }
 
     /// <summary>

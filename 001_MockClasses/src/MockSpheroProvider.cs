@@ -1,6 +1,6 @@
 /// <summary>
 /// Adds nothing of its own and behaves exactly like StubSpheroProvider.
 /// </summary>
-public class MockSpheroProvider : StubSpheroProvider
+public class MockSpheroProvider : RennoVex.Platform.EditorRobotProvider
 {
 }

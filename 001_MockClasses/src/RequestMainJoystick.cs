@@ -18,7 +18,7 @@ public class RequestMainJoystick : MonoBehaviour {
 	/// </summary>
 	void HandleOnStateChanged (UIStateManager.States newState, UIStateManager.States oldState)
 	{
-		if (newState == UIStateManager.States.FULL) {
+		if (newState == UIStateManager.States.Driving) {
 			RequestJoystick ();
 		} else {
 			RelinquishJoystick();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LightTracer;
 
 [RequireComponent(typeof(UILabel))]
 public class RewardDescriptionLabel : MonoBehaviour {

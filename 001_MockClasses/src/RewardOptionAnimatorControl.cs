@@ -1,4 +1,3 @@
-using DIG.GameplayConstants;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using DIG.GameplayConstants;
 using UnityEngine;
 
 /// <summary>
@@ -70,7 +69,7 @@ public class RewardOptionContentList : MonoBehaviour
         }
         else
         {
-            Tricks.TrickIndex.Entry trickEntry = m_trickIndexManager != null ? m_trickIndexManager.GetEntryById(reward.TrickId) : null;
+            TrickIndex.Entry trickEntry = m_trickIndexManager != null ? m_trickIndexManager.GetEntryById(reward.TrickId) : null;
             if (trickEntry == null)
             {
                 DebugLogManager.LogError("Cannot find " + reward.TrickId, DebugLogManager.Category.Ui);
@@ -96,7 +95,7 @@ public class RewardOptionContentList : MonoBehaviour
         }
         else
         {
-            Tricks.TrickIndex.Entry trickEntry = m_trickIndexManager != null ? m_trickIndexManager.GetEntryById(reward.TrickId) : null;
+            TrickIndex.Entry trickEntry = m_trickIndexManager != null ? m_trickIndexManager.GetEntryById(reward.TrickId) : null;
             if (trickEntry == null)
             {
                 DebugLogManager.LogError("Cannot find " + reward.TrickId, DebugLogManager.Category.Ui);
@@ -118,7 +117,7 @@ public class RewardOptionContentList : MonoBehaviour
         }
         else
         {
-            Tricks.TrickIndex.Entry trickEntry = m_trickIndexManager != null ? m_trickIndexManager.GetEntryById(reward.TrickId) : null;
+            TrickIndex.Entry trickEntry = m_trickIndexManager != null ? m_trickIndexManager.GetEntryById(reward.TrickId) : null;
             if (trickEntry == null)
             {
                 DebugLogManager.LogError("Cannot find " + reward.TrickId, DebugLogManager.Category.Ui);

@@ -54,7 +54,7 @@ public class RewardSelectedTitle : MonoBehaviour
             return;
         }
         // Hardcoded status type check
-        if( option.StatusType == LevelProgressControl.RewardStatusType.FREE_CORES && option.Cores > 0 )
+        if( option.StatusType == LevelProgressControl.StatusRewardOption.Type.Cores && option.Cores > 0 )
         {
             // Reactivate on each selection, since an earlier selection may have hidden it.
             m_coreCountLabel.gameObject.SetActive( true );

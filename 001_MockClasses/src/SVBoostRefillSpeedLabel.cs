@@ -1,7 +1,6 @@
 using UnityEngine;
 using RennoVex.Internal.Control;
 using RennoVex.Internal.SytavanSoul;
-using P31RestKit;
 
 /// <summary>
 /// Reads the refill level once in Start; it does not refresh while shown.

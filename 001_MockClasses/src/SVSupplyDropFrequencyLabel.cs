@@ -1,7 +1,6 @@
 using UnityEngine;
 using RennoVex.Internal.Control;
 using RennoVex.Internal.SytavanSoul;
-using P31RestKit;
 
 /// <summary>
 /// Reads the level and current frequency once in Start; no refresh while shown.

@@ -61,6 +61,11 @@ public class SoundPlayer
         SettingsControl = player.SettingsControl;
 	}
 
+	public AudioSource PlaySound( AudioClip clip )
+	{
+		return PlaySound( clip, 1f, 1f );
+	}
+
 	public AudioSource PlaySound( AudioClip clip, float volume, float pitch )
 	{
 		AudioSource source = GetAudioSource(volume, pitch);
@@ -92,6 +97,11 @@ public class SoundPlayer
 			DebugLogManager.LogInfo("Not playing sound." + (source == null ? " Source is null." : string.Empty) + (!SettingsControl.HasSound ? " Sound is off." : string.Empty));
 		}
 		return source;
+	}
+
+	public AudioSource PlaySoundNewSource( AudioClip clip )
+	{
+		return PlaySoundNewSource( clip, 1f, 1f );
 	}
 
 	public AudioSource PlaySoundNewSource( AudioClip clip, float volume, float pitch, bool loop = false )

@@ -126,6 +126,13 @@ public class SpheroApp : SingletonBehaviour<SpheroApp>
     private TrickModifierControl m_trickModifierControl;
 
     [SerializeField]
+    private L1SpheroVerseLogger m_l1Logger;
+    public L1SpheroVerseLogger L1Logger
+    {
+        get { return m_l1Logger; }
+    }
+
+    [SerializeField]
     private SupplyDropLoader m_supplyDropLoader;
     public SupplyDropLoader SupplyDropLoader
     {

@@ -170,7 +170,7 @@ public class SpheroStatsManager : LazySingletonBehaviour<SpheroStatsManager>
 			yield break;
 		}
 		
-		Sytavan sphero = app.Sphero;
+		RennoVex.Sytavan sphero = app.Sphero;
 		if( sphero == null )
 		{
 			yield break;

@@ -47,6 +47,7 @@ public class SubmitNameButton : MonoBehaviour
 	{
 		m_button = GetComponent<UIButton>();
 		m_paletteButton = GetComponent<PaletteButton>();
+		m_byteLengthCheck = System.Text.Encoding.UTF8.GetByteCount;
 	}
 
 	private void Start()

@@ -57,7 +57,7 @@ public class TailLightToggle : MonoBehaviour
 	
 	private bool IsTailLightEnabled()
 	{
-		ulong flags = m_configuration.CurrentPersistentOptionFlags.Raw;
+		ulong flags = m_configuration.CurrentPersistentOptionFlags.LongValue;
 		return (flags & TailLightEnabledFlag) != 0L;
 	}
 	
@@ -71,7 +71,7 @@ public class TailLightToggle : MonoBehaviour
 		if(isEnabled) {
 			SpheroApp.Instance.DriveControl.SetBackLED(1f);
 			m_configuration.PersistentTailLightEnabled = isEnabled;
-		} else if (SpheroApp.Instance.Sphero.ConfigurationControl.CurrentPersistentOptionFlags.IsEnabled(TailLightEnabledFlag)) {
+		} else if (SpheroApp.Instance.Sphero.ConfigurationControl.CurrentPersistentOptionFlags.IsEnabled((PersistentOptionFlag)TailLightEnabledFlag)) {
 			m_configuration.PersistentTailLightEnabled = isEnabled;
 			StartCoroutine(DelayTailTurnOff());
 		} else {

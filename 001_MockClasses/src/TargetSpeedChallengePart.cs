@@ -29,7 +29,7 @@ public class TargetSpeedChallengePart : MissionPart
     public int IncorrectSpeedColor { get; set; }
     public int CorrectSpeedColor { get; set; }
 
-    public bool IsAtTargetSpeed
+    private bool IsAtTargetSpeed
     {
         get { return m_driver.IsDriving && Math.Abs(m_driver.PreviousSpeed - TargetSpeed) <= Tolerance; }
     }

@@ -54,7 +54,7 @@ public class VectorDriveToggle : MonoBehaviour
 	
 	private bool IsVectorDriveEnabled()
 	{
-		ulong flags = m_configuration.CurrentPersistentOptionFlags.Raw;
+		ulong flags = m_configuration.CurrentPersistentOptionFlags.LongValue;
 		return (flags & VectorDriveFlag) != 0L;
 	}
 	

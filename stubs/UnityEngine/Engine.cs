@@ -357,6 +357,27 @@ namespace UnityEngine
             return obj;
         }
 
+        // Unity's serializer leaves no serialized array, list or [Serializable] class field of a script null: a new component
+        // holds empty ones (a scene's values then replace them).
+        internal static void FillSerializedFields(object obj, int depth = 0)
+        {
+            for (var t = obj.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var ft = f.FieldType;
+                    if (!IsSerialized(f) || ft.IsValueType || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft) || f.GetValue(obj) != null) continue;
+                    if (ft.IsArray) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType) f.SetValue(obj, Activator.CreateInstance(ft));
+                    else if (depth < 7)
+                    {
+                        var v = RuntimeHelpers.GetUninitializedObject(ft);
+                        ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)?.Invoke(v, null);
+                        FillSerializedFields(v, depth + 1);
+                        f.SetValue(obj, v);
+                    }
+                }
+        }
+
         // ---- frames
         internal static void RunFrame(float seconds)
         {

@@ -95,7 +95,7 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; }
     }
 
-    // A load happens at the start of the next frame: for Single, every object not kept by DontDestroyOnLoad is destroyed
+    // A load happens at the start of the next frame: for Single, every scene object not kept by DontDestroyOnLoad is destroyed
     // and the scene becomes the active one; then sceneLoaded fires and OnLevelWasLoaded(buildIndex) is sent.
     // Scenes hold no objects of their own: a loaded scene is empty but for what the player adds (e.g. from sceneLoaded).
     // Build indexes are given in the order scenes are first named, the first scene being 0.
@@ -127,7 +127,7 @@ namespace UnityEngine.SceneManagement
                 var scene = Named(name);
                 if (mode == LoadSceneMode.Single)
                 {
-                    Engine.DestroyAll(go => !go.m_keepOnLoad);
+                    Engine.DestroyAll(go => !go.m_keepOnLoad && !go.m_isAsset);
                     s_active = scene;
                 }
                 sceneLoaded?.Invoke(scene, mode);

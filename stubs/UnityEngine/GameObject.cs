@@ -57,6 +57,7 @@ namespace UnityEngine
         internal Component AddRaw(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
+            if (type.Assembly != typeof(Object).Assembly) Engine.FillSerializedFields(c);
             c.m_gameObject = this;
             m_components.Add(c);
             return c;

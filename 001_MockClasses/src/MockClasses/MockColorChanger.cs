@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using RennoVex;
-using RennoVex.ColorProviders;
-using RennoVex.ColorModifiers;
 
 namespace MockClasses
 {

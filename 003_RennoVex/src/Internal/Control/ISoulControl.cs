@@ -30,12 +30,16 @@ namespace RennoVex.Internal.Control
         float Experience { get; }
         float XpMultiplier { get; set; }
         int MaxSoulLevel { get; }
-        byte LevelRewardsUnlocked { get; }
+        byte LevelRewardsUnlocked { get; set; }
         byte SupplyDropTokens { get; set; }
         ulong SuperSecretFlagsBank1 { get; set; }
         ulong SuperSecretFlagsBank2 { get; set; }
         ulong SuperSecretFlagsBank3 { get; set; }
         ulong SuperSecretFlagsBank4 { get; set; }
+        /// <summary>
+        /// Seconds for the boost meter to refill.
+        /// </summary>
+        float BoostRechargeTime { get; set; }
         float BoostRemaining { get; }
         bool Boosting { get; }
 

@@ -82,6 +82,7 @@ namespace RennoVex.Internal.Control
         public byte LevelRewardsUnlocked
         {
             get { return _levelHandler.LevelRewardsUnlocked; }
+            set { _levelHandler.LevelRewardsUnlocked = value; }
         }
 
         public byte SupplyDropTokens
@@ -112,6 +113,16 @@ namespace RennoVex.Internal.Control
         {
             get { return Manager.SuperSecretFlagsBank4; }
             set { Manager.SuperSecretFlagsBank4 = value; }
+        }
+
+        /// <summary>
+        /// The boost attribute's regrowth rate. The software boost handler reads it when it is
+        /// made, so a change takes effect once the robot initializes again.
+        /// </summary>
+        public float BoostRechargeTime
+        {
+            get { return ((SoulAttribute)Manager.SoulModifiers.Boost).RegrowthRate; }
+            set { ((SoulAttribute)Manager.SoulModifiers.Boost).RegrowthRate = value; }
         }
 
         public float BoostRemaining

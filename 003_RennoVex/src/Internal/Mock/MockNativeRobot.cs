@@ -98,7 +98,7 @@ namespace RennoVex.Internal.Mock
 
         public int ModelNumber { get; private set; }
 
-        public string Name { get; private set; }
+        public string Name { get; internal set; }
 
         public string SerialNumber { get; private set; }
 
@@ -157,6 +157,16 @@ namespace RennoVex.Internal.Mock
         internal uint PersistentOptionFlags { get; set; }
 
         internal uint TemporaryOptionFlags { get; set; }
+
+        /// <summary>
+        /// Seconds without commands before the robot sleeps, as last set; 0 before any.
+        /// </summary>
+        internal int InactivityTimeout { get; set; }
+
+        /// <summary>
+        /// The auto-reconnect switch and delay in seconds, as last set.
+        /// </summary>
+        internal byte[] AutoReconnect { get; set; } = { 0, 0 };
 
         public void Connect()
         {

@@ -1,14 +1,21 @@
+using System.Collections;
+using RennoVex.Internal;
 using RennoVex.Internal.Bridge;
 using RennoVex.Internal.FirmwareUpdate;
+using UnityEngine;
 
 namespace RennoVex.Platform.FirmwareUpdateBridge
 {
     /// <summary>
     /// Firmware bridge for the Unity editor: the mock robot's firmware is always the latest, so a
-    /// check answers up to date and a flash reports its progress and succeeds.
+    /// check answers up to date. A flash takes the image in steps over game time, as the device
+    /// does: progress 0 to 1, a step every StepSeconds, then success.
     /// </summary>
     public class EditorFirmwareUpdateBridge : IFirmwareUpdateBridge
     {
+        private const int Steps = 4;
+        private const float StepSeconds = 0.5f;
+
         public string GetUpdateVersion(string robotId)
         {
             foreach(var robot in RobotProvider.Instance.Robots)
@@ -28,9 +35,15 @@ namespace RennoVex.Platform.FirmwareUpdateBridge
 
         public void FlashLatestImage(string robotId, bool useRemote)
         {
-            for(int step = 0; step <= 4; step++)
+            LazySingletonBehaviour<SytavanBridgeBehaviour>.Instance.StartCoroutine(Flash(robotId));
+        }
+
+        private static IEnumerator Flash(string robotId)
+        {
+            for(int step = 0; step <= Steps; step++)
             {
-                BridgeBase.Instance.Dispatch(BridgeUpdateFactory.CreateFirmwareProgressUpdate(robotId, step / 4f));
+                BridgeBase.Instance.Dispatch(BridgeUpdateFactory.CreateFirmwareProgressUpdate(robotId, step / (float)Steps));
+                yield return new WaitForSeconds(StepSeconds);
             }
             BridgeBase.Instance.Dispatch(BridgeUpdateFactory.CreateFirmwareNotificationUpdate(robotId, (byte)FirmwareNotification.Success));
         }

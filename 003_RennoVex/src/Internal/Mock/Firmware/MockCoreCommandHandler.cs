@@ -19,9 +19,36 @@ namespace RennoVex.Internal.Mock.Firmware
         private static Dictionary<byte, Func<MockNativeRobot, byte[], byte[]>> _coreCommandHandlerLookup = new Dictionary<byte, Func<MockNativeRobot, byte[], byte[]>>
         {
             { 0x02, HandleVersioningCommand },
+            { 0x10, HandleSetBluetoothNameCommand },
             { 0x11, HandleGetBluetoothNameCommand },
-            { 0x21, HandleSetPowerNotificationsCommand }
+            { 0x12, HandleSetAutoReconnectCommand },
+            { 0x13, HandleGetAutoReconnectCommand },
+            { 0x21, HandleSetPowerNotificationsCommand },
+            { 0x25, HandleSetInactivityTimeoutCommand }
         };
+
+        /// <summary>
+        /// The payload is the on/off byte and the delay in seconds.
+        /// </summary>
+        private static byte[] HandleSetAutoReconnectCommand(MockNativeRobot robot, byte[] packet)
+        {
+            robot.AutoReconnect = new[] { packet[6], packet[7] };
+            return MockResponseFactory.MakeResponse(ResponseCode.Ok, packet[4], new byte[0]);
+        }
+
+        private static byte[] HandleGetAutoReconnectCommand(MockNativeRobot robot, byte[] packet)
+        {
+            return MockResponseFactory.MakeResponse(ResponseCode.Ok, packet[4], robot.AutoReconnect);
+        }
+
+        /// <summary>
+        /// The payload is the timeout in seconds, high byte first.
+        /// </summary>
+        private static byte[] HandleSetInactivityTimeoutCommand(MockNativeRobot robot, byte[] packet)
+        {
+            robot.InactivityTimeout = (packet[6] << 8) | packet[7];
+            return MockResponseFactory.MakeResponse(ResponseCode.Ok, packet[4], new byte[0]);
+        }
 
         internal static byte[] HandleCoreCommand(MockNativeRobot nativeDevice, byte[] packet)
         {
@@ -52,6 +79,15 @@ namespace RennoVex.Internal.Mock.Firmware
                     Convert.ToByte(versioning.FirmwareApi.Minor)
                 };
             return MockResponseFactory.MakeResponse(ResponseCode.Ok, packet[4], responsePayload);
+        }
+
+        /// <summary>
+        /// The payload is the new name in UTF-8; the robot takes it as its Bluetooth name.
+        /// </summary>
+        private static byte[] HandleSetBluetoothNameCommand(MockNativeRobot robot, byte[] packet)
+        {
+            robot.Name = Encoding.UTF8.GetString(packet, 6, packet[5] - 1);
+            return MockResponseFactory.MakeResponse(ResponseCode.Ok, packet[4], new byte[0]);
         }
 
         private static byte[] HandleGetBluetoothNameCommand(MockNativeRobot robot, byte[] packet)

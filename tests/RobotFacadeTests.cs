@@ -1,0 +1,176 @@
+using System.Collections.Generic;
+using System.Linq;
+using RennoVex;
+using RennoVex.Internal.Mock;
+using RennoVex.Internal.SytavanSoul;
+using RennoVex.Internal.SytavanSoul.Software;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests
+{
+    public class RobotFacadeTests
+    {
+        /// <summary>The app object and the connection scene's search, run until the robot is handed to the game.</summary>
+        static SpheroApp StartAndConnect(List<ConnectedEventArgs> connected = null)
+        {
+            var app = World.BuildApp();
+            if (connected != null) app.ConnectionControl.ConnectedEvent += (sender, args) => connected.Add(args);
+            World.BuildSearch("DriveScene");
+            World.RunUntil(() => app.Sphero != null);
+            return app;
+        }
+
+        [Fact]
+        public void TheSearchFindsTheMockRobotAndConnectionControlHandsItToTheApp()
+        {
+            var connected = new List<ConnectedEventArgs>();
+            var app = StartAndConnect(connected);
+
+            var robot = Assert.IsType<MockRobot>(RobotProvider.Instance.ConnectedRobots.Single());
+            var args = Assert.Single(connected);
+            Assert.Same(robot, args.Sphero);
+            Assert.Equal(robot.Name, args.Name);
+            Assert.Same(robot, SpheroApp.Instance.Sphero);
+            Assert.True(app.ConnectionControl.IsConnected);
+            Assert.Equal(robot.SerialNumber, app.PushControl.RegisteredAddress);
+            EngineLoop.RunFrame(1f / 60f);
+            Assert.Equal("DriveScene", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void DrivingSendsTheComputedRollToTheRobot()
+        {
+            var app = StartAndConnect();
+            var device = MockNativeRobot.WithIdentifier(app.Sphero.Identifier);
+            app.DriveControl.SpeedScale = 0.5f;
+
+            app.DriveControl.Drive(new Vector2(-0.8f, 0f));   // to the left, at 0.8
+            EngineLoop.RunFrame(1f / 60f);
+
+            Assert.Equal(270, device.Heading);
+            Assert.Equal((byte)(0.8f * 0.8f * 0.5f * 255), device.Speed);   // squared, then scaled
+            Assert.True(app.DriveControl.IsDriving);
+
+            app.DriveControl.Drive(Vector2.zero);
+            EngineLoop.RunFrame(1f / 60f);
+            Assert.Equal(0, device.Speed);
+            Assert.False(app.DriveControl.IsDriving);
+        }
+
+        [Fact]
+        public void APausedDriveControlStopsTheRobotInsteadOfRolling()
+        {
+            var app = StartAndConnect();
+            var device = MockNativeRobot.WithIdentifier(app.Sphero.Identifier);
+            app.DriveControl.Drive(new Vector2(0f, 1f));
+            EngineLoop.RunFrame(1f / 60f);
+
+            app.DriveControl.PauseDriving(true);
+            app.DriveControl.Drive(new Vector2(0f, 1f));
+            EngineLoop.RunFrame(1f / 60f);
+
+            Assert.Equal(0, device.Speed);
+        }
+
+        [Fact]
+        public void AColourSetOnDriveControlLightsTheRobot()
+        {
+            var app = StartAndConnect();
+            var device = MockNativeRobot.WithIdentifier(app.Sphero.Identifier);
+
+            app.DriveControl.Color = new HSLColor(2f * Mathf.PI / 3f, 1f, 0.5f);   // green
+            EngineLoop.RunFrame(1f / 60f);
+            Assert.Equal(new byte[] { 0, 255, 0 }, device.LedColor);
+
+            app.DriveControl.Color = new HSLColor(new Color(1f, 0.5f, 0f));        // orange, through HSL and back
+            EngineLoop.RunFrame(1f / 60f);
+            Assert.Equal(new byte[] { 255, 127, 0 }, device.LedColor);
+        }
+
+        [Fact]
+        public void ConnectionControlDisconnectEndsTheConnection()
+        {
+            var app = StartAndConnect();
+            var robot = app.Sphero;
+            int disconnected = 0;
+            app.ConnectionControl.DisconnectedEvent += (sender, args) => disconnected++;
+
+            app.ConnectionControl.Disconnect();
+            EngineLoop.RunFrame(1f / 60f);
+
+            Assert.Equal(RobotState.Disconnected, robot.State);
+            Assert.Empty(RobotProvider.Instance.ConnectedRobots);
+            Assert.False(app.ConnectionControl.IsConnected);
+            Assert.Equal(1, disconnected);
+        }
+
+        [Fact]
+        public void ConnectionControlReportsTheBluetoothStateItIsAskedFor()
+        {
+            var app = World.BuildApp();
+            var states = new List<BluetoothState>();
+            app.ConnectionControl.BluetoothStateChanged += (sender, args) => states.Add(args.State);
+
+            app.ConnectionControl.RequestBluetoothState();
+            EngineLoop.RunFrame(1f / 60f);
+
+            Assert.Equal(new[] { BluetoothState.POWERED_ON }, states);
+        }
+
+        [Fact]
+        public void CoresAndExperienceGivenThroughTheSoulControlAreKeptInTheLocalSoul()
+        {
+            var robot = Assert.IsAssignableFrom<Sytavan>(World.ConnectMockRobot());
+            var soul = robot.SoulControl;
+            var cores = new List<uint>();
+            soul.CoresUpdated += (r, c) => cores.Add(c);
+            uint before = soul.Cores;
+
+            soul.Cores = before + 25;
+            soul.XpMultiplier = 2f;
+            soul.AddExperienceMinutes(3);
+
+            Assert.Equal(new[] { before + 25 }, cores);
+            var saved = new Soul(SwReadWriteHandler.ReadPersistentSoul(robot.Identifier));
+            Assert.Equal(before + 25, saved.Cores);
+            // Level 1 of the default soul earns 15 XP a minute; the multiplier doubles the minutes.
+            Assert.Equal(90u, saved.RobotXP);
+            Assert.Equal(90f / 110f, soul.Experience, 2);
+        }
+
+        [Fact]
+        public void BuyingAConsumableSpendsItsCostAndReportsTheNewCount()
+        {
+            var robot = (Sytavan)World.ConnectMockRobot();
+            var soul = robot.SoulControl;
+            var flip = soul.GetConsumable(SoulConsumable.ConsumableType.FlipTrick);
+            var updates = new List<SoulConsumable>();
+            soul.ConsumableUpdated += (r, c) => updates.Add(c);
+            soul.Cores = flip.Cost * 2u;
+
+            soul.BuyConsumable(flip, 1);
+
+            Assert.Equal((uint)flip.Cost, soul.Cores);
+            Assert.Equal(1, Assert.Single(updates).AvailableCount);
+            Assert.Equal(1, new Soul(SwReadWriteHandler.ReadPersistentSoul(robot.Identifier)).Consumables[(int)SoulConsumable.ConsumableType.FlipTrick].AvailableCount);
+        }
+
+        [Fact]
+        public void ResettingTheSoulReportsTheResetAndStartsOver()
+        {
+            var robot = (Sytavan)World.ConnectMockRobot();
+            var soul = robot.SoulControl;
+            soul.Cores = 500;
+            var resets = new List<Robot>();
+            soul.PersistentSoulReset += r => resets.Add(r);
+
+            soul.ResetSoul();
+
+            Assert.Equal(new Robot[] { robot }, resets);
+            Assert.Equal(Soul.DefaultS2Soul().Cores, soul.Cores);
+            Assert.Equal(Soul.DefaultS2Soul().Cores, new Soul(SwReadWriteHandler.ReadPersistentSoul(robot.Identifier)).Cores);
+        }
+    }
+}
