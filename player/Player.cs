@@ -37,7 +37,7 @@ namespace Start
                 "m_bloomControl App", "m_trickUsageSettings App", "m_controllerControl App", "m_trickModifierControl App",
                 "m_supplyDropLoader App" }),
             ("App", "ConnectionControl", new[] { "m_disconnectScene " + FirstSceneName }),
-            ("App", "DriveControl", new string[0]), ("App", "LevelControl", new string[0]),
+            ("App", "DriveControl", new[] { "m_settingsControl App" }), ("App", "LevelControl", new string[0]),
             ("App", "ConsumableControl", new string[0]), ("App", "PushControl", new string[0]),
             ("App", "SettingsControl", new string[0]), ("App", "StatusControl", new string[0]),
             ("App", "AnalyticsControl", new string[0]), ("App", "InAppPurchaseControl", new string[0]),

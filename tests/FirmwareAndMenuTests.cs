@@ -235,6 +235,49 @@ namespace Tests
         }
 
         [Fact]
+        public void ClickingTheStatsEntryOpensTheStatsScreen()
+        {
+            StartApp();
+            Load("MainMenu");
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var stats = Entry(prefabs.transform, "Stats", 300);
+            Serialize(stats.gameObject.AddComponent<StatsClickHandler>(), "m_statsLevelName", "StatsScene");
+            var cycler = Carousel(("m_statEntries", new[] { stats }));
+            var button = Make<MainMenuPromoButton>("PromoButton", ("m_cycler", cycler));
+            EngineLoop.RunFrame(1f / 60f);
+
+            UICamera.Click(button.gameObject, 0, Vector2.zero);
+            EngineLoop.RunFrame(1f / 60f);
+
+            Assert.Equal("StatsScene", Scene);
+        }
+
+        [Fact]
+        public void AMissionComicShowsForItsDurationThenCompletes()
+        {
+            StartApp();
+            var go = new GameObject("Comics");
+            go.SetActive(false);
+            var controller = go.AddComponent<MissionComicController>();
+            Serialize(controller, "m_camera", go.AddComponent<Camera>());
+            Serialize(controller, "m_root", go.AddComponent<UIRoot>());
+            Serialize(controller, "m_comicAttachPoint", go);
+            go.SetActive(true);
+            EngineLoop.RunFrame(1f / 60f);
+            MissionComic completed = null;
+
+            MissionComicShower.Show("Phase1", controller).ComicCompleted += (c, comic) => completed = comic;
+            EngineLoop.RunFor(1f);
+            Assert.Equal("Phase1", go.GetComponentInChildren<UISprite>().spriteName);
+            Assert.Null(completed);
+            EngineLoop.RunFor(2.5f);
+
+            Assert.NotNull(completed);
+            Assert.True(go == null);
+        }
+
+        [Fact]
         public void AnEntryWithAnOverlapFrameStartsTheNextBeforeItEnds()
         {
             StartApp();

@@ -83,7 +83,7 @@ namespace Tests
         Soul SavedSoul => new Soul(SwReadWriteHandler.ReadPersistentSoul(m_app.Sphero.Identifier));
 
         [Fact]
-        public void DrivingMinutesLevelTheRobotUpAndTheChosenRewardIsRecordedOnTheSoul()
+        public void DriveMinutesFromAddXpLevelTheRobotUpAndTheChosenRewardIsRecordedOnTheSoul()
         {
             var levelLabel = Scene("Level", null, (typeof(UILabel), "text", "Level {0}"), (typeof(LevelLabel), null, null)).GetComponent<UILabel>();
             var levelUps = new List<int>();
@@ -118,9 +118,10 @@ namespace Tests
             EngineLoop.RunFor(0.2f);
 
             Assert.Equal(1, m_soul.LevelRewardsUnlocked);
-            Assert.Equal(LevelProgressControl.StatusRewardOption.Type.Cores, ui.LeftOption.StatusType);
+            Assert.Equal(100, ui.LeftOption.Cores); // the next level offers 100 cores on the left
             Assert.Equal(RewardOptionUI.State.SelectReward, ui.CurrentState);
         }
+
         [Fact]
         public void UpgradingAnAttributeSpendsTheLevelUpPointsAndNeedsEnoughOfThem()
         {

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using RennoVex;
 using RennoVex.Internal;
+using RennoVex.Internal.Mock;
+using RennoVex.Internal.SytavanSoul.Software;
 using RennoVex.Internal.SytavanSoul;
 using RennoVex.Responses;
 using UnityEngine;
@@ -44,13 +46,53 @@ namespace Tests
         }
 
         [Fact]
-        public void DisconnectTakesTheRobotToDisconnected()
+        public void ARollAndAnLedColourReachTheMock()
+        {
+            var robot = World.ConnectMockRobot();
+            var replies = new List<Response>();
+            robot.RobotReceivedResponse += (r, response) => replies.Add(response);
+
+            robot.Roll(90, 0.5f);
+            robot.RGBLEDColor = new Color(1f, 0f, 0.5f);
+            EngineLoop.RunFrame(1f / 60f);
+
+            var ball = MockNativeRobot.WithIdentifier(robot.Identifier);
+            Assert.Equal(90, ball.Heading);
+            Assert.True(ball.Speed > 0);
+            Assert.Equal(new byte[] { 255, 0, 127 }, ball.LedColor.Take(3));
+            // Both commands ask for no answer, so the mock sends none.
+            Assert.Empty(replies);
+        }
+
+        [Fact]
+        public void DisconnectTakesTheRobotToDisconnectedAndDiscoveryFindsOneAgain()
         {
             var robot = World.ConnectMockRobot();
             robot.Disconnect();
             EngineLoop.RunFrame(1f / 60f);
             Assert.Equal(RobotState.Disconnected, robot.State);
             Assert.Empty(RobotProvider.Instance.ConnectedRobots);
+
+            Assert.NotSame(robot, World.ConnectMockRobot());
+        }
+
+        [Fact]
+        public void TheSoftwareSoulTurnsExperienceIntoALevelAndSpendsCores()
+        {
+            var soul = ((Sytavan)World.ConnectMockRobot()).SoulManager;
+            var levels = new List<ushort>();
+            Assert.IsType<SWLevelingHandler>(soul.LevelHandler);
+            soul.LevelHandler.LevelUpdated += (level, points) => levels.Add(level);
+
+            soul.LevelHandler.AddExperience(1000);
+            Assert.True(soul.LevelHandler.CurrentLevel > 1);
+            Assert.Equal(soul.LevelHandler.CurrentLevel, Assert.Single(levels));
+
+            soul.ConsumableHandler.AddCores(10);
+            long cores = soul.ConsumableHandler.NumberOfCores;
+            Assert.False(soul.ConsumableHandler.CanSpendCores(cores + 1));
+            soul.ConsumableHandler.SpendCores(4);
+            Assert.Equal(cores - 4, soul.ConsumableHandler.NumberOfCores);
         }
 
         [Fact]

@@ -489,5 +489,57 @@ namespace Tests
             Assert.False(drop.IsRunning);
             Assert.NotEqual("MainMenu", SceneManager.GetActiveScene().name);
         }
+        [Fact]
+        public void ANotificationFlashesTowardsTheBallColourInPingingBurstsUntilItEnds()
+        {
+            var app = StartApp(clearPlayerPrefs: true);
+            Make<ColorSchemeConfigurator>("Schemes", ("m_colorSchemes", new[] { Scheme("DriveBlue", new Color(0f, 0f, 1f)) }));
+            var listener = Make<AudioListener>("Camera");
+            var button = PaletteSprite("TrickButton", typeof(PaletteColorizable));
+            var ping = Resources.Load<AudioClip>("Sounds/Ping");
+            Serialize(button.gameObject.AddComponent<NotifyWidget>(), "NotificationSound", ping);
+            var notify = button.GetComponent<NotifyWidget>();
+            int pings = 0;
+            notify.NotificationPing += () => pings++;
+            app.DriveControl.Color = new HSLColor(0f, 1f, 0.5f);   // a red ball
+            EngineLoop.RunFor(0.5f);
+
+            notify.StartNotification();
+            EngineLoop.RunFor(0.2f);
+            Assert.True(button.color.r > 0.5f && button.color.b < 0.5f);   // most of the way to red
+            Assert.Same(ping, listener.GetComponent<AudioSource>().lastOneShot);
+            EngineLoop.RunFor(2.2f);
+            Assert.Equal(4, pings);   // two bursts of two flashes, 0.875 s apart
+
+            notify.EndNotification();
+            EngineLoop.RunFor(0.5f);
+            Assert.False(notify.IsRunning);
+            Assert.Equal(new Color(0f, 0f, 1f), button.color);
+        }
+        [Fact]
+        public void AnElementGroupStateTurnsOnlyItsGroupsOnAndAnOverrideForcesAGroupOn()
+        {
+            StartApp(clearPlayerPrefs: true);
+            var holder = new GameObject("IdleButtons");
+            holder.SetActive(false);
+            Serialize(holder.AddComponent<AddChildrenToGroup>(), "m_group", ElementGroupManager.Groups.Idle);
+            var element = PaletteSprite("Calibrate", typeof(PaletteColorizable)).GetComponent<PaletteColorizable>();
+            element.transform.parent = holder.transform;
+            holder.SetActive(true);
+            EngineLoop.RunFor(0.1f);
+            var groups = LazySingletonBehaviour<ElementGroupManager>.Instance;
+            Assert.True(element.IsActivated);   // idling shows the idle group
+
+            groups.SetState(ElementGroupManager.GroupStates.Driving);
+            Assert.False(element.IsActivated);
+            groups.ForceGroupEnabled(ElementGroupManager.Groups.Idle, true);
+            Assert.True(element.IsActivated);
+            groups.ForceGroupEnabled(ElementGroupManager.Groups.Idle, false);
+            Assert.False(element.IsActivated);
+            groups.SetState(ElementGroupManager.GroupStates.LevelingUp);
+            Assert.False(element.IsActivated);
+            groups.SetState(ElementGroupManager.GroupStates.Idling);
+            Assert.True(element.IsActivated);
+        }
     }
 }

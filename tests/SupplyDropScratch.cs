@@ -21,8 +21,8 @@ namespace Tests
             EngineLoop.RunFor(0.5f);
             var r = drop.TreasureDistanceReporter;
             o.WriteLine("centre " + r.TreasureField.FieldCenter + " pos " + r.RobotPosition + " d " + r.ComputeTreasureDistanceNormalized() + " speedscale " + SpheroApp.Instance.DriveControl.SpeedScale);
-            SpheroApp.Instance.DriveControl.Drive(90, 0.3f);
-            EngineLoop.RunFor(1f);
+            SpheroApp.Instance.DriveControl.Drive(90, 1f);
+            EngineLoop.RunFor(0.5f);
             SpheroApp.Instance.DriveControl.Stop();
             EngineLoop.RunFor(2f);
             o.WriteLine("pos " + r.RobotPosition + " d " + r.ComputeTreasureDistanceNormalized());

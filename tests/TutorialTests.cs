@@ -138,6 +138,7 @@ namespace Tests
             Scene("Challenges", (typeof(ChallengeIntervalStart), "m_startAfterTutorial", drive), (typeof(ChallengeIntervalStart), "m_delayAfterTutorial", 1f),
                 (typeof(StartTutorialWhenTutorialMissionAvailable), "m_tutorial", Tutorial("challenges")));
             Scene("LevelUp", (typeof(StartTutorialOnLevelUp), "m_tutorial", Tutorial("levelup")));
+            Scene("Missions", (typeof(StopTutorialsDuringMissions), "m_exceptions", new[] { Tutorial("challenges") }));
             EngineLoop.RunFrame(1f / 60f);
             Assert.True(TutorialController.Instance.StartTutorial(drive));
             drive.EndTutorial();
@@ -153,6 +154,12 @@ namespace Tests
 
             Assert.Contains(MissionControl.Instance.TutorialChallenge, MissionControl.Instance.AvailableChallenges);
             Assert.Same(Tutorial("challenges"), TutorialController.Instance.CurrentTutorial);
+
+            // The tutorial mission keeps its own tutorial running and refuses any other while it runs.
+            MissionControl.Instance.StartChallenge(MissionControl.Instance.TutorialChallenge);
+            Assert.Same(Tutorial("challenges"), TutorialController.Instance.CurrentTutorial);
+            Tutorial("challenges").EndTutorial();
+            Assert.False(TutorialController.Instance.StartTutorial("boost"));
             EndGame();
         }
     }

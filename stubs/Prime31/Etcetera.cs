@@ -1,5 +1,5 @@
 // Stand-in for Prime31's Etcetera plug-in for Android: native alerts, the inline web view and the e-mail composer.
-// The web view and e-mail composer do nothing, as off an Android device. An alert is recorded as the one on screen
+// The inline web view keeps the page it shows (EtceteraAndroid.inlineWebViewUrl); the e-mail composer does nothing. An alert is recorded as the one on screen
 // (EtceteraAndroid.currentAlert) and stays until the host (the player or a test) answers it through EtceteraAndroidManager,
 // as the native side does when a person presses a button or dismisses it.
 using System;
@@ -12,8 +12,11 @@ public static class EtceteraAndroid
 
 	public static void showAlert(string title, string message, string positiveButton) { currentAlert = new[] { title, message, positiveButton }; }
 	public static void showAlert(string title, string message, string positiveButton, string negativeButton) { currentAlert = new[] { title, message, positiveButton, negativeButton }; }
-	public static void inlineWebViewShow(string url, int x, int y, int width, int height) { }
-	public static void inlineWebViewClose() { }
+	// The page the inline web view shows; null when it is closed.
+	public static string inlineWebViewUrl { get; private set; }
+
+	public static void inlineWebViewShow(string url, int x, int y, int width, int height) { inlineWebViewUrl = url; }
+	public static void inlineWebViewClose() { inlineWebViewUrl = null; }
 	public static void showEmailComposer(string toAddress, string subject, string text, bool isHTML) { }
 }
 

@@ -59,8 +59,13 @@ namespace UnityEngine
         static SystemLanguage FromCulture(CultureInfo c) =>
             Enum.TryParse(c.EnglishName.Split(' ')[0], out SystemLanguage l) ? l : SystemLanguage.English;
 
-        // Opening a page is shown on standard output; there is no browser here.
-        public static void OpenURL(string url) => Console.WriteLine("[OpenURL] " + url);
+        // Opening a page is shown on standard output and kept (the last one) for the host; there is no browser here.
+        public static string lastOpenedURL { get; private set; }
+        public static void OpenURL(string url)
+        {
+            lastOpenedURL = url;
+            Console.WriteLine("[OpenURL] " + url);
+        }
 
         public static void LoadLevel(string name) => SceneManager.LoadScene(name);
         public static void LoadLevelAdditive(string name) => SceneManager.LoadScene(name, LoadSceneMode.Additive);

@@ -222,6 +222,12 @@ namespace RennoVex.Internal.Mock
             }
         }
 
+        internal void SendL1Diagnostics()
+        {
+            _bridgeBase.Dispatch(BridgeUpdateFactory.CreateResponseUpdate(this.Identifier,
+                MockNotificationResponseFactory.MakeL1DiagnosticsNotification(this)));
+        }
+
         /// <summary>
         /// Speed 0 to 255, heading in degrees. A stop from AbruptStopSpeed or faster is a bump.
         /// </summary>

@@ -24,8 +24,18 @@ namespace RennoVex.Internal.Mock.Firmware
             { 0x12, HandleSetAutoReconnectCommand },
             { 0x13, HandleGetAutoReconnectCommand },
             { 0x21, HandleSetPowerNotificationsCommand },
-            { 0x25, HandleSetInactivityTimeoutCommand }
+            { 0x25, HandleSetInactivityTimeoutCommand },
+            { 0x40, HandleL1DiagnosticsCommand }
         };
+
+        /// <summary>
+        /// The robot acknowledges, then sends its report as a level 1 diagnostics notification.
+        /// </summary>
+        private static byte[] HandleL1DiagnosticsCommand(MockNativeRobot robot, byte[] packet)
+        {
+            robot.SendL1Diagnostics();
+            return MockResponseFactory.MakeResponse(ResponseCode.Ok, packet[4], new byte[0]);
+        }
 
         /// <summary>
         /// The payload is the on/off byte and the delay in seconds.

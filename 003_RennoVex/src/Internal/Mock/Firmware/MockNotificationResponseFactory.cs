@@ -15,6 +15,16 @@ namespace RennoVex.Internal.Mock.Firmware
         }
 
         /// <summary>
+        /// The report is ASCII text, one "name: value" line for each thing the mock knows of itself.
+        /// </summary>
+        internal static byte[] MakeL1DiagnosticsNotification(MockNativeRobot robot)
+        {
+            var report = string.Format("Name: {0}\nSerial: {1}\nModel: {2}\nBattery: {3}\n",
+                robot.Name, robot.SerialNumber, robot.ModelNumber, robot.BatteryState);
+            return MockResponseFactory.MakeNotification(AsynchronousId.Level1DiagnosticResponse, System.Text.Encoding.ASCII.GetBytes(report));
+        }
+
+        /// <summary>
         /// One signed two-byte big-endian value for each bit of the streaming mask, bits 31 down to
         /// 0, then bits 63 down to 32, as SensorUpdateNotification reads them. A bit the mock has
         /// no value for reads 0.
