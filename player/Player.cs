@@ -2,7 +2,8 @@
 // game's first scene holds, runs frames at 60 a second of game time and takes typed host commands, one a line.
 // Game time moves only in `wait` and in one start-up run: frames in step with the clock (as on a phone: the robot's
 // connection waits on a web request for its soul) until the game has loaded its next scene (without the game's scene
-// loader: until the robot is online), at most StartSeconds. Game types are found by name, so the player starts whatever
+// loader: until the robot is online), at most StartSeconds; `wait` keeps step with the clock only while a web request
+// is in flight. Game types are found by name, so the player starts whatever
 // of the game is in the build, says what is missing, and starts discovery itself when the game's search is not there.
 using System;
 using System.Collections.Generic;
@@ -35,7 +36,7 @@ namespace Start
                 "m_consumableControl App", "m_pushControl App", "m_settingsControl App", "m_statusControl App",
                 "m_analyticsControl App", "m_inAppPurchaseControl App", "m_coreReactorControl App", "m_streamingControl App",
                 "m_bloomControl App", "m_trickUsageSettings App", "m_controllerControl App", "m_trickModifierControl App",
-                "m_supplyDropLoader App" }),
+                "m_supplyDropLoader App", "m_l1Logger App" }),
             ("App", "ConnectionControl", new[] { "m_disconnectScene " + FirstSceneName }),
             ("App", "DriveControl", new[] { "m_settingsControl App" }), ("App", "LevelControl", new string[0]),
             ("App", "ConsumableControl", new string[0]), ("App", "PushControl", new string[0]),
@@ -45,6 +46,7 @@ namespace Start
             ("App", "BloomControl", new string[0]), ("App", "TrickUsageSettings", new string[0]),
             ("App", "ControllerControl", new string[0]), ("App", "TrickModifierControl", new string[0]),
             ("App", "SupplyDropLoader", new string[0]), ("App", "TrickIndexLoader", new string[0]),
+            ("App", "L1SpheroVerseLogger", new string[0]),
             ("Search", "InitiateSearch", new string[0]),
             ("Search", "LoadSceneOnConnectionSuccess", new[] { "m_sceneToLoad DriveScene" }),
         };
@@ -90,9 +92,8 @@ namespace Start
             SceneManager.LoadScene(FirstSceneName);
             EngineLoop.RunFrame(FrameSeconds);
 
-            var missing = FirstScene.Select(e => e.component).Where(n => FindType(n) == null).Distinct().ToList();
             var objects = new Dictionary<string, GameObject>();
-            foreach (var (obj, component, _) in FirstScene.Where(e => !missing.Contains(e.component)))
+            foreach (var (obj, component, _) in FirstScene)
             {
                 if (!objects.TryGetValue(obj, out var go))
                 {
@@ -101,7 +102,7 @@ namespace Start
                 }
                 go.AddComponent(FindType(component));
             }
-            foreach (var (obj, component, fields) in FirstScene.Where(e => !missing.Contains(e.component)))
+            foreach (var (obj, component, fields) in FirstScene)
                 foreach (var field in fields)
                 {
                     try { Set(objects[obj], component, field.Split(' ')[0], field.Split(' ')[1]); }
@@ -111,35 +112,39 @@ namespace Start
 
             s_out.WriteLine("player: created " + (objects.Count == 0 ? "nothing" : string.Join("; ", objects.Select(o =>
                 o.Key + " (" + string.Join(", ", o.Value.GetComponents<MonoBehaviour>().Select(c => c.GetType().Name)) + ")"))));
-            if (missing.Count > 0) s_out.WriteLine("player: not in the build: " + string.Join(", ", missing));
-            if (missing.Contains("InitiateSearch"))
-            {
-                s_out.WriteLine("player: no search behaviour; starting discovery on RobotProvider.Instance");
-                RobotProvider.Instance.StartDiscovery(DiscoveryProtocol.All);
-            }
-            bool loads = !missing.Contains("LoadSceneOnConnectionSuccess");
             var clock = Stopwatch.StartNew();
             for (int frame = 1; frame * FrameSeconds <= StartSeconds; frame++)
             {
                 EngineLoop.RunFrame(FrameSeconds);
-                if (loads ? SceneManager.GetActiveScene().name != FirstSceneName : RobotProvider.Instance.Robots.Any(r => r.IsOnline)) break;
+                if (SceneManager.GetActiveScene().name != FirstSceneName) break;
                 var due = TimeSpan.FromSeconds(frame * FrameSeconds) - clock.Elapsed;
                 if (due > TimeSpan.Zero) Thread.Sleep(due);
             }
             s_out.WriteLine("player: scene " + SceneManager.GetActiveScene().name + " at " + Time.time.ToString("0.00") + " s");
         }
 
+        // Created objects wake (Awake, OnEnable) at the first command that is not a create or a set, as a scene's
+        // objects do once all their fields are in place.
+        static readonly List<GameObject> s_asleep = new List<GameObject>();
+
+        static void Wake()
+        {
+            foreach (var go in s_asleep) if (go != null) go.SetActive(true);
+            s_asleep.Clear();
+        }
+
         // One command; false ends the loop.
         static bool Execute(string[] a)
         {
             if (a.Length == 0) return true;
+            if (a[0] != "create" && a[0] != "set") Wake();
             switch (a[0])
             {
                 case "quit":
                     return false;
                 case "wait":
                     Need(a, 2, "wait <seconds>");
-                    EngineLoop.RunFor(Number(a[1]), FrameSeconds);
+                    Wait(Number(a[1]));
                     break;
                 case "create":
                     Need(a, 3, "create <name> <Component> [<Component>...]");
@@ -147,11 +152,13 @@ namespace Start
                     var go = new GameObject(a[1]);
                     go.SetActive(false);
                     foreach (var t in types) go.AddComponent(t);
-                    go.SetActive(true);
+                    s_asleep.Add(go);
                     break;
                 case "set":
                     Need(a, 5, "set <object> <Component> <field> <value>");
-                    Set(Find(a[1]), a[2], a[3], string.Join(" ", a.Skip(4)));
+                    var target = Find(a[1]);
+                    if (a[2] == "GameObject" && a[3] == "active") s_asleep.Remove(target);
+                    Set(target, a[2], a[3], string.Join(" ", a.Skip(4)));
                     break;
                 case "click":
                     Need(a, 2, "click <object>");
@@ -206,6 +213,17 @@ namespace Start
             return true;
         }
 
+        // Frames at 60 a second; while a web request is in flight they keep pace with the clock, as on a phone, so the
+        // request takes its real time in game time.
+        static void Wait(float seconds)
+        {
+            for (; seconds > 1e-6f; seconds -= FrameSeconds)
+            {
+                EngineLoop.RunFrame(Math.Min(seconds, FrameSeconds));
+                if (WWW.inFlight > 0) Thread.Sleep(TimeSpan.FromSeconds(FrameSeconds));
+            }
+        }
+
         // Touches start at the screen's centre; a drag moves the touch by its delta in pixels.
         static Vector2 s_touchPos;
         static Vector2 ScreenCentre => new Vector2(Screen.width / 2f, Screen.height / 2f);
@@ -225,6 +243,8 @@ namespace Start
             foreach (var slider in Object.FindObjectsOfType<UISlider>()) s_out.WriteLine("slider " + slider.name + ": " + slider.value.ToString("0.00"));
             foreach (var movie in Object.FindObjectsOfType<MMT.MobileMovieTexture>())
                 s_out.WriteLine("movie " + movie.name + ": " + (movie.IsPlaying ? "playing" : "stopped") + " at " + movie.ElapsedTime.ToString("0.00") + " s");
+            if (EtceteraAndroid.inlineWebViewUrl != null) s_out.WriteLine("web view: " + EtceteraAndroid.inlineWebViewUrl);
+            if (Application.lastOpenedURL != null) s_out.WriteLine("browser: " + Application.lastOpenedURL);
             foreach (var audio in Object.FindObjectsOfType<AudioSource>())
             {
                 if (audio.isPlaying && audio.clip != null) s_out.WriteLine("audio " + audio.name + ": " + audio.clip.name + (audio.loop ? " (loop)" : ""));

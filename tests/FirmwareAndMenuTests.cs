@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Firmware update, naming the robot, the intro cinematic, the main menu's promo carousel.</summary>
+    /// <summary>Firmware update, naming the robot, the intro cinematic, the main menu's promo carousel and stats entry, mission comics.</summary>
     public class FirmwareAndMenuTests : System.IDisposable
     {
         public void Dispose() => EngineLoop.Reset();

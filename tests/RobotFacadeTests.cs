@@ -40,6 +40,23 @@ namespace Tests
         }
 
         [Fact]
+        public void DrivingEarnsCoresThroughTheCoreReactor()
+        {
+            var app = StartAndConnect();
+            EngineLoop.RunFrame(1f / 60f);   // the drive scene loads
+            new GameObject("Reactor").AddComponent<StartCoreReactorBehaviour>();
+            EngineLoop.RunFrame(1f / 60f);
+            uint cores = app.Sphero.SoulControl.Cores;
+
+            app.DriveControl.Drive(new Vector2(0f, 1f));
+            EngineLoop.RunFor(2f);
+            app.DriveControl.Drive(Vector2.zero);
+
+            // The mock streams its position as it rolls; every 10 units driven credit the level's reward.
+            Assert.True(app.Sphero.SoulControl.Cores >= cores + 10);
+        }
+
+        [Fact]
         public void DrivingSendsTheComputedRollToTheRobot()
         {
             var app = StartAndConnect();

@@ -541,5 +541,56 @@ namespace Tests
             groups.SetState(ElementGroupManager.GroupStates.Idling);
             Assert.True(element.IsActivated);
         }
+        [Fact]
+        public void TheSettingsButtonSlidesTheSettingsScreenInAndOut()
+        {
+            EngineLoop.Reset();
+            var go = new GameObject("Settings");
+            go.SetActive(false);
+            go.AddComponent<SettingsUI>();
+            var root = go.GetComponent<ShowHideRoot>();
+            foreach (var data in new[] { "m_animateInData", "m_animateOutData" })
+            {
+                var tween = typeof(ShowHideRoot).GetField(data, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(root);
+                Serialize(tween, "Duration", 0.25f);
+                Serialize(tween, "Side", UIAnchor.Side.Left);
+            }
+            go.SetActive(true);
+            var button = Make<SettingsToggleButton>("SettingsButton");
+            EngineLoop.RunFrame(Frame);
+            Assert.False(go.activeSelf);
+
+            Click(button);
+            Assert.True(go.activeSelf && root.Shown);
+            EngineLoop.RunFor(0.5f);
+            Assert.Equal(Vector3.zero, go.transform.localPosition);
+
+            Click(button);
+            Assert.False(root.Shown);
+            EngineLoop.RunFor(0.5f);
+            Assert.False(go.activeSelf);
+            Assert.Equal(-Screen.width, go.transform.localPosition.x);
+        }
+        [Fact]
+        public void ANamedSourcePlaysOneClipAtATimeAndOneShotsLayerOverItOnTheListenersSource()
+        {
+            var app = StartApp(clearPlayerPrefs: true);
+            var listener = Make<AudioListener>("Camera");
+            var intro = Resources.Load<AudioClip>("Narration/Intro");
+            var next = Resources.Load<AudioClip>("Narration/Next");
+
+            var first = app.SoundPlayer.PlaySound(intro, AudioSourceName.Narration);
+            var second = app.SoundPlayer.PlaySound(next, AudioSourceName.Narration);
+            Assert.Same(first, second);
+            Assert.Same(next, second.clip);
+            Assert.True(second.isPlaying);
+
+            // A one-shot takes the listener's first source, here the narration's, and plays over its clip.
+            var shared = app.SoundPlayer.PlaySound(intro, 1f, 1f);
+            Assert.Same(listener.GetComponent<AudioSource>(), shared);
+            Assert.Same(intro, shared.lastOneShot);
+            Assert.Same(next, shared.clip);
+            Assert.True(shared.isPlaying);
+        }
     }
 }

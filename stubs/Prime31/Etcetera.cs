@@ -1,7 +1,7 @@
 // Stand-in for Prime31's Etcetera plug-in for Android: native alerts, the inline web view and the e-mail composer.
-// The inline web view keeps the page it shows (EtceteraAndroid.inlineWebViewUrl); the e-mail composer does nothing. An alert is recorded as the one on screen
-// (EtceteraAndroid.currentAlert) and stays until the host (the player or a test) answers it through EtceteraAndroidManager,
-// as the native side does when a person presses a button or dismisses it.
+// The inline web view keeps the page it shows (EtceteraAndroid.inlineWebViewUrl); the e-mail composer does nothing.
+// An alert is recorded as the one on screen (EtceteraAndroid.currentAlert) and stays until the host (the player or a test)
+// answers it through EtceteraAndroidManager, as the native side does when a person presses a button or dismisses it.
 using System;
 using UnityEngine;
 

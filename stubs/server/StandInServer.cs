@@ -96,6 +96,7 @@ namespace StandIn
             else if (Is(path, "api", "v1", "stats", "diag") && path.Length == 5)
             {
                 Diagnostics[path[4]] = Encoding.UTF8.GetString(Convert.FromBase64String(body));
+                Console.WriteLine("server: diagnostics of " + path[4] + ": " + Diagnostics[path[4]].Trim().Replace("\n", "; "));
                 Reply(context, 200, "");
             }
             else if (Is(path, "api", "v1", "codes", "redeem"))

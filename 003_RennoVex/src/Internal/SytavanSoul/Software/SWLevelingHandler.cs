@@ -70,6 +70,8 @@ namespace RennoVex.Internal.SytavanSoul.Software
         
         private double _xpPerMinute;
 
+        private double _xpFraction;
+
         
 
         /// <summary>
@@ -266,10 +268,11 @@ namespace RennoVex.Internal.SytavanSoul.Software
                     // Progress is compared before and after so the XP event is raised only when
                     // the 0–255 progress byte actually moves.
                     var lastProgress = ProgressToNextLevel();
-                    // Time is measured between readings, and the truncating cast drops any
-                    // fraction of XP per reading. For example, a rate of 20/min over 0.01 min
-                    // gives 0.2, which adds 0.
-                    _privateSoulManager.Soul.RobotXP += (UInt16)(_xpPerMinute * minutes);
+                    // Time is measured between readings. The soul holds whole XP, so the fraction
+                    // of a reading is carried to the next one: 20/min over 0.01 min adds 0.2.
+                    double earned = _xpPerMinute * minutes + _xpFraction;
+                    _privateSoulManager.Soul.RobotXP += (UInt16)earned;
+                    _xpFraction = earned - Math.Floor(earned);
                     
                     var newProgress = ProgressToNextLevel();
                     if (newProgress > lastProgress)
