@@ -14,13 +14,7 @@ namespace Tests
     {
         public MissionTests()
         {
-            EngineLoop.Reset(clearPlayerPrefs: true);
-            _ = RennoVex.Internal.SytavanBridgeBehaviour.Instance;
-            RobotProvider.Instance.DisconnectRobots();
-            EngineLoop.RunFor(0.1f);
-            RobotProvider.Instance.StopDiscovery(DiscoveryProtocol.All);
-            Start.Player.Run(new StringReader(""), new StringWriter());
-            World.RunUntil(() => SpheroApp.Instance.Sphero != null && SpheroApp.Instance.Sphero.IsOnline);
+            World.StartGame();
         }
 
         public void Dispose() => EngineLoop.Reset();

@@ -19,15 +19,7 @@ namespace Tests
         // The game as the player starts it, run until its robot is online. A restart keeps the PlayerPrefs.
         static SpheroApp StartApp(bool clearPlayerPrefs)
         {
-            EngineLoop.Reset(clearPlayerPrefs);
-            _ = RennoVex.Internal.SytavanBridgeBehaviour.Instance;
-            RobotProvider.Instance.DisconnectRobots();
-            EngineLoop.RunFor(0.1f);
-            RobotProvider.Instance.StopDiscovery(DiscoveryProtocol.All);
-            Start.Player.Run(new StringReader(""), new StringWriter());
-            World.RunUntil(() => SpheroApp.Instance.Sphero != null && SpheroApp.Instance.Sphero.IsOnline);
-            Assert.True(SpheroApp.Instance.Sphero.IsOnline);
-            return SpheroApp.Instance;
+            return World.StartGame(clearPlayerPrefs);
         }
 
         static MockNativeRobot Device => MockNativeRobot.WithIdentifier(SpheroApp.Instance.Sphero.Identifier);

@@ -7,6 +7,8 @@ using RennoVex;
 using UnityEngine;
 using Xunit;
 
+using static Tests.World;
+
 namespace Tests
 {
     /// <summary>The supply-drop treasure hunt, on the app the player starts, with the mock robot as the device.</summary>
@@ -17,36 +19,11 @@ namespace Tests
         // The app as the player starts it, its robot online; the app's loader has put up the supply drop.
         static SupplyDrop StartGame()
         {
-            EngineLoop.Reset(clearPlayerPrefs: true);
-            _ = RennoVex.Internal.SytavanBridgeBehaviour.Instance;
-            RobotProvider.Instance.DisconnectRobots();
-            EngineLoop.RunFor(0.1f);
-            RobotProvider.Instance.StopDiscovery(DiscoveryProtocol.All);
-            Start.Player.Run(new StringReader(""), new StringWriter());
-            World.RunUntil(() => SpheroApp.Instance.Sphero != null && SpheroApp.Instance.Sphero.IsOnline);
-            Assert.True(SpheroApp.Instance.Sphero.IsOnline);
+            World.StartGame();
             return SupplyDrop.Instance;
         }
 
         public void Dispose() => EngineLoop.Reset();
-
-        // A scene object as a scene load makes it: every serialized field in place before Awake.
-        static GameObject Scene(string name, params (Type type, string field, object value)[] parts)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            foreach (var (type, field, value) in parts)
-            {
-                var c = go.GetComponent(type) ?? go.AddComponent(type);
-                if (field == null) continue;
-                FieldInfo f = null;
-                for (var t = type; f == null; t = t.BaseType)
-                    f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                f.SetValue(c, value);
-            }
-            go.SetActive(true);
-            return go;
-        }
 
         // Starts a drop and runs until the robot's first locator reading has placed the field around it.
         static TreasureDistanceReporter StartDrop(SupplyDrop drop, SupplyDrop.KnownConfigurations configuration)

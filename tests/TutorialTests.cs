@@ -2,29 +2,13 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
+using static Tests.World;
+
 namespace Tests
 {
     /// <summary>First-run guidance: tutorials of the Resources TutorialController, their start conditions and locks.</summary>
     public class TutorialTests
     {
-        // A scene object as a scene load makes it: every serialized field in place before Awake.
-        static GameObject Scene(string name, params (System.Type type, string field, object value)[] parts)
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            foreach (var (type, field, value) in parts)
-            {
-                var c = go.GetComponent(type) ?? go.AddComponent(type);
-                if (field == null) continue;
-                FieldInfo f = null;
-                for (var t = type; f == null; t = t.BaseType)
-                    f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                f.SetValue(c, value);
-            }
-            go.SetActive(true);
-            return go;
-        }
-
         static Tutorial Tutorial(string id) => TutorialController.Instance.GetTutorial(id);
         static TutorialPage Page(string id, int index = 0) => Tutorial(id).PageList[index];
         static UILabel Label(string name) => GameObject.Find(name)?.GetComponent<UILabel>();

@@ -1,3 +1,5 @@
+using Type = System.Type;
+using System.Reflection;
 using System.Linq;
 using RennoVex;
 using UnityEngine;
@@ -69,6 +71,38 @@ namespace Tests
         {
             target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic
                 | System.Reflection.BindingFlags.Public).SetValue(target, value);
+        }
+
+        // A scene object as a scene load makes it: every serialized field in place before Awake.
+        public static GameObject Scene(string name, params (Type type, string field, object value)[] parts)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            foreach (var (type, field, value) in parts)
+            {
+                var c = go.GetComponent(type) ?? go.AddComponent(type);
+                if (field == null) continue;
+                FieldInfo f = null;
+                for (var t = type; f == null; t = t.BaseType)
+                    f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                f.SetValue(c, value);
+            }
+            go.SetActive(true);
+            return go;
+        }
+
+        /// <summary>The game as the player starts it, run until its robot is online.</summary>
+        public static SpheroApp StartGame(bool clearPlayerPrefs = true)
+        {
+            EngineLoop.Reset(clearPlayerPrefs);
+            _ = RennoVex.Internal.SytavanBridgeBehaviour.Instance;
+            RobotProvider.Instance.DisconnectRobots();
+            EngineLoop.RunFor(0.1f);
+            RobotProvider.Instance.StopDiscovery(DiscoveryProtocol.All);
+            Start.Player.Run(new System.IO.StringReader(""), new System.IO.StringWriter());
+            RunUntil(() => SpheroApp.Instance.Sphero != null && SpheroApp.Instance.Sphero.IsOnline);
+            Assert.True(SpheroApp.Instance.Sphero.IsOnline);
+            return SpheroApp.Instance;
         }
 
         /// <summary>Runs frames until the condition holds; a web request (the soul's cloud copy) finishes in real time.</summary>
