@@ -215,12 +215,16 @@ namespace Start
 
         // Frames at 60 a second; while a web request is in flight they keep pace with the clock, as on a phone, so the
         // request takes its real time in game time.
+        // Frames keep pace with the clock, as on a phone: web requests and the SDK's wall-clock timing (XP while driving)
+        // take their real time.
         static void Wait(float seconds)
         {
-            for (; seconds > 1e-6f; seconds -= FrameSeconds)
+            var clock = Stopwatch.StartNew();
+            for (float done = 0; seconds - done > 1e-6f; done += FrameSeconds)
             {
-                EngineLoop.RunFrame(Math.Min(seconds, FrameSeconds));
-                if (WWW.inFlight > 0) Thread.Sleep(TimeSpan.FromSeconds(FrameSeconds));
+                EngineLoop.RunFrame(Math.Min(seconds - done, FrameSeconds));
+                var due = TimeSpan.FromSeconds(done + FrameSeconds) - clock.Elapsed;
+                if (due > TimeSpan.Zero) Thread.Sleep(due);
             }
         }
 

@@ -8,7 +8,6 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -25,13 +24,8 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            Interlocked.Increment(ref s_inFlight);
             Task.Run(() => Fetch(Redirect(url), postData, headers));
         }
-
-        // For the host: how many requests have not finished yet (the player keeps frames in step with the clock then).
-        static int s_inFlight;
-        public static int inFlight => s_inFlight;
 
         public string url { get; }
         public bool isDone => m_done;
@@ -81,7 +75,7 @@ namespace UnityEngine
                 }
             }
             catch (Exception e) { m_error = e.InnerException?.Message ?? e.Message; }
-            finally { m_done = true; Interlocked.Decrement(ref s_inFlight); }
+            finally { m_done = true; }
         }
 
         public void Dispose() { }
