@@ -35,6 +35,7 @@ namespace Tests
             Assert.Same(robot, SpheroApp.Instance.Sphero);
             Assert.True(app.ConnectionControl.IsConnected);
             Assert.Equal(robot.SerialNumber, app.PushControl.RegisteredAddress);
+            Assert.Contains(FlurryAnalytics.Sent, sent => sent.Contains("Connected"));
             EngineLoop.RunFrame(1f / 60f);
             Assert.Equal("DriveScene", SceneManager.GetActiveScene().name);
         }

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>
-/// Adds the Flurry analytics logger to an AnalyticsControl. The Flurry service is not part of this
-/// build, so the logger writes each event it would send to the debug log, under Analytics.
+/// Adds the Flurry analytics logger to an AnalyticsControl: it hands each event to the Flurry plug-in.
 /// </summary>
 public static class FlurryAnalyticLoggerFactory
 {
@@ -16,22 +14,17 @@ public static class FlurryAnalyticLoggerFactory
     {
         public void StartSession()
         {
-            DebugLogManager.LogInfo("Flurry: session started", DebugLogManager.Category.Analytics);
+            FlurryAnalytics.StartSession();
         }
 
         public void LogEvent(string eventName, Dictionary<string, string> parameters, bool timed)
         {
-            string text = "Flurry: " + (timed ? "timed event " : "event ") + eventName;
-            if (parameters != null)
-            {
-                text += " {" + string.Join(", ", parameters.Select(p => p.Key + "=" + p.Value).ToArray()) + "}";
-            }
-            DebugLogManager.LogInfo(text, DebugLogManager.Category.Analytics);
+            FlurryAnalytics.LogEvent(eventName, parameters, timed);
         }
 
         public void EndTimedEvent(string eventName)
         {
-            DebugLogManager.LogInfo("Flurry: end timed event " + eventName, DebugLogManager.Category.Analytics);
+            FlurryAnalytics.EndTimedEvent(eventName);
         }
     }
 }
