@@ -265,7 +265,9 @@ namespace Start
                 var ball = MockNativeRobot.WithIdentifier(robot.Identifier);
                 s_out.WriteLine("robot " + (robot.Name ?? robot.Identifier) + " " + robot.State + (ball == null ? "" :
                     ", heading " + ball.Heading + " speed " + (ball.Speed / 255f).ToString("0.00")
-                    + (ball.LedColor != null ? ", LED " + string.Join(",", ball.LedColor.Take(3)) : "")));
+                    + (ball.LedColor != null ? ", LED " + string.Join(",", ball.LedColor.Take(3)) : "")
+                    + (ball.SavedMacro != null ? ", macro of " + ball.SavedMacro.Length + " bytes" : "")
+                    + (ball.OrbBasicProgram.Count > 0 ? ", OrbBasic program of " + ball.OrbBasicProgram.Count + " bytes" : "")));
                 var soul = robot.GetType().GetProperty("SoulControl")?.GetValue(robot);
                 if (soul != null)
                     s_out.WriteLine("soul " + string.Join(", ", new[] { "CurrentLevel", "Experience", "Cores", "BoostRemaining" }
@@ -361,10 +363,11 @@ namespace Start
         static GameObject Find(string name) =>
             GameObject.Find(name)   // an active scene object, before any inactive one or a loaded prefab of that name
             ?? Resources.FindObjectsOfTypeAll<GameObject>().Where(g => g.name == name).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault()
-            ?? Object.FindObjectsOfType<UILabel>().Where(l => l.text == name).Select(l => Touchable(l.transform)).FirstOrDefault()
+            ?? Object.FindObjectsOfType<UILabel>().Where(l => l.text == name).Select(l => Touchable(l.transform) ?? l.gameObject).FirstOrDefault()
             ?? throw new ArgumentException("no object " + name);
 
-        static GameObject Touchable(Transform t) => t.GetComponent<Collider>() != null || t.parent == null ? t.gameObject : Touchable(t.parent);
+        // The label's own object or the nearest one above it with a collider, as a touch finds its button.
+        static GameObject Touchable(Transform t) => t == null ? null : t.GetComponent<Collider>() != null ? t.gameObject : Touchable(t.parent);
 
         // A component type of the game, NGUI or the engine, by full or plain name.
         static Type FindType(string name) =>
