@@ -91,27 +91,9 @@ namespace Start
         {
             SceneManager.LoadScene(FirstSceneName);
             EngineLoop.RunFrame(FrameSeconds);
-
-            var objects = new Dictionary<string, GameObject>();
-            foreach (var (obj, component, _) in FirstScene)
-            {
-                if (!objects.TryGetValue(obj, out var go))
-                {
-                    objects[obj] = go = new GameObject(obj);
-                    go.SetActive(false);   // as a scene loads: every field is in place before Awake
-                }
-                go.AddComponent(FindType(component));
-            }
-            foreach (var (obj, component, fields) in FirstScene)
-                foreach (var field in fields)
-                {
-                    try { Set(objects[obj], component, field.Split(' ')[0], field.Split(' ')[1]); }
-                    catch (ArgumentException e) { s_out.WriteLine("player: " + e.Message); }
-                }
-            foreach (var go in objects.Values) go.SetActive(true);
-
-            s_out.WriteLine("player: created " + (objects.Count == 0 ? "nothing" : string.Join("; ", objects.Select(o =>
-                o.Key + " (" + string.Join(", ", o.Value.GetComponents<MonoBehaviour>().Select(c => c.GetType().Name)) + ")"))));
+            var objects = CreateFirstScene(s_out);
+            s_out.WriteLine("player: created " + string.Join("; ", objects.Select(o =>
+                o.name + " (" + string.Join(", ", o.GetComponents<MonoBehaviour>().Select(c => c.GetType().Name)) + ")")));
             var clock = Stopwatch.StartNew();
             for (int frame = 1; frame * FrameSeconds <= StartSeconds; frame++)
             {
@@ -131,6 +113,29 @@ namespace Start
         {
             foreach (var go in s_asleep) if (go != null) go.SetActive(true);
             s_asleep.Clear();
+        }
+
+        // The first scene's objects, woken once every field is in place, as a scene loads (tests build the app so too).
+        public static List<GameObject> CreateFirstScene(TextWriter output)
+        {
+            var objects = new Dictionary<string, GameObject>();
+            foreach (var (obj, component, _) in FirstScene)
+            {
+                if (!objects.TryGetValue(obj, out var go))
+                {
+                    objects[obj] = go = new GameObject(obj);
+                    go.SetActive(false);
+                }
+                go.AddComponent(FindType(component));
+            }
+            foreach (var (obj, component, fields) in FirstScene)
+                foreach (var field in fields)
+                {
+                    try { Set(objects[obj], component, field.Split(' ')[0], field.Split(' ')[1]); }
+                    catch (ArgumentException e) { output.WriteLine("player: " + e.Message); }
+                }
+            foreach (var go in objects.Values) go.SetActive(true);
+            return objects.Values.ToList();
         }
 
         // One command; false ends the loop.

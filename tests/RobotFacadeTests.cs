@@ -17,7 +17,6 @@ namespace Tests
         {
             var app = World.BuildApp();
             if (connected != null) app.ConnectionControl.ConnectedEvent += (sender, args) => connected.Add(args);
-            World.BuildSearch("DriveScene");
             World.RunUntil(() => app.Sphero != null);
             return app;
         }

@@ -28,9 +28,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// The persistent app object of the game's first scene, as the editor holds it: SpheroApp with each control it
-        /// holds by serialized field on the same object, ConnectionControl's disconnect scene and DriveControl's
-        /// settings set; every field is in place before Awake. Any app object left from before is taken away first.
+        /// The game's first scene as the player builds it (the app object with its controls, and the search), on a
+        /// provider with no robot connected. Any app object left from before is taken away first.
         /// </summary>
         public static SpheroApp BuildApp()
         {
@@ -40,30 +39,8 @@ namespace Tests
             RobotProvider.Instance.DisconnectRobots();
             EngineLoop.RunFor(0.1f);
             RobotProvider.Instance.StopDiscovery();
-
-            var go = new GameObject("App");
-            go.SetActive(false);
-            var app = go.AddComponent<SpheroApp>();
-            foreach (var control in new[] { typeof(ConnectionControl), typeof(DriveControl), typeof(LevelControl),
-                typeof(ConsumableControl), typeof(PushControl), typeof(SettingsControl), typeof(StatusControl),
-                typeof(AnalyticsControl), typeof(CoreReactorControl), typeof(StreamingControl),
-                typeof(TrickUsageSettings), typeof(TrickModifierControl) })
-                SetField(app, "m_" + char.ToLower(control.Name[0]) + control.Name.Substring(1), go.AddComponent(control));
-            go.AddComponent<TrickIndexLoader>();
-            SetField(app.ConnectionControl, "m_disconnectScene", "ConnectionScene");
-            app.DriveControl.m_settingsControl = app.SettingsControl;
-            go.SetActive(true);
-            return app;
-        }
-
-        /// <summary>The connection scene's search: it starts discovery and loads the scene once a robot connects.</summary>
-        public static void BuildSearch(string sceneToLoad)
-        {
-            var go = new GameObject("Search");
-            go.SetActive(false);
-            go.AddComponent<InitiateSearch>();
-            SetField(go.AddComponent<LoadSceneOnConnectionSuccess>(), "m_sceneToLoad", sceneToLoad);
-            go.SetActive(true);
+            Start.Player.CreateFirstScene(new System.IO.StringWriter());
+            return GameObject.Find("App").GetComponent<SpheroApp>();
         }
 
         /// <summary>Sets a serialized field, as the editor does.</summary>
