@@ -39,19 +39,9 @@ namespace Tests
             var go = new GameObject(name);
             go.SetActive(false);
             var component = go.AddComponent<T>();
-            foreach (var (field, value) in fields) Serialize(component, field, value);
+            foreach (var (field, value) in fields) World.SetField(component, field, value);
             go.SetActive(true);
             return component;
-        }
-
-        static void Serialize(object target, string field, object value)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new System.MissingFieldException(target.GetType().Name, field);
         }
 
         [Fact]
@@ -139,9 +129,9 @@ namespace Tests
             var movie = Make<MobileMovieTexture>("Movie", ("m_length", length));
             var label = Make<UILabel>("Subtitle");
             var subtitle = new MovieSubtitle();
-            Serialize(subtitle, "m_startTime", 0.5f);
-            Serialize(subtitle, "m_duration", 1f);
-            Serialize(subtitle, "m_localizedKey", "IntroLine1");
+            World.SetField(subtitle, "m_startTime", 0.5f);
+            World.SetField(subtitle, "m_duration", 1f);
+            World.SetField(subtitle, "m_localizedKey", "IntroLine1");
             Make<MovieController>("Cinematic", ("m_movieTexture", movie), ("m_label", label),
                 ("m_subtitles", new List<MovieSubtitle> { subtitle }));
             return movie;
@@ -180,9 +170,9 @@ namespace Tests
         {
             var go = new GameObject(name);
             go.transform.parent = prefabs;
-            Serialize(go.AddComponent<AfterEffectAnimation>(), "m_frameCount", frames);
+            World.SetField(go.AddComponent<AfterEffectAnimation>(), "m_frameCount", frames);
             var entry = go.AddComponent<MainMenuEntry>();
-            Serialize(entry, "m_overlapFrame", overlapFrame);
+            World.SetField(entry, "m_overlapFrame", overlapFrame);
             return entry;
         }
 
@@ -193,9 +183,9 @@ namespace Tests
             go.SetActive(false);
             var pool = go.AddComponent<MainMenuEntryPool>();
             var cycler = go.AddComponent<MainMenuCycler>();
-            Serialize(cycler, "m_objectPool", pool);
+            World.SetField(cycler, "m_objectPool", pool);
             foreach (var (list, entries) in lists)
-                Serialize(typeof(MainMenuCycler).GetField(list, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cycler), "m_aEntries", entries.ToList());
+                World.SetField(typeof(MainMenuCycler).GetField(list, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cycler), "m_aEntries", entries.ToList());
             go.SetActive(true);
             EngineLoop.RunFrame(1f / 60f);
             return cycler;
@@ -234,7 +224,7 @@ namespace Tests
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             var stats = Entry(prefabs.transform, "Stats", 300);
-            Serialize(stats.gameObject.AddComponent<StatsClickHandler>(), "m_statsLevelName", "StatsScene");
+            World.SetField(stats.gameObject.AddComponent<StatsClickHandler>(), "m_statsLevelName", "StatsScene");
             var cycler = Carousel(("m_statEntries", new[] { stats }));
             var button = Make<MainMenuPromoButton>("PromoButton", ("m_cycler", cycler));
             EngineLoop.RunFrame(1f / 60f);
@@ -252,9 +242,9 @@ namespace Tests
             var go = new GameObject("Comics");
             go.SetActive(false);
             var controller = go.AddComponent<MissionComicController>();
-            Serialize(controller, "m_camera", go.AddComponent<Camera>());
-            Serialize(controller, "m_root", go.AddComponent<UIRoot>());
-            Serialize(controller, "m_comicAttachPoint", go);
+            World.SetField(controller, "m_camera", go.AddComponent<Camera>());
+            World.SetField(controller, "m_root", go.AddComponent<UIRoot>());
+            World.SetField(controller, "m_comicAttachPoint", go);
             go.SetActive(true);
             EngineLoop.RunFrame(1f / 60f);
             MissionComic completed = null;

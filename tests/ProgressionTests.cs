@@ -36,18 +36,10 @@ namespace Tests
             foreach (var (type, field, value) in parts)
             {
                 var c = go.GetComponent(type) ?? go.AddComponent(type);
-                if (field != null) Set(c, field, value);
+                if (field != null) World.SetField(c, field, value);
             }
             go.SetActive(true);
             return go;
-        }
-
-        static void Set(Component c, string field, object value)
-        {
-            FieldInfo f = null;
-            for (var t = c.GetType(); f == null; t = t.BaseType)
-                f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-            f.SetValue(c, value);
         }
 
         // The consumables screen as its scene holds it: the table, and the two entry prefabs (a buy button over a price label).
@@ -67,8 +59,8 @@ namespace Tests
             var root = Scene(entry.Name, null, (entry, null, null));
             var buy = Scene("Buy", root.transform, (typeof(UIButton), null, null), (button, null, null));
             var price = Scene("Price", buy.transform, (typeof(UILabel), "text", text), (label, null, null));
-            Set(buy.GetComponent(button), "m_label", price.GetComponent(label));
-            Set(root.GetComponent(entry), "m_button", buy.GetComponent(button));
+            World.SetField(buy.GetComponent(button), "m_label", price.GetComponent(label));
+            World.SetField(root.GetComponent(entry), "m_button", buy.GetComponent(button));
             return root.GetComponent(entry);
         }
 

@@ -30,7 +30,7 @@ namespace Tests
             var go = new GameObject(name);
             go.SetActive(false);
             var component = go.AddComponent<T>();
-            foreach (var (field, value) in fields) Serialize(component, field, value);
+            foreach (var (field, value) in fields) World.SetField(component, field, value);
             go.SetActive(true);
             return component;
         }
@@ -41,24 +41,13 @@ namespace Tests
             EngineLoop.RunFrame(Frame);
         }
 
-        // A serialized field as the scene would hold it.
-        static void Serialize(object component, string field, object value)
-        {
-            for (var t = component.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(component, value); return; }
-            }
-            throw new System.MissingFieldException(component.GetType().Name, field);
-        }
-
         [Fact]
         public void AUIStateChangeShowsTheElementsOfTheNewStateAndRemovesTheRootOfTheOld()
         {
             EngineLoop.Reset();
             var manager = new GameObject("UI").AddComponent<UIStateManager>();
             var selectOnly = new GameObject("ChallengeSelectButton");
-            Serialize(selectOnly.AddComponent<ActivateForUIState>(), "m_aStates", new[] { UIStateManager.States.ChallengeSelect });
+            World.SetField(selectOnly.AddComponent<ActivateForUIState>(), "m_aStates", new[] { UIStateManager.States.ChallengeSelect });
             var driveRoot = new GameObject("DriveUI");
             driveRoot.AddComponent<UIStateRoot>();
             EngineLoop.RunFrame(Frame);
@@ -94,8 +83,8 @@ namespace Tests
         {
             EngineLoop.Reset();
             var manager = new GameObject("UI").AddComponent<UIStateManager>();
-            Serialize(manager, "m_state", UIStateManager.States.ChallengeSelect);
-            Serialize(new GameObject("Back").AddComponent<SwitchStateOnBackPressed>(), "m_state", UIStateManager.States.Driving);
+            World.SetField(manager, "m_state", UIStateManager.States.ChallengeSelect);
+            World.SetField(new GameObject("Back").AddComponent<SwitchStateOnBackPressed>(), "m_state", UIStateManager.States.Driving);
             EngineLoop.RunFrame(Frame);
 
             Input.SetKey(KeyCode.Escape, true);
@@ -116,12 +105,12 @@ namespace Tests
             var description = new GameObject("Description");
             description.transform.parent = prefab.transform;
             description.AddComponent<UILabel>();
-            Serialize(description.AddComponent<DialogDescriptionLabel>(), "m_dialog", dialog);
+            World.SetField(description.AddComponent<DialogDescriptionLabel>(), "m_dialog", dialog);
             var cancel = new GameObject("Cancel");
             cancel.transform.parent = prefab.transform;
-            Serialize(cancel.AddComponent<DialogDismissButton>(), "m_dialog", dialog);
-            Serialize(cancel.GetComponent<DialogDismissButton>(), "m_result", Dialog.Result.Cancel);
-            Serialize(prefab.AddComponent<DialogDestroyWhenDismissed>(), "m_dialog", dialog);
+            World.SetField(cancel.AddComponent<DialogDismissButton>(), "m_dialog", dialog);
+            World.SetField(cancel.GetComponent<DialogDismissButton>(), "m_result", Dialog.Result.Cancel);
+            World.SetField(prefab.AddComponent<DialogDestroyWhenDismissed>(), "m_dialog", dialog);
             prefab.SetActive(false);
 
             Dialog.Result? result = null;
@@ -165,10 +154,10 @@ namespace Tests
             var configurator = new GameObject("CameraShift");
             configurator.SetActive(false);
             var config = configurator.AddComponent<ShiftingCameraControllerConfigurator>();
-            Serialize(config, "m_randomAngleOscillation", new Vector3(4f, 4f, 0f));
-            Serialize(config, "m_randomTranslationOscillationRadius", 0.5f);
-            Serialize(config, "m_minOscillationTime", 0.5f);
-            Serialize(config, "m_maxOscillationTime", 1f);
+            World.SetField(config, "m_randomAngleOscillation", new Vector3(4f, 4f, 0f));
+            World.SetField(config, "m_randomTranslationOscillationRadius", 0.5f);
+            World.SetField(config, "m_minOscillationTime", 0.5f);
+            World.SetField(config, "m_maxOscillationTime", 1f);
             configurator.SetActive(true);
             var camera = new GameObject("Camera");
             camera.transform.localPosition = new Vector3(0f, 0f, -10f);
@@ -276,12 +265,12 @@ namespace Tests
             var go = new GameObject("ColorWheel");
             go.SetActive(false);
             var wheel = go.AddComponent<ColorSelectController>();
-            Serialize(wheel, "m_reticule", new GameObject("Reticule").transform);
-            Serialize(wheel, "m_selectedColorSprite", new GameObject("Swatch").AddComponent<UISprite>());
-            Serialize(wheel, "m_minRadius", 0.2f);
+            World.SetField(wheel, "m_reticule", new GameObject("Reticule").transform);
+            World.SetField(wheel, "m_selectedColorSprite", new GameObject("Swatch").AddComponent<UISprite>());
+            World.SetField(wheel, "m_minRadius", 0.2f);
             var level = typeof(ColorSelectController).GetField("m_colorLevel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wheel);
-            Serialize(level, "m_ringRadius", 0.9f);
-            Serialize(level, "m_ringMaxRadius", 1f);
+            World.SetField(level, "m_ringRadius", 0.9f);
+            World.SetField(level, "m_ringMaxRadius", 1f);
             go.SetActive(true);
             return wheel;
         }
@@ -336,7 +325,7 @@ namespace Tests
             var sprite = go.AddComponent<UISprite>();
             go.AddComponent<ColorizableWidget>();
             var palette = go.AddComponent(element);
-            if (palette is PaletteElementBase) Serialize(palette, "m_elementPaletteType", PaletteManager.ElementPaletteTypes.Button);
+            if (palette is PaletteElementBase) World.SetField(palette, "m_elementPaletteType", PaletteManager.ElementPaletteTypes.Button);
             go.SetActive(true);
             return sprite;
         }
@@ -426,19 +415,19 @@ namespace Tests
             var dialog = new GameObject("CancelDialog");
             dialog.SetActive(false);
             var prefab = dialog.AddComponent<Dialog>();
-            Serialize(dialog.AddComponent<DialogDestroyWhenDismissed>(), "m_dialog", prefab);
+            World.SetField(dialog.AddComponent<DialogDestroyWhenDismissed>(), "m_dialog", prefab);
             foreach (var result in new[] { Dialog.Result.OK, Dialog.Result.Cancel })
             {
                 var button = new GameObject(result.ToString()).AddComponent<DialogDismissButton>();
                 button.transform.parent = dialog.transform;
-                Serialize(button, "m_dialog", prefab);
-                Serialize(button, "m_result", result);
+                World.SetField(button, "m_dialog", prefab);
+                World.SetField(button, "m_result", result);
             }
             var back = new GameObject("Back");
             back.SetActive(false);
             back.AddComponent<ButtonClickedBehaviour>();
-            Serialize(back.AddComponent<LoadLevelOnClickedEvent>(), "m_levelToLoad", level);
-            Serialize(back.AddComponent<CancelChallengeOnClickedEvent>(), "m_dialogPrefab", prefab);
+            World.SetField(back.AddComponent<LoadLevelOnClickedEvent>(), "m_levelToLoad", level);
+            World.SetField(back.AddComponent<CancelChallengeOnClickedEvent>(), "m_dialogPrefab", prefab);
             back.AddComponent<BackButtonStateManager>();
             back.SetActive(true);
             return back;
@@ -489,7 +478,7 @@ namespace Tests
             var listener = Make<AudioListener>("Camera");
             var button = PaletteSprite("TrickButton", typeof(PaletteColorizable));
             var ping = Resources.Load<AudioClip>("Sounds/Ping");
-            Serialize(button.gameObject.AddComponent<NotifyWidget>(), "NotificationSound", ping);
+            World.SetField(button.gameObject.AddComponent<NotifyWidget>(), "NotificationSound", ping);
             var notify = button.GetComponent<NotifyWidget>();
             int pings = 0;
             notify.NotificationPing += () => pings++;
@@ -514,7 +503,7 @@ namespace Tests
             StartApp(clearPlayerPrefs: true);
             var holder = new GameObject("IdleButtons");
             holder.SetActive(false);
-            Serialize(holder.AddComponent<AddChildrenToGroup>(), "m_group", ElementGroupManager.Groups.Idle);
+            World.SetField(holder.AddComponent<AddChildrenToGroup>(), "m_group", ElementGroupManager.Groups.Idle);
             var element = PaletteSprite("Calibrate", typeof(PaletteColorizable)).GetComponent<PaletteColorizable>();
             element.transform.parent = holder.transform;
             holder.SetActive(true);
@@ -544,8 +533,8 @@ namespace Tests
             foreach (var data in new[] { "m_animateInData", "m_animateOutData" })
             {
                 var tween = typeof(ShowHideRoot).GetField(data, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(root);
-                Serialize(tween, "Duration", 0.25f);
-                Serialize(tween, "Side", UIAnchor.Side.Left);
+                World.SetField(tween, "Duration", 0.25f);
+                World.SetField(tween, "Side", UIAnchor.Side.Left);
             }
             go.SetActive(true);
             var button = Make<SettingsToggleButton>("SettingsButton");

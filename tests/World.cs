@@ -43,11 +43,15 @@ namespace Tests
             return GameObject.Find("App").GetComponent<SpheroApp>();
         }
 
-        /// <summary>Sets a serialized field, as the editor does.</summary>
+        /// <summary>Sets a serialized field (its own or a base class's), as the editor does.</summary>
         public static void SetField(object target, string field, object value)
         {
-            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic
-                | System.Reflection.BindingFlags.Public).SetValue(target, value);
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+                if (f != null) { f.SetValue(target, value); return; }
+            }
+            throw new System.MissingFieldException(target.GetType().Name, field);
         }
 
         // A scene object as a scene load makes it: every serialized field in place before Awake.
@@ -58,11 +62,7 @@ namespace Tests
             foreach (var (type, field, value) in parts)
             {
                 var c = go.GetComponent(type) ?? go.AddComponent(type);
-                if (field == null) continue;
-                FieldInfo f = null;
-                for (var t = type; f == null; t = t.BaseType)
-                    f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                f.SetValue(c, value);
+                if (field != null) SetField(c, field, value);
             }
             go.SetActive(true);
             return go;
