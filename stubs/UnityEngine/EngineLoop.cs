@@ -5,7 +5,7 @@
 //       happens; Start for new components; FixedUpdate per fixed step; Update; due Invokes; coroutines; LateUpdate;
 //       WaitForEndOfFrame coroutines; due Destroys.
 //   EngineLoop.RunFor(float seconds, float frameSeconds = 1/60f)   runs frames until that much game time has passed.
-//   EngineLoop.SetApplicationPaused(bool) / SetApplicationFocus(bool)   send OnApplicationPause / OnApplicationFocus.
+//   EngineLoop.SetApplicationPaused(bool)   sends OnApplicationPause.
 //   EngineLoop.Quit()   sends OnApplicationQuit, then destroys every object.
 //   EngineLoop.Reset(bool clearPlayerPrefs = false, string sceneName = "Main")   for tests: destroys every object (OnDisable/
 //       OnDestroy run), stops coroutines and Invokes, sets time to zero, clears Input and the Resources cache, names the
@@ -33,7 +33,6 @@ namespace UnityEngine
         }
 
         public static void SetApplicationPaused(bool paused) => Engine.SendToAll("OnApplicationPause", paused);
-        public static void SetApplicationFocus(bool focused) => Engine.SendToAll("OnApplicationFocus", focused);
 
         public static void Quit()
         {

@@ -1,20 +1,11 @@
 // Stand-in for the Unity engine: Input. It holds what the player and tests set through the Set* calls below
-// (axes, buttons, keys, touches, tilt, gyro, joystick names). A press or release set between frames counts as
+// (axes, buttons, keys, tilt, gyro); no gamepad is ever connected. A press or release set between frames counts as
 // "Down"/"Up" during the next frame only.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Menu = 319 }
-
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
-    }
 
     public class Gyroscope
     {
@@ -29,15 +20,10 @@ namespace UnityEngine
         static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
         static readonly Dictionary<string, Switch> s_buttons = new Dictionary<string, Switch>();
         static readonly Dictionary<KeyCode, Switch> s_keys = new Dictionary<KeyCode, Switch>();
-        static Touch[] s_touches = new Touch[0];
-        static string[] s_joysticks = new string[0];
 
         public static Vector3 acceleration { get; private set; } = Vector3.zero;
         public static Gyroscope gyro { get; private set; } = new Gyroscope();
-        public static Touch[] touches => (Touch[])s_touches.Clone();
-        public static int touchCount => s_touches.Length;
-        public static Touch GetTouch(int index) => s_touches[index];
-        public static string[] GetJoystickNames() => (string[])s_joysticks.Clone();
+        public static string[] GetJoystickNames() => new string[0];
 
         public static float GetAxis(string axisName) => s_axes.TryGetValue(axisName, out var v) ? v : 0f;
         public static bool GetButton(string buttonName) => s_buttons.TryGetValue(buttonName, out var s) && s.held;
@@ -52,8 +38,6 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool pressed) => Press(s_keys, key, pressed);
         public static void SetAcceleration(Vector3 value) => acceleration = value;
         public static void SetGyroAttitude(Quaternion attitude) => gyro.attitude = attitude;
-        public static void SetTouches(params Touch[] current) => s_touches = (Touch[])current.Clone();
-        public static void SetJoystickNames(params string[] names) => s_joysticks = (string[])names.Clone();
 
         static void Press<T>(Dictionary<T, Switch> into, T name, bool pressed)
         {
@@ -66,8 +50,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_axes.Clear(); s_buttons.Clear(); s_keys.Clear();
-            s_touches = new Touch[0];
-            s_joysticks = new string[0];
             acceleration = Vector3.zero;
             gyro = new Gyroscope();
         }
