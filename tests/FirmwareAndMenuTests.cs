@@ -33,24 +33,13 @@ namespace Tests
             EngineLoop.RunFrame(1f / 60f);
         }
 
-        // A scene element: its serialized fields in place before Awake.
-        static T Make<T>(string name, params (string field, object value)[] fields) where T : Component
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            var component = go.AddComponent<T>();
-            foreach (var (field, value) in fields) World.SetField(component, field, value);
-            go.SetActive(true);
-            return component;
-        }
-
         [Fact]
         public void FirmwareUpdateRunsFromTheGameControlToSuccessWithProgressShown()
         {
             StartApp();
             Load("FirmwareScene");
-            var bar = Make<FirmwareProgressBar>("Bar").GetComponent<UISlider>();
-            Make<FirmwareUpdateControl>("Firmware", ("_levelToLoadOnComplete", "DriveScene"));
+            var bar = World.Make<FirmwareProgressBar>("Bar").GetComponent<UISlider>();
+            World.Make<FirmwareUpdateControl>("Firmware", ("_levelToLoadOnComplete", "DriveScene"));
 
             EngineLoop.RunFor(0.6f);
             Assert.InRange(bar.value, 0.2f, 0.8f);
@@ -66,7 +55,7 @@ namespace Tests
         {
             var app = StartApp();
             Load("FirmwareScene");
-            Make<FirmwareUpdateControl>("Firmware", ("_levelToLoadOnComplete", "DriveScene"));
+            World.Make<FirmwareUpdateControl>("Firmware", ("_levelToLoadOnComplete", "DriveScene"));
             EngineLoop.RunFrame(1f / 60f);
             var firmware = ((Robot)app.Sphero).FirmwareControl;
 
@@ -81,10 +70,10 @@ namespace Tests
         static (UIInput input, SubmitNameButton submit) NamingScene(int maxBytes)
         {
             Load("NameSphero");
-            var input = Make<UIInput>("NameInput");
+            var input = World.Make<UIInput>("NameInput");
             input.gameObject.AddComponent<SpheroNameInput>();
-            var submit = Make<SubmitNameButton>("Submit", ("m_nameInput", input), ("m_nameMaxByteLength", maxBytes));
-            Make<LoadLevelAfterNamingSphero>("Next", ("m_levelToLoad", "DriveScene"), ("m_submitButton", submit));
+            var submit = World.Make<SubmitNameButton>("Submit", ("m_nameInput", input), ("m_nameMaxByteLength", maxBytes));
+            World.Make<LoadLevelAfterNamingSphero>("Next", ("m_levelToLoad", "DriveScene"), ("m_submitButton", submit));
             EngineLoop.RunFrame(1f / 60f);
             return (input, submit);
         }
@@ -126,13 +115,13 @@ namespace Tests
         static MobileMovieTexture CinematicScene(float length)
         {
             Load("IntroCinematic");
-            var movie = Make<MobileMovieTexture>("Movie", ("m_length", length));
-            var label = Make<UILabel>("Subtitle");
+            var movie = World.Make<MobileMovieTexture>("Movie", ("m_length", length));
+            var label = World.Make<UILabel>("Subtitle");
             var subtitle = new MovieSubtitle();
             World.SetField(subtitle, "m_startTime", 0.5f);
             World.SetField(subtitle, "m_duration", 1f);
             World.SetField(subtitle, "m_localizedKey", "IntroLine1");
-            Make<MovieController>("Cinematic", ("m_movieTexture", movie), ("m_label", label),
+            World.Make<MovieController>("Cinematic", ("m_movieTexture", movie), ("m_label", label),
                 ("m_subtitles", new List<MovieSubtitle> { subtitle }));
             return movie;
         }
@@ -178,7 +167,7 @@ namespace Tests
 
         static MainMenuCycler Carousel(params (string list, MainMenuEntry[] entries)[] lists)
         {
-            Make<ColorSchemeConfigurator>("Schemes", ("m_colorSchemes", new[] { Make<ColorScheme>("DriveBlue", ("m_name", "DriveBlue")) }));
+            World.Make<ColorSchemeConfigurator>("Schemes", ("m_colorSchemes", new[] { World.Make<ColorScheme>("DriveBlue", ("m_name", "DriveBlue")) }));
             var go = new GameObject("MainMenu");
             go.SetActive(false);
             var pool = go.AddComponent<MainMenuEntryPool>();
@@ -226,7 +215,7 @@ namespace Tests
             var stats = Entry(prefabs.transform, "Stats", 300);
             World.SetField(stats.gameObject.AddComponent<StatsClickHandler>(), "m_statsLevelName", "StatsScene");
             var cycler = Carousel(("m_statEntries", new[] { stats }));
-            var button = Make<MainMenuPromoButton>("PromoButton", ("m_cycler", cycler));
+            var button = World.Make<MainMenuPromoButton>("PromoButton", ("m_cycler", cycler));
             EngineLoop.RunFrame(1f / 60f);
 
             UICamera.Click(button.gameObject, 0, Vector2.zero);

@@ -24,17 +24,6 @@ namespace Tests
 
         static MockNativeRobot Device => MockNativeRobot.WithIdentifier(SpheroApp.Instance.Sphero.Identifier);
 
-        // A screen element as a scene holds it: its serialized fields in place before Awake.
-        static T Make<T>(string name, params (string field, object value)[] fields) where T : Component
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            var component = go.AddComponent<T>();
-            foreach (var (field, value) in fields) World.SetField(component, field, value);
-            go.SetActive(true);
-            return component;
-        }
-
         static void Click(Component c)
         {
             UICamera.Click(c.gameObject, 0, Vector2.zero);
@@ -177,10 +166,10 @@ namespace Tests
         public void SoundSwitchedOffOnTheSettingsScreenSilencesButtonsAndStaysOffAfterARestart()
         {
             var app = StartApp(clearPlayerPrefs: true);
-            var listener = Make<AudioListener>("Camera");
+            var listener = World.Make<AudioListener>("Camera");
             var click = Resources.Load<AudioClip>("Sounds/Click");
-            var button = Make<ButtonSoundWithSettings>("PlayButton", ("audioClip", click));
-            var soundToggle = Make<SoundToggleButton>("SoundToggle");
+            var button = World.Make<ButtonSoundWithSettings>("PlayButton", ("audioClip", click));
+            var soundToggle = World.Make<SoundToggleButton>("SoundToggle");
             EngineLoop.RunFrame(Frame);
             Assert.True(soundToggle.GetComponent<UIToggleButton>().IsToggled);
 
@@ -196,7 +185,7 @@ namespace Tests
 
             StartApp(clearPlayerPrefs: false);
             Assert.False(SpheroApp.Instance.SettingsControl.HasSound);
-            var again = Make<SoundToggleButton>("SoundToggle");
+            var again = World.Make<SoundToggleButton>("SoundToggle");
             EngineLoop.RunFrame(Frame);
             Assert.False(again.GetComponent<UIToggleButton>().IsToggled);
         }
@@ -210,7 +199,7 @@ namespace Tests
             corner.transform.parent = root.transform;
             corner.AddComponent<UIAnchor>().side = UIAnchor.Side.BottomLeft;
             root.AddComponent<HandednessAwareUIRoot>();
-            var swap = Make<HandednessSwapButton>("Handedness");
+            var swap = World.Make<HandednessSwapButton>("Handedness");
             EngineLoop.RunFor(0.1f);
             Assert.False(app.SettingsControl.IsRightHanded);
             Assert.Equal(UIAnchor.Side.BottomLeft, corner.GetComponent<UIAnchor>().side);
@@ -228,9 +217,9 @@ namespace Tests
         public void SpeedExpoAndDriveTypeSettingsChangeTheRollsAndSurviveARestart()
         {
             var app = StartApp(clearPlayerPrefs: true);
-            var speed = Make<SpeedSlider>("Speed");
-            var expo = Make<ExpoDriveToggle>("Expo");
-            var tilt = Make<TiltDriveButton>("Tilt");
+            var speed = World.Make<SpeedSlider>("Speed");
+            var expo = World.Make<ExpoDriveToggle>("Expo");
+            var tilt = World.Make<TiltDriveButton>("Tilt");
             EngineLoop.RunFrame(Frame);
             Assert.True(expo.GetComponent<UIToggle>().value);
 
@@ -288,8 +277,8 @@ namespace Tests
         {
             var app = StartApp(clearPlayerPrefs: true);
             var wheel = ColorWheel();
-            var commit = Make<CommitColorButton>("Commit");
-            var revert = Make<RevertColorButton>("Revert");
+            var commit = World.Make<CommitColorButton>("Commit");
+            var revert = World.Make<RevertColorButton>("Revert");
             EngineLoop.RunFrame(Frame);
 
             Touch(wheel, 0f, 40f);   // top of the wheel: hue 0, lightness (0.8 - 0.2) / (0.86 - 0.2) / 2
@@ -315,7 +304,7 @@ namespace Tests
             var palettes = new PaletteManager.ElementPalette[(int)PaletteManager.ElementPaletteTypes.Count];
             for (int i = 0; i < palettes.Length; i++)
                 palettes[i] = new PaletteManager.ElementPalette { ActiveColor = active, InactiveColor = Color.black, PressedColor = Color.white };
-            return Make<ColorScheme>(name, ("m_name", name), ("m_aElementPalettes", palettes));
+            return World.Make<ColorScheme>(name, ("m_name", name), ("m_aElementPalettes", palettes));
         }
 
         static UISprite PaletteSprite(string name, System.Type element)
@@ -334,10 +323,10 @@ namespace Tests
         public void AColourSchemeChangeRecoloursThePaletteElementsAndTheHighlightFollowsTheBall()
         {
             var app = StartApp(clearPlayerPrefs: true);
-            Make<ColorSchemeConfigurator>("Schemes", ("m_colorSchemes", new[] { Scheme("DriveBlue", new Color(0f, 0f, 1f)), Scheme("Red", Color.red) }));
+            World.Make<ColorSchemeConfigurator>("Schemes", ("m_colorSchemes", new[] { Scheme("DriveBlue", new Color(0f, 0f, 1f)), Scheme("Red", Color.red) }));
             var button = PaletteSprite("PlayButton", typeof(PaletteColorizable));
             var highlight = PaletteSprite("Ring", typeof(PaletteHighlightColorElement));
-            var redTheme = Make<ChangeColorSchemeOnClick>("RedTheme", ("m_schemeName", "Red"));
+            var redTheme = World.Make<ChangeColorSchemeOnClick>("RedTheme", ("m_schemeName", "Red"));
             EngineLoop.RunFor(0.5f);
             Assert.Equal(new Color(0f, 0f, 1f), button.color);
 
@@ -353,9 +342,9 @@ namespace Tests
         public void RobotSettingsReachTheRobotAndTheSleepTimerIsSentAgainAfterARestart()
         {
             var app = StartApp(clearPlayerPrefs: true);
-            var sleep = Make<AutoSleepSlider>("AutoSleep");
-            var reconnect = Make<AutoReconnectSlider>("AutoReconnect");
-            var tailLight = Make<UIToggle>("TailLight");
+            var sleep = World.Make<AutoSleepSlider>("AutoSleep");
+            var reconnect = World.Make<AutoReconnectSlider>("AutoReconnect");
+            var tailLight = World.Make<UIToggle>("TailLight");
             tailLight.gameObject.AddComponent<TailLightToggle>();
             EngineLoop.RunFrame(Frame);
             Assert.Equal(600, Device.InactivityTimeout);   // the saved timer goes to the robot when the screen opens
@@ -374,7 +363,7 @@ namespace Tests
             Assert.Equal(25, app.Sphero.ConfigurationControl.AutoReconnectDelay);
 
             StartApp(clearPlayerPrefs: false);
-            Make<AutoSleepSlider>("AutoSleep");
+            World.Make<AutoSleepSlider>("AutoSleep");
             EngineLoop.RunFrame(Frame);
             Assert.Equal(3030, Device.InactivityTimeout);
         }
@@ -383,9 +372,9 @@ namespace Tests
         public void AutoHeadingTurnsDrivingWithThePhoneAndPushCanBeSwitchedOffBothSurvivingARestart()
         {
             var app = StartApp(clearPlayerPrefs: true);
-            var autoHeading = Make<AutoHeadingAdjustCheckbox>("AutoHeading");
+            var autoHeading = World.Make<AutoHeadingAdjustCheckbox>("AutoHeading");
             var pushLabel = new GameObject("PushLabel").AddComponent<UILabel>();
-            var push = Make<DisablePush>("Push", ("m_label", pushLabel));
+            var push = World.Make<DisablePush>("Push", ("m_label", pushLabel));
             EngineLoop.RunFrame(Frame);
             Input.SetGyroAttitude(Quaternion.Euler(0f, 0f, 90f));   // the phone turned a quarter
 
@@ -474,8 +463,8 @@ namespace Tests
         public void ANotificationFlashesTowardsTheBallColourInPingingBurstsUntilItEnds()
         {
             var app = StartApp(clearPlayerPrefs: true);
-            Make<ColorSchemeConfigurator>("Schemes", ("m_colorSchemes", new[] { Scheme("DriveBlue", new Color(0f, 0f, 1f)) }));
-            var listener = Make<AudioListener>("Camera");
+            World.Make<ColorSchemeConfigurator>("Schemes", ("m_colorSchemes", new[] { Scheme("DriveBlue", new Color(0f, 0f, 1f)) }));
+            var listener = World.Make<AudioListener>("Camera");
             var button = PaletteSprite("TrickButton", typeof(PaletteColorizable));
             var ping = Resources.Load<AudioClip>("Sounds/Ping");
             World.SetField(button.gameObject.AddComponent<NotifyWidget>(), "NotificationSound", ping);
@@ -537,7 +526,7 @@ namespace Tests
                 World.SetField(tween, "Side", UIAnchor.Side.Left);
             }
             go.SetActive(true);
-            var button = Make<SettingsToggleButton>("SettingsButton");
+            var button = World.Make<SettingsToggleButton>("SettingsButton");
             EngineLoop.RunFrame(Frame);
             Assert.False(go.activeSelf);
 
@@ -556,7 +545,7 @@ namespace Tests
         public void ANamedSourcePlaysOneClipAtATimeAndOneShotsLayerOverItOnTheListenersSource()
         {
             var app = StartApp(clearPlayerPrefs: true);
-            var listener = Make<AudioListener>("Camera");
+            var listener = World.Make<AudioListener>("Camera");
             var intro = Resources.Load<AudioClip>("Narration/Intro");
             var next = Resources.Load<AudioClip>("Narration/Next");
 

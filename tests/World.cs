@@ -54,6 +54,17 @@ namespace Tests
             throw new System.MissingFieldException(target.GetType().Name, field);
         }
 
+        /// <summary>A screen element as a scene holds it: its serialized fields in place before Awake.</summary>
+        public static T Make<T>(string name, params (string field, object value)[] fields) where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            var component = go.AddComponent<T>();
+            foreach (var (field, value) in fields) SetField(component, field, value);
+            go.SetActive(true);
+            return component;
+        }
+
         // A scene object as a scene load makes it: every serialized field in place before Awake.
         public static GameObject Scene(string name, params (Type type, string field, object value)[] parts)
         {
