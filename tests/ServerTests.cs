@@ -52,10 +52,7 @@ namespace Tests
             int port = FreePort();
             if (serverRunning) m_server = new StandInServer(port, m_content);
             Environment.SetEnvironmentVariable("UNITY_WWW_HOST", "http://127.0.0.1:" + port);
-            _ = RennoVex.Internal.SytavanBridgeBehaviour.Instance;   // the bridge pump, gone after EngineLoop.Reset
-            RobotProvider.Instance.DisconnectRobots();
-            EngineLoop.RunFor(0.1f);
-            RobotProvider.Instance.StopDiscovery(DiscoveryProtocol.All);
+            World.DropRobots();
             Start.Player.Run(new StringReader(""), new StringWriter());
             return SpheroApp.Instance.Sphero;
         }

@@ -18,10 +18,7 @@ namespace Tests
 
         public TrickTests()
         {
-            _ = RennoVex.Internal.SytavanBridgeBehaviour.Instance;   // the bridge pump, gone after EngineLoop.Reset
-            RobotProvider.Instance.DisconnectRobots();
-            EngineLoop.RunFor(0.1f);
-            RobotProvider.Instance.StopDiscovery(DiscoveryProtocol.All);
+            World.DropRobots();
             Start.Player.Run(new StringReader(""), new StringWriter());
             m_robot = RobotProvider.Instance.ConnectedRobots.Single();
             m_soul = ((ISoulControlManager)m_robot).SoulControl;

@@ -18,10 +18,7 @@ namespace Tests
         {
             EngineLoop.Reset(clearPlayerPrefs: true);
             // After a reset the SDK's bridge pump is gone; asking for it brings it back.
-            _ = RennoVex.Internal.SytavanBridgeBehaviour.Instance;
-            RennoVex.RobotProvider.Instance.DisconnectRobots();
-            EngineLoop.RunFor(0.1f);
-            RennoVex.RobotProvider.Instance.StopDiscovery(RennoVex.DiscoveryProtocol.All);
+            World.DropRobots();
             Start.Player.Run(new System.IO.StringReader("quit\n"), new System.IO.StringWriter());
         }
 

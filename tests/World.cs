@@ -15,12 +15,8 @@ namespace Tests
     {
         public static Robot ConnectMockRobot()
         {
-            // After EngineLoop.Reset the bridge pump is gone; asking for it again brings it back in control.
-            _ = RennoVex.Internal.SytavanBridgeBehaviour.Instance;
+            DropRobots();
             var provider = RobotProvider.Instance;
-            provider.DisconnectRobots();
-            EngineLoop.RunFor(0.1f);
-            provider.StopDiscovery(DiscoveryProtocol.All);
             Assert.True(provider.StartDiscovery(DiscoveryProtocol.All));
             RunUntil(() => provider.ConnectedRobots.Any(r => r.IsOnline));
             EngineLoop.RunFor(0.1f); // replies to what the robot sends on coming online
@@ -35,10 +31,7 @@ namespace Tests
         {
             var old = GameObject.Find("App");
             if (old != null) Object.Destroy(old);
-            _ = RennoVex.Internal.SytavanBridgeBehaviour.Instance;   // the bridge pump, gone after EngineLoop.Reset
-            RobotProvider.Instance.DisconnectRobots();
-            EngineLoop.RunFor(0.1f);
-            RobotProvider.Instance.StopDiscovery();
+            DropRobots();
             Start.Player.CreateFirstScene(new System.IO.StringWriter());
             return GameObject.Find("App").GetComponent<SpheroApp>();
         }
@@ -83,14 +76,23 @@ namespace Tests
         public static SpheroApp StartGame(bool clearPlayerPrefs = true)
         {
             EngineLoop.Reset(clearPlayerPrefs);
-            _ = RennoVex.Internal.SytavanBridgeBehaviour.Instance;
-            RobotProvider.Instance.DisconnectRobots();
-            EngineLoop.RunFor(0.1f);
-            RobotProvider.Instance.StopDiscovery(DiscoveryProtocol.All);
+            DropRobots();
             Start.Player.Run(new System.IO.StringReader(""), new System.IO.StringWriter());
             RunUntil(() => SpheroApp.Instance.Sphero != null && SpheroApp.Instance.Sphero.IsOnline);
             Assert.True(SpheroApp.Instance.Sphero.IsOnline);
             return SpheroApp.Instance;
+        }
+
+        /// <summary>
+        /// Disconnects every robot and stops discovery, so the next start finds a new mock robot. After EngineLoop.Reset
+        /// the bridge pump is gone; asking for it again brings it back in control.
+        /// </summary>
+        public static void DropRobots()
+        {
+            _ = RennoVex.Internal.SytavanBridgeBehaviour.Instance;
+            RobotProvider.Instance.DisconnectRobots();
+            EngineLoop.RunFor(0.1f);
+            RobotProvider.Instance.StopDiscovery(DiscoveryProtocol.All);
         }
 
         /// <summary>Runs frames until the condition holds; a web request (the soul's cloud copy) finishes in real time.</summary>
