@@ -1,10 +1,8 @@
-// The start (../shared/DESIGN.md, "The player"): plays the Unity player's part and no more. It makes the objects the
-// game's first scene holds, runs frames at 60 a second of game time and takes typed host commands, one a line.
-// Game time moves only in `wait` and in one start-up run: frames in step with the clock (as on a phone: the robot's
-// connection waits on a web request for its soul) until the game has loaded its next scene (without the game's scene
-// loader: until the robot is online), at most StartSeconds; `wait` keeps step with the clock only while a web request
-// is in flight. Game types are found by name, so the player starts whatever
-// of the game is in the build, says what is missing, and starts discovery itself when the game's search is not there.
+// The start: plays the Unity player's part and no more. It makes the objects the game's first scene holds, runs frames
+// at 60 a second of game time and takes typed host commands, one a line.
+// Game time moves only in `wait` and in one start-up run, at most StartSeconds, until the game has loaded its next
+// scene; both keep step with the clock, as on a phone (the robot's connection waits on a web request for its soul).
+// Game types are found by name.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -111,7 +109,7 @@ namespace Start
 
         static void Wake()
         {
-            foreach (var go in s_asleep) if (go != null) go.SetActive(true);
+            EngineLoop.Activate(s_asleep.Where(go => go != null));
             s_asleep.Clear();
         }
 
@@ -167,23 +165,40 @@ namespace Start
                     break;
                 case "click":
                     Need(a, 2, "click <object>");
-                    UICamera.Click(Find(a[1]), 0, ScreenCentre);
+                    UICamera.Click(Find(a[1]), FreeFinger(), ScreenCentre);
                     break;
                 case "press":
                     Need(a, 2, "press <object> [up]");
-                    bool down = a.Length < 3 || a[2] != "up";
-                    if (down) s_touchPos = ScreenCentre;   // a release lifts the finger where the drags left it
-                    UICamera.Press(Find(a[1]), 0, s_touchPos, down);
+                    var pressed = Find(a[1]);
+                    var finger = Finger(pressed);   // a release lifts the finger where the drags left it
+                    if (Down(a)) s_fingers[pressed] = finger = (finger.id, ScreenCentre);
+                    else s_fingers.Remove(pressed);
+                    UICamera.Press(pressed, finger.id, finger.pos, Down(a));
                     break;
                 case "drag":
                     Need(a, 4, "drag <object> <dx> <dy>");
+                    var dragged = Find(a[1]);
                     var delta = new Vector2(Number(a[2]), Number(a[3]));
-                    s_touchPos += delta;
-                    UICamera.Drag(Find(a[1]), 0, delta);
+                    s_fingers[dragged] = (Finger(dragged).id, Finger(dragged).pos + delta);
+                    UICamera.Drag(dragged, s_fingers[dragged].id, delta);
                     break;
-                case "axis":
+                case "axis":   // a gamepad's stick or button: the gamepad counts as connected from then on
                     Need(a, 3, "axis <name> <value>");
                     Input.SetAxis(a[1], Number(a[2]));
+                    Input.SetJoystickNames("Gamepad");
+                    break;
+                case "button":
+                    Need(a, 2, "button <name> [up]");
+                    Input.SetButton(a[1], Down(a));
+                    Input.SetJoystickNames("Gamepad");
+                    break;
+                case "key":
+                    Need(a, 2, "key <KeyCode> [up]");
+                    Input.SetKey((KeyCode)Value(a[1], typeof(KeyCode)), Down(a));
+                    break;
+                case "gyro":
+                    Need(a, 4, "gyro <x> <y> <z>");
+                    Input.SetGyroAttitude(Quaternion.Euler(Number(a[1]), Number(a[2]), Number(a[3])));
                     break;
                 case "tilt":
                     Need(a, 4, "tilt <x> <y> <z>");
@@ -213,15 +228,13 @@ namespace Start
                     ShowRobot();
                     break;
                 default:
-                    throw new ArgumentException("unknown command '" + a[0] + "' (wait, create, set, click, press, drag, type, call, axis, tilt, shake, bump, show, robot, quit)");
+                    throw new ArgumentException("unknown command '" + a[0] + "' (wait, create, set, click, press, drag, type, call, axis, button, key, tilt, gyro, shake, bump, show, robot, quit)");
             }
             return true;
         }
 
-        // Frames at 60 a second; while a web request is in flight they keep pace with the clock, as on a phone, so the
-        // request takes its real time in game time.
-        // Frames keep pace with the clock, as on a phone: web requests and the SDK's wall-clock timing (XP while driving)
-        // take their real time.
+        // Frames at 60 a second, in step with the clock as on a phone: web requests and the SDK's wall-clock timing (XP
+        // while driving) take their real time.
         static void Wait(float seconds)
         {
             var clock = Stopwatch.StartNew();
@@ -233,8 +246,13 @@ namespace Start
             }
         }
 
-        // Touches start at the screen's centre; a drag moves the touch by its delta in pixels.
-        static Vector2 s_touchPos;
+        // Each object a finger holds, with the finger's touch id and where it is. A press puts a free finger down at the
+        // screen's centre, a drag moves it by its delta in pixels, and it stays on its object until lifted; a click is a
+        // tap of a free finger.
+        static readonly Dictionary<GameObject, (int id, Vector2 pos)> s_fingers = new Dictionary<GameObject, (int, Vector2)>();
+        static (int id, Vector2 pos) Finger(GameObject go) => s_fingers.TryGetValue(go, out var f) ? f : (FreeFinger(), ScreenCentre);
+        static int FreeFinger() => Enumerable.Range(0, s_fingers.Count + 1).First(id => s_fingers.Values.All(f => f.id != id));
+        static bool Down(string[] a) => a.Length < 3 || a[2] != "up";
         static Vector2 ScreenCentre => new Vector2(Screen.width / 2f, Screen.height / 2f);
 
         static void Need(string[] a, int count, string usage)

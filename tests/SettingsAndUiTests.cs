@@ -86,6 +86,24 @@ namespace Tests
         }
 
         [Fact]
+        public void AGamepadsStickDrivesTheRobotAndItsButtonBoosts()
+        {
+            var app = StartApp(clearPlayerPrefs: true);
+            World.Make<Controller>("Pad");
+            World.Scene("Boost", (typeof(BoxCollider), null, null), (typeof(PaletteButton), null, null),
+                (typeof(BoostButton), null, null), (typeof(PaletteButtonSignalWithButtonPress), null, null));
+            Input.SetJoystickNames("Gamepad");
+            Input.SetAxis("Horizontal", 1f);
+            EngineLoop.RunFor(5.1f);   // ControllerControl looks for a gamepad every 5 s
+
+            Assert.Equal(90, Device.Heading);
+            Assert.True(Device.Speed > 0);
+            Input.SetButton("Boost", true);
+            EngineLoop.RunFrame(Frame);
+            Assert.True(app.DriveControl.IsBoosting());
+        }
+
+        [Fact]
         public void ADialogShowsACopyWithItsTextsAndItsButtonDismissesItWithTheButtonsResult()
         {
             EngineLoop.Reset();

@@ -5,6 +5,8 @@
 //       happens; Start for new components; FixedUpdate per fixed step; Update; due Invokes; coroutines; LateUpdate;
 //       WaitForEndOfFrame coroutines; due Destroys.
 //   EngineLoop.RunFor(float seconds, float frameSeconds = 1/60f)   runs frames until that much game time has passed.
+//   EngineLoop.Activate(objects)   activates objects that come in together, as a scene's do: all are active before the
+//       first one wakes, so what one's Awake or OnEnable sets active or inactive holds.
 //   EngineLoop.SetApplicationPaused(bool)   sends OnApplicationPause.
 //   EngineLoop.Quit()   sends OnApplicationQuit, then destroys every object.
 //   EngineLoop.Reset(bool clearPlayerPrefs = false, string sceneName = "Main")   for tests: destroys every object (OnDisable/
@@ -30,6 +32,13 @@ namespace UnityEngine
                 Engine.RunFrame(step);
                 seconds -= step;
             }
+        }
+
+        public static void Activate(IEnumerable<GameObject> objects)
+        {
+            var all = new List<GameObject>(objects);
+            foreach (var go in all) go.m_activeSelf = true;
+            foreach (var go in all) Engine.Refresh(go);
         }
 
         public static void SetApplicationPaused(bool paused) => Engine.SendToAll("OnApplicationPause", paused);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Input. It holds what the player and tests set through the Set* calls below
-// (axes, buttons, keys, tilt, gyro); no gamepad is ever connected. A press or release set between frames counts as
+// (axes, buttons, keys, tilt, gyro, joystick names). A press or release set between frames counts as
 // "Down"/"Up" during the next frame only.
 using System.Collections.Generic;
 
@@ -20,10 +20,11 @@ namespace UnityEngine
         static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
         static readonly Dictionary<string, Switch> s_buttons = new Dictionary<string, Switch>();
         static readonly Dictionary<KeyCode, Switch> s_keys = new Dictionary<KeyCode, Switch>();
+        static string[] s_joysticks = new string[0];
 
         public static Vector3 acceleration { get; private set; } = Vector3.zero;
         public static Gyroscope gyro { get; private set; } = new Gyroscope();
-        public static string[] GetJoystickNames() => new string[0];
+        public static string[] GetJoystickNames() => (string[])s_joysticks.Clone();
 
         public static float GetAxis(string axisName) => s_axes.TryGetValue(axisName, out var v) ? v : 0f;
         public static bool GetButton(string buttonName) => s_buttons.TryGetValue(buttonName, out var s) && s.held;
@@ -38,6 +39,7 @@ namespace UnityEngine
         public static void SetKey(KeyCode key, bool pressed) => Press(s_keys, key, pressed);
         public static void SetAcceleration(Vector3 value) => acceleration = value;
         public static void SetGyroAttitude(Quaternion attitude) => gyro.attitude = attitude;
+        public static void SetJoystickNames(params string[] names) => s_joysticks = (string[])names.Clone();
 
         static void Press<T>(Dictionary<T, Switch> into, T name, bool pressed)
         {
@@ -50,6 +52,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_axes.Clear(); s_buttons.Clear(); s_keys.Clear();
+            s_joysticks = new string[0];
             acceleration = Vector3.zero;
             gyro = new Gyroscope();
         }
