@@ -196,6 +196,9 @@ namespace Start
                 case "bump":
                     Ball().Bump();
                     break;
+                case "lose":
+                    Ball().LoseLink();
+                    break;
                 case "type":
                     Need(a, 3, "type <object> <text>");
                     var input = Find(a[1]).GetComponent<UIInput>() ?? throw new ArgumentException(a[1] + " has no UIInput");
@@ -213,7 +216,7 @@ namespace Start
                     ShowRobot();
                     break;
                 default:
-                    throw new ArgumentException("unknown command '" + a[0] + "' (wait, create, set, click, press, drag, type, call, axis, tilt, shake, bump, show, robot, quit)");
+                    throw new ArgumentException("unknown command '" + a[0] + "' (wait, create, set, click, press, drag, type, call, axis, tilt, shake, bump, lose, show, robot, quit)");
             }
             return true;
         }

@@ -124,6 +124,37 @@ namespace Tests
         }
 
         [Fact]
+        public void ASleptBallDropsItsLinkAndTheDisconnectSceneLoads()
+        {
+            var app = StartAndConnect();
+            EngineLoop.RunFrame(1f / 60f);   // the drive scene loads
+            var robot = app.Sphero;
+            World.Make<LoadSceneOnDisconnect>("Disconnect", ("m_disconnectScene", "ConnectionScene"));
+
+            app.ConnectionControl.Sleep();
+            EngineLoop.RunFor(0.1f);
+
+            Assert.Equal(RobotState.Disconnected, robot.State);
+            Assert.Equal("ConnectionScene", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void ALostRadioLinkRaisesTheRadioEventAndLoadsTheDisconnectScene()
+        {
+            var app = StartAndConnect();
+            EngineLoop.RunFrame(1f / 60f);   // the drive scene loads
+            int lost = 0;
+            app.ConnectionControl.RadioDisconnectedEvent += (sender, args) => lost++;
+
+            MockNativeRobot.WithIdentifier(app.Sphero.Identifier).LoseLink();
+            EngineLoop.RunFor(0.1f);
+
+            Assert.Equal(1, lost);
+            Assert.False(app.ConnectionControl.IsConnected);
+            Assert.Equal("ConnectionScene", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
         public void ConnectionControlReportsTheBluetoothStateItIsAskedFor()
         {
             var app = World.BuildApp();

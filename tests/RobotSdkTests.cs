@@ -40,9 +40,8 @@ namespace Tests
             robot.Sleep();
             EngineLoop.RunFrame(1f / 60f);
 
-            // The mock does not know the sleep command, but the reply still decodes as a SleepResponse.
             var reply = Assert.IsType<SleepResponse>(Assert.Single(replies));
-            Assert.Equal(ResponseCode.UnknownCommand, reply.ResponseCode);
+            Assert.Equal(ResponseCode.Ok, reply.ResponseCode);
         }
 
         [Fact]

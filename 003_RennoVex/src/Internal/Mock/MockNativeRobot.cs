@@ -222,6 +222,31 @@ namespace RennoVex.Internal.Mock
             }
         }
 
+        /// <summary>
+        /// The ball rolls out of the radio's range: the link is lost and nothing streams any more.
+        /// </summary>
+        public void LoseLink()
+        {
+            SetDataStreaming(0, 1);
+            // 3 is the native Offline notification.
+            _bridgeBase.Dispatch(BridgeUpdateFactory.CreateNotificationUpdate(this.Identifier, this.ModelNumber, 3));
+        }
+
+        /// <summary>
+        /// The robot goes to sleep at its next frame, after its acknowledgement has gone out, and
+        /// the link drops.
+        /// </summary>
+        internal void Sleep()
+        {
+            _coroutineManager.FrameElapsed += GoToSleep;
+        }
+
+        private void GoToSleep(float seconds)
+        {
+            _coroutineManager.FrameElapsed -= GoToSleep;
+            Disconnect();
+        }
+
         internal void SendL1Diagnostics()
         {
             _bridgeBase.Dispatch(BridgeUpdateFactory.CreateResponseUpdate(this.Identifier,

@@ -9,7 +9,7 @@ namespace RennoVex.Platform.FirmwareUpdateBridge
     /// <summary>
     /// Firmware bridge for the Unity editor: the mock robot's firmware is always the latest, so a
     /// check answers up to date. A flash takes the image in steps over game time, as the device
-    /// does: progress 0 to 1, a step every StepSeconds, then success.
+    /// does: progress 0 to 1, a step every StepSeconds, then success, while the robot is online.
     /// </summary>
     public class EditorFirmwareUpdateBridge : IFirmwareUpdateBridge
     {
@@ -42,6 +42,8 @@ namespace RennoVex.Platform.FirmwareUpdateBridge
         {
             for(int step = 0; step <= Steps; step++)
             {
+                // A robot whose link is lost takes no more of the image: the flash ends unanswered.
+                if(!RobotProvider.Instance.ConnectedRobots.Exists(r => r.Identifier == robotId && r.IsOnline)) yield break;
                 BridgeBase.Instance.Dispatch(BridgeUpdateFactory.CreateFirmwareProgressUpdate(robotId, step / (float)Steps));
                 yield return new WaitForSeconds(StepSeconds);
             }

@@ -24,6 +24,7 @@ namespace RennoVex.Internal.Mock.Firmware
             { 0x12, HandleSetAutoReconnectCommand },
             { 0x13, HandleGetAutoReconnectCommand },
             { 0x21, HandleSetPowerNotificationsCommand },
+            { 0x22, HandleSleepCommand },
             { 0x25, HandleSetInactivityTimeoutCommand },
             { 0x40, HandleL1DiagnosticsCommand }
         };
@@ -34,6 +35,15 @@ namespace RennoVex.Internal.Mock.Firmware
         private static byte[] HandleL1DiagnosticsCommand(MockNativeRobot robot, byte[] packet)
         {
             robot.SendL1Diagnostics();
+            return MockResponseFactory.MakeResponse(ResponseCode.Ok, packet[4], new byte[0]);
+        }
+
+        /// <summary>
+        /// The robot acknowledges, then goes to sleep: its link drops.
+        /// </summary>
+        private static byte[] HandleSleepCommand(MockNativeRobot robot, byte[] packet)
+        {
+            robot.Sleep();
             return MockResponseFactory.MakeResponse(ResponseCode.Ok, packet[4], new byte[0]);
         }
 
