@@ -211,6 +211,9 @@ namespace Start
                 case "bump":
                     Ball().Bump();
                     break;
+                case "lose":
+                    Ball().LoseLink();
+                    break;
                 case "type":
                     Need(a, 3, "type <object> <text>");
                     var input = Find(a[1]).GetComponent<UIInput>() ?? throw new ArgumentException(a[1] + " has no UIInput");
@@ -228,7 +231,7 @@ namespace Start
                     ShowRobot();
                     break;
                 default:
-                    throw new ArgumentException("unknown command '" + a[0] + "' (wait, create, set, click, press, drag, type, call, axis, button, key, tilt, gyro, shake, bump, show, robot, quit)");
+                    throw new ArgumentException("unknown command '" + a[0] + "' (wait, create, set, click, press, drag, type, call, axis, button, key, tilt, gyro, shake, bump, lose, show, robot, quit)");
             }
             return true;
         }
