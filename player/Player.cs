@@ -277,6 +277,10 @@ namespace Start
                 if (soul != null)
                     s_out.WriteLine("soul " + string.Join(", ", new[] { "CurrentLevel", "Experience", "Cores", "BoostRemaining" }
                         .Select(n => soul.GetType().GetProperty(n)).Where(p => p != null).Select(p => p.Name + " " + Read(p, soul))));
+                if (soul != null)   // the soul's four flag banks in binary, bit 0 last (a bought or gifted trick's bit is set)
+                    s_out.WriteLine("flag banks " + string.Join(" ", new[] { 1, 2, 3, 4 }
+                        .Select(i => soul.GetType().GetProperty("SuperSecretFlagsBank" + i)).Where(p => p != null)
+                        .Select(p => Read(p, soul) is ulong bank ? Convert.ToString((long)bank, 2) : "unknown")));
             }
         }
 

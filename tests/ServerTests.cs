@@ -67,24 +67,31 @@ namespace Tests
         [Fact]
         public void TheStatsPageFillsItsLabelsFromTheStatsService()
         {
+            File.WriteAllText(Path.Combine(m_content, "stats.csv"), "totalDistance,4599");
             StartGame();
             var go = Panel("Birthday");
             go.AddComponent<UILabel>().text = "Born {0}";
             go.AddComponent<StringReplaceLabel>();
             go.AddComponent<SVBirthdayLabel>();
             go.SetActive(true);
+            var distance = Panel("Distance");
+            distance.AddComponent<UILabel>().text = "{0} m";
+            distance.AddComponent<StringReplaceLabel>();
+            distance.AddComponent<SVDriveDistanceLabel>();
+            distance.SetActive(true);
 
             World.RunUntil(() => SpheroStatsManager.Instance.RetrievedDataFromWeb);
 
-            // The service first heard of this robot now, so it was born today.
+            // The service first heard of this robot now, so it was born today; it counts distance in centimetres.
             Assert.Equal("Born " + DateTime.Today.ToString("d"), go.GetComponent<UILabel>().text);
+            Assert.Equal("45 m", distance.GetComponent<UILabel>().text);
         }
 
         [Fact]
-        public void APromoCodeIsRedeemedAndItsGiftOpenedAndAnUnknownOneIsRefused()
+        public void APromoCodeGiftsItsTrickAndOpensTheGiftAndAnUnknownOneIsRefused()
         {
             Directory.CreateDirectory(Path.Combine(m_content, "codes"));
-            File.WriteAllText(Path.Combine(m_content, "codes", "HELLO"), "Free spaz");
+            File.WriteAllText(Path.Combine(m_content, "codes", "HELLO"), "spaz");
             StartGame();
             GameObject enter = Panel("Enter"), gift = Panel("Gift"), opened = Panel("Opened"), refused = Panel("Refused");
             var go = new GameObject("Codes");
@@ -104,7 +111,8 @@ namespace Tests
 
             manager.RedeemCode("HELLO");
             World.RunUntil(() => opened.activeSelf);
-            Assert.Equal("Free spaz", reward.Name);
+            Assert.Equal("spaz", reward.Name);
+            Assert.True(SpheroApp.Instance.TrickManager.GetTrickById("spaz").IsUnlocked);
             Assert.True(gift.activeSelf);
             Assert.False(enter.activeSelf);
 

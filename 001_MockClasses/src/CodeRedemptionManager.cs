@@ -2,10 +2,12 @@ using System;
 using System.Collections;
 using System.Text;
 using UnityEngine;
+using Tricks;
 
 /// <summary>
 /// Sends a promo code to the redemption service. Reports the request's start, then either the
-/// error (an unknown code is refused by the service) or the reward the code unlocks.
+/// error (an unknown code is refused by the service) or the reward the code unlocks: a trick of the
+/// catalogue, named by its id, which is gifted to the robot before the success is reported.
 /// </summary>
 public class CodeRedemptionManager : MonoBehaviour
 {
@@ -56,6 +58,13 @@ public class CodeRedemptionManager : MonoBehaviour
                 OnRequestFailed( www.error ?? www.text );
             }
             yield break;
+        }
+
+        SpheroApp app = SpheroApp.Instance;
+        Trick trick = app == null || app.TrickManager == null ? null : app.TrickManager.GetTrickById( name );
+        if( trick != null )
+        {
+            trick.Gift();
         }
 
         if( OnRequestSucceeded != null )

@@ -2,18 +2,21 @@
 // promo-code service and the content host (trick prices, trick bundles). One HttpListener on 127.0.0.1; the game
 // reaches it when the engine stand-in's WWW is pointed here (UNITY_WWW_HOST=http://127.0.0.1:<port>).
 // Each answer is the plainest reply the game's parser accepts, built from the request and from what was posted:
-//   GET  /api/v1/robots/<address>            stats: born_at = when this server first heard of the robot; every
-//                                            count "0" (no service here has seen it drive)
+//   GET  /api/v1/robots/<address>            stats: born_at = when this server first heard of the robot; each count
+//                                            from the content folder's stats.csv (name,count lines), else "0"
 //   POST /api/v1/robots/<id>/soul            the soul last written for the robot (Base64), or 404 if none was
 //   POST /api/v1/spheros/<id>/update_soul    keeps the form field "soul" for the robot and answers it back
 //   POST /api/v1/stats/diag/<id>             keeps the diagnostics report (Base64 body, decoded)
 //   POST /api/v1/codes/redeem                form field "code": a code the content folder holds as codes/<code>
-//                                            answers {"reward": <that file's text>}; any other code is refused (404)
+//                                            answers {"reward": <that file's text, a trick id>}; any other code, or
+//                                            one naming a path, is refused (404)
 //   GET  anything else                       the file at that path in the content folder, or 404
 // Usage: server <port> [<content folder>]
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.Json;
@@ -63,7 +66,11 @@ namespace StandIn
                 try { context = await m_listener.GetContextAsync(); }
                 catch (Exception) { return; }   // stopped
                 try { Answer(context); }
-                catch (Exception e) { Reply(context, 500, e.Message); }
+                catch (Exception e)
+                {
+                    // The reply can fail too (the listener has already answered a POST without a length with 411).
+                    try { Reply(context, 500, e.Message); } catch (Exception) { }
+                }
             }
         }
 
@@ -78,8 +85,12 @@ namespace StandIn
             if (Is(path, "api", "v1", "robots") && path.Length == 4 && request.HttpMethod == "GET")
             {
                 var born = m_firstHeard.GetOrAdd(path[3], _ => DateTime.UtcNow);
-                Reply(context, 200, JsonSerializer.Serialize(new { born_at = born.ToString("yyyy-MM-ddTHH:mm:ssZ"),
-                    stats = new { colorChanges = "0", macrosUsed = "0", totalDriveTime = "0", totalDistance = "0" } }));
+                var stats = new Dictionary<string, string> { ["colorChanges"] = "0", ["macrosUsed"] = "0", ["totalDriveTime"] = "0", ["totalDistance"] = "0" };
+                var file = m_content == null ? null : Path.Combine(m_content, "stats.csv");
+                if (file != null && File.Exists(file))
+                    foreach (var f in File.ReadAllLines(file).Select(line => line.Split(',')))
+                        if (f.Length == 2 && stats.ContainsKey(f[0])) stats[f[0]] = f[1].Trim();
+                Reply(context, 200, JsonSerializer.Serialize(new { born_at = born.ToString("yyyy-MM-ddTHH:mm:ssZ"), stats }));
             }
             else if (Is(path, "api", "v1", "robots") && path.Length == 5 && path[4] == "soul")
             {
@@ -102,7 +113,7 @@ namespace StandIn
             else if (Is(path, "api", "v1", "codes", "redeem"))
             {
                 var code = Form(body, "code");
-                var file = m_content == null || string.IsNullOrEmpty(code) ? null : Path.Combine(m_content, "codes", code);
+                var file = m_content == null || string.IsNullOrEmpty(code) || Path.GetFileName(code) != code ? null : Path.Combine(m_content, "codes", code);
                 if (file != null && File.Exists(file)) Reply(context, 200, JsonSerializer.Serialize(new { reward = File.ReadAllText(file).Trim() }));
                 else Reply(context, 404, "unknown code");
             }
