@@ -27,7 +27,7 @@ namespace Tests
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("UNITY_WWW_HOST", null);
+            World.NoServers();
             m_server?.Dispose();
             foreach (var o in new Object[] { GameObject.Find("App"), Object.FindObjectOfType<SpheroStatsManager>() })
                 if (o != null) Object.Destroy(o is Component c ? c.gameObject : o);

@@ -13,6 +13,13 @@ namespace Tests
     /// <summary>Drives the engine's frames and brings up the SDK's mock robot, as the game's connection scene does.</summary>
     static class World
     {
+        /// <summary>
+        /// The game's servers are not here: UNITY_WWW_HOST points its requests at a closed port of this machine, so each
+        /// fails at once, as with no network, instead of waiting on a name lookup that may take seconds.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void NoServers() => System.Environment.SetEnvironmentVariable("UNITY_WWW_HOST", "http://127.0.0.1:1");
+
         public static Robot ConnectMockRobot()
         {
             DropRobots();
