@@ -32,8 +32,8 @@ namespace Tests
 
         /// <summary>
         /// The player reaches level 4 (driving minutes, as the game's AddXP button adds them) and the scene's
-        /// ChallengeIntervalStart starts receiving challenges. The mock robot reports no model number, so the Ollie
-        /// model is set for the drive-distance challenges.
+        /// ChallengeIntervalStart starts receiving challenges. The mock robot reports model 0, so the Ollie model
+        /// is set for the drive-distance challenges.
         /// </summary>
         static void ReceiveChallenges()
         {
@@ -133,13 +133,17 @@ namespace Tests
             var crash = Available(MissionManager.CRASH_ID);
             var view = Missions.ChallengeViewMonitor;
             var pauseButton = Make<ChallengePauseButton>("PauseButton", typeof(BoxCollider));
+            // The screen is copied from a template kept inactive, its parameter view inside it.
+            var template = new GameObject("Pause");
+            template.SetActive(false);
+            var parameters = Make<ShowPauseScreenChallengeParameters>("Parameters", typeof(ChallengeParameterViewBehaviour));
+            parameters.transform.parent = template.transform;
+            World.SetField(pauseButton, "m_pauseUi", template.AddComponent<ChallengePauseUI>());
+            World.SetField(template.GetComponent<ChallengePauseUI>(), "m_parametersView", parameters);
             ChallengePauseUI Pause()
             {
-                var pause = Make<ChallengePauseUI>("Pause");
-                World.SetField(pause, "m_parametersView", Make<ShowPauseScreenChallengeParameters>("Parameters", typeof(ChallengeParameterViewBehaviour)));
-                World.SetField(pauseButton, "m_pauseUi", pause);
                 Click(pauseButton);
-                return pause;
+                return Resources.FindObjectsOfTypeAll<ChallengePauseUI>().Single(p => p.gameObject != template);
             }
             T Button<T>(ChallengePauseUI pause) where T : Component
             {
@@ -153,7 +157,7 @@ namespace Tests
             var paused = Pause();
             EngineLoop.RunFor(5f);
             Assert.InRange(view.Time, 13.95f, 14.05f);
-            Assert.Equal(new[] { "0/2", "0:14" }, GameObject.Find("Parameters").GetComponentsInChildren<UILabel>().Select(l => l.text));
+            Assert.Equal(new[] { "0/2", "0:14" }, paused.GetComponentsInChildren<UILabel>(true).Select(l => l.text));
             Click(Button<ChallengeResumeButton>(paused));
             EngineLoop.RunFor(1f);
             Assert.InRange(view.Time, 12.95f, 13.05f);

@@ -14,18 +14,18 @@ public class ChallengeParameterViewBehaviour : MonoBehaviour, IChallengeParamete
     {
         GameObject row = m_rowPrefab != null ? Instantiate(m_rowPrefab, transform) : NewLabelRow();
 
-        var iconSprite = row.GetComponentInChildren<ChallengeIconSprite>();
+        var iconSprite = row.GetComponentInChildren<ChallengeIconSprite>(true);
         if (iconSprite != null)
         {
             iconSprite.DrawIcon(icon);
         }
 
-        var labels = row.GetComponentsInChildren<UILabel>();
         if (m_rowPrefab == null)
         {
-            labels[0].text = string.IsNullOrEmpty(title) ? value : title + " " + value;
+            row.GetComponent<UILabel>().text = string.IsNullOrEmpty(title) ? value : title + " " + value;
             return;
         }
+        var labels = row.GetComponentsInChildren<UILabel>(true);
         if (labels.Length > 0)
         {
             labels[0].text = value;
