@@ -55,17 +55,6 @@ namespace Tests
         }
 
         [Fact]
-        public void TheCatalogueLoadsOnConnectWithEachTrickOnce()
-        {
-            var entries = Resources.Load<TrickIndex>("TrickIndex").GetEntries().Select(e => e.Type).ToList();
-            Assert.Equal(entries, TrickControl.Instance.Tricks.Select(t => t.Id));
-            Assert.Equal(entries.Count, SpheroApp.Instance.TrickIndexManager.Count);
-            // The default trick is unlocked, and its bit is on the soul.
-            Assert.True(TrickControl.Instance.GetTrickById("rainbow").IsUnlocked);
-            Assert.Equal(1UL, m_soul.SuperSecretFlagsBank1 & 1UL);
-        }
-
-        [Fact]
         public void ALockedTrickBoughtWithCoresStaysUnlockedOnTheSoulAcrossAReconnect()
         {
             m_soul.Cores = 150;

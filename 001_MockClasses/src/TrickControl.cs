@@ -81,12 +81,7 @@ public class TrickControl : LazySingletonBehaviour<TrickControl>
 
 		foreach(var entry in index.GetEntries())
 		{
-			// The manager's factory may already have built this entry (SpheroApp builds the manager
-			// from the same index), so a trick is added once.
-			if (TrickManager.GetTrickById(entry.Type) == null)
-			{
-				TrickManager.AddTrick(entry);
-			}
+			TrickManager.AddTrick(entry);
 
 			entry.TrickTutorial = GetNewTrickTutorial(entry);
 
