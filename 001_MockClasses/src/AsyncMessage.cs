@@ -2,7 +2,7 @@ namespace RennoVex.AsyncMessages
 {
     /// <summary>
     /// A message the robot sends on its own (not as the answer to a command), as the game receives
-    /// it through ISphero.ReceivedAsyncMessage.
+    /// it through Sytavan.ReceivedAsyncMessage.
     /// </summary>
     public class AsyncMessage
     {

@@ -4,7 +4,7 @@ using RennoVex;
 public class ConnectionMockSphero : MockRobot
 {
     /// <summary>
-    /// The id goes to StubSphero unchanged, and null is passed to it in this file.
+    /// The id goes to MockRobot unchanged, and null is passed to it in this file.
     /// </summary>
     public ConnectionMockSphero( string id)
         : base(id)

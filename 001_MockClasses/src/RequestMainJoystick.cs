@@ -14,7 +14,7 @@ public class RequestMainJoystick : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The joystick is held only in the FULL state and is released in every other state.
+	/// The joystick is held only in the Driving state and is released in every other state.
 	/// </summary>
 	void HandleOnStateChanged (UIStateManager.States newState, UIStateManager.States oldState)
 	{

@@ -21,7 +21,7 @@ namespace UnityEngine
         static int s_suspend;
         static float s_fixedTimeLeft;
 
-        class Invocation { public MonoBehaviour target; public string method; public float time; public float repeat; }
+        class Invocation { public MonoBehaviour target; public string method; public float time; }
 
         // ---- registry
         internal static void RegisterObject(Object o) { lock (s_lock) s_objects[o.GetInstanceID()] = o; }
@@ -228,8 +228,8 @@ namespace UnityEngine
         }
 
         // ---- Invoke
-        internal static void AddInvoke(MonoBehaviour t, string method, float time, float repeat) =>
-            s_invokes.Add(new Invocation { target = t, method = method, time = Time.time + time, repeat = repeat });
+        internal static void AddInvoke(MonoBehaviour t, string method, float time) =>
+            s_invokes.Add(new Invocation { target = t, method = method, time = Time.time + time });
         internal static void CancelInvoke(MonoBehaviour t, string method) => s_invokes.RemoveAll(i => i.target == (object)t && (method == null || i.method == method));
         internal static bool IsInvoking(MonoBehaviour t, string method) => s_invokes.Any(i => i.target == (object)t && (method == null || i.method == method));
 
@@ -238,7 +238,7 @@ namespace UnityEngine
             foreach (var inv in s_invokes.ToArray())
             {
                 if (!s_invokes.Contains(inv) || Time.time < inv.time) continue;
-                if (inv.repeat > 0f) inv.time += inv.repeat; else s_invokes.Remove(inv);
+                s_invokes.Remove(inv);
                 Invoke(inv.target, inv.method, null, true);
             }
         }

@@ -10,7 +10,7 @@ namespace RennoVex.Responses.Notifications
         public CollisionDetectedNotification(Robot robot, ResponseCode code, byte seqNum, byte[] data, DeviceMessage cmd)
             : base(robot, code, seqNum, data, cmd)
         {
-            Collision = new CollisionData(data);
+            Collision = new CollisionData();
         }
 
         public CollisionData Collision { get; private set; }

@@ -27,10 +27,10 @@ namespace RennoVex.Responses.Notifications
             }
 
             float[] v;
-            if (Read(values, out v, 18, 17, 16)) Attitude = new AttitudeReading(v[0], v[1], v[2]);
+            if (Read(values, out v, 18, 17, 16)) Attitude = new AttitudeReading();
             if (Read(values, out v, 15, 14, 13)) Accelorometer = new AccelerometerReading(v[0], v[1], v[2]);
-            if (Read(values, out v, 12, 11, 10)) Gyrometer = new GyroReading(v[0], v[1], v[2]);
-            if (Read(values, out v, 63, 62, 61, 60)) Quat = new QuaternionReading(v[0], v[1], v[2], v[3]);
+            if (Read(values, out v, 12, 11, 10)) Gyrometer = new GyroReading();
+            if (Read(values, out v, 63, 62, 61, 60)) Quat = new QuaternionReading();
             if (Read(values, out v, 59, 58)) Location = new LocatorReading(v[0], v[1]);
             if (Read(values, out v, 56, 55)) Velocity = new LocatorReading(v[0], v[1]);
         }
