@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using MockClasses;
 using RennoVex;
+using RennoVex.Internal.Mock;
 using UnityEngine;
 using Xunit;
 
@@ -107,7 +108,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ACrashChallengeFailsWhenItsTimeRunsOut()
+        public void ACrashChallengeCountsABumpAndFailsWhenItsTimeRunsOut()
         {
             ReceiveChallenges();
             Make<UIStateManager>("UIState");
@@ -116,14 +117,29 @@ namespace Tests
             var crash = Available(MissionManager.CRASH_ID);
 
             Missions.StartChallenge(crash);
+            MockNativeRobot.WithIdentifier(SpheroApp.Instance.Sphero.Identifier).Bump();
             EngineLoop.RunFor(14.9f);
             Assert.Same(crash, Missions.CurrentMission);
+            Assert.Equal(0.5f, crash.GoalProgress.ProgressRatio); // one crash of two
             EngineLoop.RunFor(0.2f);
 
             Assert.Null(Missions.CurrentMission);
             Assert.Same(crash, failures.Challenge);
             Assert.Equal("MISSION_FAILED_TIME_LIMIT", failures.FailureReason);
             Assert.Contains(crash, Missions.AvailableChallenges);
+        }
+
+        [Fact]
+        public void AShakeOfTheBallCountsForAShakeChallenge()
+        {
+            ReceiveChallenges();
+            var shake = Available(MissionManager.SHAKE_ID);
+
+            Missions.StartChallenge(shake);
+            EngineLoop.RunFor(0.5f);
+            MockNativeRobot.WithIdentifier(SpheroApp.Instance.Sphero.Identifier).Shake(3f);
+            EngineLoop.RunFor(0.5f);
+            Assert.True(shake.GoalProgress.ProgressRatio > 0f);
         }
 
         [Fact]

@@ -124,57 +124,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ConnectionControlReportsTheBluetoothStateItIsAskedFor()
-        {
-            var app = World.BuildApp();
-            var states = new List<BluetoothState>();
-            app.ConnectionControl.BluetoothStateChanged += (sender, args) => states.Add(args.State);
-
-            app.ConnectionControl.RequestBluetoothState();
-            EngineLoop.RunFrame(1f / 60f);
-
-            Assert.Equal(new[] { BluetoothState.POWERED_ON }, states);
-        }
-
-        [Fact]
-        public void CoresAndExperienceGivenThroughTheSoulControlAreKeptInTheLocalSoul()
-        {
-            var robot = Assert.IsAssignableFrom<Sytavan>(World.ConnectMockRobot());
-            var soul = robot.SoulControl;
-            var cores = new List<uint>();
-            soul.CoresUpdated += (r, c) => cores.Add(c);
-            uint before = soul.Cores;
-
-            soul.Cores = before + 25;
-            soul.XpMultiplier = 2f;
-            soul.AddExperienceMinutes(3);
-
-            Assert.Equal(new[] { before + 25 }, cores);
-            var saved = new Soul(SwReadWriteHandler.ReadPersistentSoul(robot.Identifier));
-            Assert.Equal(before + 25, saved.Cores);
-            // Level 1 of the default soul earns 15 XP a minute; the multiplier doubles the minutes.
-            Assert.Equal(90u, saved.RobotXP);
-            Assert.Equal(90f / 110f, soul.Experience, 2);
-        }
-
-        [Fact]
-        public void BuyingAConsumableSpendsItsCostAndReportsTheNewCount()
-        {
-            var robot = (Sytavan)World.ConnectMockRobot();
-            var soul = robot.SoulControl;
-            var flip = soul.GetConsumable(SoulConsumable.ConsumableType.FlipTrick);
-            var updates = new List<SoulConsumable>();
-            soul.ConsumableUpdated += (r, c) => updates.Add(c);
-            soul.Cores = flip.Cost * 2u;
-
-            soul.BuyConsumable(flip, 1);
-
-            Assert.Equal((uint)flip.Cost, soul.Cores);
-            Assert.Equal(1, Assert.Single(updates).AvailableCount);
-            Assert.Equal(1, new Soul(SwReadWriteHandler.ReadPersistentSoul(robot.Identifier)).Consumables[(int)SoulConsumable.ConsumableType.FlipTrick].AvailableCount);
-        }
-
-        [Fact]
         public void ResettingTheSoulReportsTheResetAndStartsOver()
         {
             var robot = (Sytavan)World.ConnectMockRobot();

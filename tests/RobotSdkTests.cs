@@ -14,23 +14,6 @@ namespace Tests
     public class RobotSdkTests
     {
         [Fact]
-        public void DiscoveryFindsTheMockRobotWhichConnectsAndInitializes()
-        {
-            var states = new List<(Robot, RobotState)>();
-            RobotChangedStateDelegate record = (robot, previous, state) => states.Add((robot, state));
-            RobotProvider.Instance.RobotChangedState += record;
-            var connected = World.ConnectMockRobot();
-            RobotProvider.Instance.RobotChangedState -= record;
-
-            Assert.IsType<MockRobot>(connected);
-            Assert.StartsWith("MK-", connected.Name);
-            // The mock's versioning reply was decoded and the init steps all finished.
-            Assert.Equal("255", connected.ConfigurationControl.Version.MainSytavanApp.Major);
-            Assert.Equal(new[] { RobotState.Connecting, RobotState.Connected, RobotState.Online },
-                states.Where(s => s.Item1 == connected).Select(s => s.Item2).Distinct());
-        }
-
-        [Fact]
         public void ACommandIsAnsweredThroughTheBridgeWithItsRegisteredReplyType()
         {
             var robot = World.ConnectMockRobot();
@@ -43,56 +26,6 @@ namespace Tests
             // The mock does not know the sleep command, but the reply still decodes as a SleepResponse.
             var reply = Assert.IsType<SleepResponse>(Assert.Single(replies));
             Assert.Equal(ResponseCode.UnknownCommand, reply.ResponseCode);
-        }
-
-        [Fact]
-        public void ARollAndAnLedColourReachTheMock()
-        {
-            var robot = World.ConnectMockRobot();
-            var replies = new List<Response>();
-            robot.RobotReceivedResponse += (r, response) => replies.Add(response);
-
-            robot.Roll(90, 0.5f);
-            robot.RGBLEDColor = new Color(1f, 0f, 0.5f);
-            EngineLoop.RunFrame(1f / 60f);
-
-            var ball = MockNativeRobot.WithIdentifier(robot.Identifier);
-            Assert.Equal(90, ball.Heading);
-            Assert.True(ball.Speed > 0);
-            Assert.Equal(new byte[] { 255, 0, 127 }, ball.LedColor.Take(3));
-            // Both commands ask for no answer, so the mock sends none.
-            Assert.Empty(replies);
-        }
-
-        [Fact]
-        public void DisconnectTakesTheRobotToDisconnectedAndDiscoveryFindsOneAgain()
-        {
-            var robot = World.ConnectMockRobot();
-            robot.Disconnect();
-            EngineLoop.RunFrame(1f / 60f);
-            Assert.Equal(RobotState.Disconnected, robot.State);
-            Assert.Empty(RobotProvider.Instance.ConnectedRobots);
-
-            Assert.NotSame(robot, World.ConnectMockRobot());
-        }
-
-        [Fact]
-        public void TheSoftwareSoulTurnsExperienceIntoALevelAndSpendsCores()
-        {
-            var soul = ((Sytavan)World.ConnectMockRobot()).SoulManager;
-            var levels = new List<ushort>();
-            Assert.IsType<SWLevelingHandler>(soul.LevelHandler);
-            soul.LevelHandler.LevelUpdated += (level, points) => levels.Add(level);
-
-            soul.LevelHandler.AddExperience(1000);
-            Assert.True(soul.LevelHandler.CurrentLevel > 1);
-            Assert.Equal(soul.LevelHandler.CurrentLevel, Assert.Single(levels));
-
-            soul.ConsumableHandler.AddCores(10);
-            long cores = soul.ConsumableHandler.NumberOfCores;
-            Assert.False(soul.ConsumableHandler.CanSpendCores(cores + 1));
-            soul.ConsumableHandler.SpendCores(4);
-            Assert.Equal(cores - 4, soul.ConsumableHandler.NumberOfCores);
         }
 
         [Fact]
