@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using MockClasses;
 using RennoVex;
+using RennoVex.Internal.Mock;
 using UnityEngine;
 using Xunit;
 
@@ -32,8 +33,8 @@ namespace Tests
 
         /// <summary>
         /// The player reaches level 4 (driving minutes, as the game's AddXP button adds them) and the scene's
-        /// ChallengeIntervalStart starts receiving challenges. The mock robot reports no model number, so the Ollie
-        /// model is set for the drive-distance challenges.
+        /// ChallengeIntervalStart starts receiving challenges. The mock robot reports model 0, so the Ollie model
+        /// is set for the drive-distance challenges.
         /// </summary>
         static void ReceiveChallenges()
         {
@@ -107,7 +108,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ACrashChallengeFailsWhenItsTimeRunsOut()
+        public void ACrashChallengeCountsABumpAndFailsWhenItsTimeRunsOut()
         {
             ReceiveChallenges();
             Make<UIStateManager>("UIState");
@@ -116,8 +117,10 @@ namespace Tests
             var crash = Available(MissionManager.CRASH_ID);
 
             Missions.StartChallenge(crash);
+            MockNativeRobot.WithIdentifier(SpheroApp.Instance.Sphero.Identifier).Bump();
             EngineLoop.RunFor(14.9f);
             Assert.Same(crash, Missions.CurrentMission);
+            Assert.Equal(0.5f, crash.GoalProgress.ProgressRatio); // one crash of two
             EngineLoop.RunFor(0.2f);
 
             Assert.Null(Missions.CurrentMission);
@@ -127,19 +130,36 @@ namespace Tests
         }
 
         [Fact]
+        public void AShakeOfTheBallCountsForAShakeChallenge()
+        {
+            ReceiveChallenges();
+            var shake = Available(MissionManager.SHAKE_ID);
+
+            Missions.StartChallenge(shake);
+            EngineLoop.RunFor(0.5f);
+            MockNativeRobot.WithIdentifier(SpheroApp.Instance.Sphero.Identifier).Shake(3f);
+            EngineLoop.RunFor(0.5f);
+            Assert.True(shake.GoalProgress.ProgressRatio > 0f);
+        }
+
+        [Fact]
         public void ThePauseScreenHoldsTheChallengeUntilResumedAndRetryStartsItAgain()
         {
             ReceiveChallenges();
             var crash = Available(MissionManager.CRASH_ID);
             var view = Missions.ChallengeViewMonitor;
             var pauseButton = Make<ChallengePauseButton>("PauseButton", typeof(BoxCollider));
+            // The screen is copied from a template kept inactive, its parameter view inside it.
+            var template = new GameObject("Pause");
+            template.SetActive(false);
+            var parameters = Make<ShowPauseScreenChallengeParameters>("Parameters", typeof(ChallengeParameterViewBehaviour));
+            parameters.transform.parent = template.transform;
+            World.SetField(pauseButton, "m_pauseUi", template.AddComponent<ChallengePauseUI>());
+            World.SetField(template.GetComponent<ChallengePauseUI>(), "m_parametersView", parameters);
             ChallengePauseUI Pause()
             {
-                var pause = Make<ChallengePauseUI>("Pause");
-                World.SetField(pause, "m_parametersView", Make<ShowPauseScreenChallengeParameters>("Parameters", typeof(ChallengeParameterViewBehaviour)));
-                World.SetField(pauseButton, "m_pauseUi", pause);
                 Click(pauseButton);
-                return pause;
+                return Resources.FindObjectsOfTypeAll<ChallengePauseUI>().Single(p => p.gameObject != template);
             }
             T Button<T>(ChallengePauseUI pause) where T : Component
             {
@@ -153,7 +173,7 @@ namespace Tests
             var paused = Pause();
             EngineLoop.RunFor(5f);
             Assert.InRange(view.Time, 13.95f, 14.05f);
-            Assert.Equal(new[] { "0/2", "0:14" }, GameObject.Find("Parameters").GetComponentsInChildren<UILabel>().Select(l => l.text));
+            Assert.Equal(new[] { "0/2", "0:14" }, paused.GetComponentsInChildren<UILabel>(true).Select(l => l.text));
             Click(Button<ChallengeResumeButton>(paused));
             EngineLoop.RunFor(1f);
             Assert.InRange(view.Time, 12.95f, 13.05f);
