@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: Application, platform and device facts (Screen, SystemInfo, Handheld), Debug, Profiler.
 //
 // Data folder: the environment variable UNITY_DATA_PATH if set, else "UnityData" beside the running program. Under it:
-//   persistentDataPath = <data>/persistent, temporaryCachePath = <data>/cache, dataPath = <data>/Assets,
+//   persistentDataPath = <data>/persistent, temporaryCachePath = <data>/cache,
 //   streamingAssetsPath = <data>/Assets/StreamingAssets; PlayerPrefs are kept in <data>/PlayerPrefs.json.
 // The variable is read on each use, so a test can point it at a folder of its own.
 // The player is the editor: isEditor is true and platform is OSXEditor on macOS, else WindowsEditor.
@@ -15,8 +15,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor,
-        WebGLPlayer, WP8Player, WSAPlayerX86, WSAPlayerX64, WSAPlayerARM, tvOS, Switch
+        OSXEditor, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, WP8Player, WSAPlayerX86, WSAPlayerX64, WSAPlayerARM
     }
 
     public enum SystemLanguage
@@ -47,7 +46,6 @@ namespace UnityEngine
 
         public static string persistentDataPath => Folder("persistent");
         public static string temporaryCachePath => Folder("cache");
-        public static string dataPath => Folder("Assets");
         public static string streamingAssetsPath => Folder("Assets", "StreamingAssets");
 
         public static bool isEditor => true;
@@ -71,7 +69,7 @@ namespace UnityEngine
         public static void LoadLevelAdditive(string name) => SceneManager.LoadScene(name, LoadSceneMode.Additive);
     }
 
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
+    public enum ScreenOrientation { Unknown, LandscapeLeft, LandscapeRight }
 
     public static class SleepTimeout
     {
@@ -102,14 +100,10 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void Log(object message, Object context) => Log(message);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Console.WriteLine("[Warning] " + message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.WriteLine("[Error] " + message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Console.WriteLine("[Exception] " + exception);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
     }
 
     // Java is not here: as in the editor, using it throws.

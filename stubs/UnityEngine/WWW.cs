@@ -28,7 +28,6 @@ namespace UnityEngine
         }
 
         public string url { get; }
-        public float progress => m_done ? 1f : 0f;
         public string error => m_done ? m_error : null;
         public byte[] bytes => m_done ? m_bytes : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
