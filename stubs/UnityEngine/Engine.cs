@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the core that the public types share (object registry, messages by reflection,
-// the component lifecycle, coroutines, Invoke, Destroy, Instantiate and the order of one frame).
+// the component lifecycle, coroutines, Destroy, Instantiate and the order of one frame).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,13 +15,11 @@ namespace UnityEngine
         static readonly SortedDictionary<int, Object> s_objects = new SortedDictionary<int, Object>();
         static readonly Dictionary<(Type, string), MethodInfo[]> s_methods = new Dictionary<(Type, string), MethodInfo[]>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-        static readonly List<Invocation> s_invokes = new List<Invocation>();
         static readonly List<(Object obj, float time)> s_destroyQueue = new List<(Object, float)>();
         internal static bool s_buildingAsset;
         static int s_suspend;
         static float s_fixedTimeLeft;
 
-        class Invocation { public MonoBehaviour target; public string method; public float time; }
 
         // ---- registry
         internal static void RegisterObject(Object o) { lock (s_lock) s_objects[o.GetInstanceID()] = o; }
@@ -159,7 +157,6 @@ namespace UnityEngine
             if (c.m_destroyed) return;
             if (c.m_awoken) Call(c, "OnDestroy");
             c.m_destroyed = true;
-            if (c is MonoBehaviour mb) CancelInvoke(mb, null);
             Unregister(c);
         }
 
@@ -224,22 +221,6 @@ namespace UnityEngine
                 if (c.m_done || c.m_atEndOfFrame != endOfFrame) continue;
                 if (!endOfFrame && (c.m_lastStepFrame >= Time.frameCount || Time.time < c.m_resumeTime || (c.m_waitFor != null && !c.m_waitFor.m_done))) continue;
                 Step(c);
-            }
-        }
-
-        // ---- Invoke
-        internal static void AddInvoke(MonoBehaviour t, string method, float time) =>
-            s_invokes.Add(new Invocation { target = t, method = method, time = Time.time + time });
-        internal static void CancelInvoke(MonoBehaviour t, string method) => s_invokes.RemoveAll(i => i.target == (object)t && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour t, string method) => s_invokes.Any(i => i.target == (object)t && (method == null || i.method == method));
-
-        static void RunInvokes()
-        {
-            foreach (var inv in s_invokes.ToArray())
-            {
-                if (!s_invokes.Contains(inv) || Time.time < inv.time) continue;
-                s_invokes.Remove(inv);
-                Invoke(inv.target, inv.method, null, true);
             }
         }
 
@@ -394,7 +375,6 @@ namespace UnityEngine
             }
             Time.deltaTime = frameDelta;
             foreach (var b in Running()) if (b.m_started && b.isActiveAndEnabled && !b.m_destroyed) Call(b, "Update");
-            RunInvokes();
             ResumeCoroutines(false);
             foreach (var b in Running()) if (b.m_started && b.isActiveAndEnabled && !b.m_destroyed) Call(b, "LateUpdate");
             ResumeCoroutines(true);
@@ -428,7 +408,6 @@ namespace UnityEngine
         {
             DestroyAll(go => true);
             foreach (var c in s_coroutines.ToArray()) StopCoroutine(c);
-            s_invokes.Clear();
             s_destroyQueue.Clear();
             lock (s_lock)
             {

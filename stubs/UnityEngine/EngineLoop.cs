@@ -2,7 +2,7 @@
 //
 //   UnityEngine.EngineLoop.RunFrame(float seconds)   runs one frame of that much game time, in Unity's order:
 //       time advances (Time.time/deltaTime/frameCount/realtimeSinceStartup); a scene load asked for in an earlier frame
-//       happens; Start for new components; FixedUpdate per fixed step; Update; due Invokes; coroutines; LateUpdate;
+//       happens; Start for new components; FixedUpdate per fixed step; Update; coroutines; LateUpdate;
 //       WaitForEndOfFrame coroutines; due Destroys.
 //   EngineLoop.RunFor(float seconds, float frameSeconds = 1/60f)   runs frames until that much game time has passed.
 //   EngineLoop.Activate(objects)   activates objects that come in together, as a scene's do: all are active before the
@@ -10,7 +10,7 @@
 //   EngineLoop.SetApplicationPaused(bool)   sends OnApplicationPause.
 //   EngineLoop.Quit()   sends OnApplicationQuit, then destroys every object.
 //   EngineLoop.Reset(bool clearPlayerPrefs = false, string sceneName = "Main")   for tests: destroys every object (OnDisable/
-//       OnDestroy run), stops coroutines and Invokes, sets time to zero, clears Input and the Resources cache, names the
+//       OnDestroy run), stops coroutines, sets time to zero, clears Input and the Resources cache, names the
 //       active scene, and optionally deletes all PlayerPrefs.
 // Nothing runs on a thread of its own: objects live and change only inside these calls and the game's own calls.
 using System;
@@ -118,7 +118,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => s_active;
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => s_pending.Add((sceneName, mode));
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadScene(s_names[sceneBuildIndex], mode);
 
         static Scene Named(string name)
         {

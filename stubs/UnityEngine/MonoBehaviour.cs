@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: MonoBehaviour, coroutines, yield instructions and Invoke.
+// Stand-in for the Unity engine: MonoBehaviour, coroutines and yield instructions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,7 +14,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     // Waits while keepWaiting is true; checked once a frame.
     public abstract class CustomYieldInstruction : IEnumerator
@@ -44,7 +43,6 @@ namespace UnityEngine
         internal bool m_started;
 
 
-        public static void print(object message) => Debug.Log(message);
 
         // Runs the routine to its first yield now; the rest runs in the frames that follow.
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
@@ -60,10 +58,5 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { foreach (var c in m_coroutines.ToArray()) if (c.m_methodName == methodName) Engine.StopCoroutine(c); }
         public void StopAllCoroutines() { foreach (var c in m_coroutines.ToArray()) Engine.StopCoroutine(c); }
 
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Engine.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
     }
 }
