@@ -9,14 +9,12 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale));
     }
 
     public class Rigidbody : Component
@@ -34,18 +32,12 @@ namespace UnityEngine
     {
         readonly Dictionary<int, object> m_parameters = new Dictionary<int, object>();
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public float speed { get; set; } = 1f;
 
         public static int StringToHash(string name) { unchecked { int h = 17; foreach (char c in name) h = h * 31 + c; return h; } }
 
-        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public void SetBool(int id, bool value) => m_parameters[id] = value;
-        public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => m_parameters.TryGetValue(id, out var v) && (bool)v;
-        public void SetFloat(string name, float value) => m_parameters[StringToHash(name)] = value;
-        public float GetFloat(string name) => m_parameters.TryGetValue(StringToHash(name), out var v) ? (float)v : 0f;
         // A trigger stays set until reset: no state machine consumes it here.
-        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => m_parameters[id] = true;
     }
 
@@ -53,7 +45,6 @@ namespace UnityEngine
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
         public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
@@ -71,8 +62,6 @@ namespace UnityEngine
             float slope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
             return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
         }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 
         // Cubic Hermite between the keys around t; clamped outside them.
         public float Evaluate(float t)
@@ -89,23 +78,6 @@ namespace UnityEngine
     }
 
 
-    // Records what it was asked to play.
-    public class Animation : Behaviour
-    {
-        [NonSerialized] string m_playing;
-        public AnimationClip clip { get; set; }
-        public bool isPlaying => m_playing != null;
-        public bool IsPlaying(string name) => m_playing == name;
-        public bool Play() { m_playing = clip?.name ?? ""; return true; }
-        public bool Play(string animation) { m_playing = animation; return true; }
-        public void Stop() => m_playing = null;
-    }
-
-    public class AnimationClip : Object
-    {
-        public float length { get; set; }
-    }
-
     // Records playing and emission settings; there are no particles.
     public class ParticleSystem : Component
     {
@@ -117,7 +89,6 @@ namespace UnityEngine
         public void Stop() => Stop(true);
         public void Stop(bool withChildren) { m_playing = false; if (withChildren) foreach (var p in Children()) p.m_playing = false; }
         public void Clear() { }
-        public void Clear(bool withChildren) { }
         IEnumerable<ParticleSystem> Children() => GetComponentsInChildren<ParticleSystem>(true).Where(p => p != this);
     }
 }

@@ -28,43 +28,26 @@ namespace UnityEngine
         public bool HasProperty(string name) => m_values.ContainsKey(name);
         public void SetColor(string name, Color value) => m_values[name] = value;
         public Color GetColor(string name) => m_values.TryGetValue(name, out var v) ? (Color)v : Color.white;
-        public void SetFloat(string name, float value) => m_values[name] = value;
-        public float GetFloat(string name) => m_values.TryGetValue(name, out var v) ? Convert.ToSingle(v) : 0f;
         public void SetInt(string name, int value) => m_values[name] = value;
-        public int GetInt(string name) => m_values.TryGetValue(name, out var v) ? Convert.ToInt32(v) : 0;
         public void SetTexture(string name, Texture value) => m_values[name] = value;
     }
 
     public class Texture : Object
     {
         protected Texture() { }
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
     }
 
-
-    public class Texture2D : Texture
-    {
-        Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
 
     public class RenderTexture : Texture
     {
         RenderTexture() { }
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     public class Mesh : Object
     {
     }
 
-    public class Sprite : Object
-    {
-        Sprite() { }
-    }
-
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, Nothing = 4 }
 
     public class Camera : Behaviour
     {
@@ -115,7 +98,6 @@ namespace UnityEngine
     {
         Material[] m_materials = new Material[0];
         public bool enabled { get; set; } = true;
-        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
         // Like Unity, reading material gives this renderer its own copy.
         public Material material
         {
@@ -136,13 +118,12 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 
     public static class GL
     {
-        public const int LINES = 1, TRIANGLES = 4, QUADS = 7;
+        public const int LINES = 1;
         public static void PushMatrix() { }
         public static void PopMatrix() { }
         public static void LoadIdentity() { }
@@ -156,11 +137,10 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
     }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Normal, Bold }
 
 
     public class GUILayoutOption { }
