@@ -179,8 +179,9 @@ namespace Start
                     Need(a, 4, "drag <object> <dx> <dy>");
                     var dragged = Find(a[1]);
                     var delta = new Vector2(Number(a[2]), Number(a[3]));
-                    s_fingers[dragged] = (Finger(dragged).id, Finger(dragged).pos + delta);
-                    UICamera.Drag(dragged, s_fingers[dragged].id, delta);
+                    var held = Finger(dragged);
+                    s_fingers[dragged] = held = (held.id, held.pos + delta);
+                    UICamera.Drag(dragged, held.id, delta);
                     break;
                 case "axis":   // a gamepad's stick or button: the gamepad counts as connected from then on
                     Need(a, 3, "axis <name> <value>");
@@ -295,13 +296,13 @@ namespace Start
                     + (ball.SavedMacro != null ? ", macro of " + ball.SavedMacro.Length + " bytes" : "")
                     + (ball.OrbBasicProgram.Count > 0 ? ", OrbBasic program of " + ball.OrbBasicProgram.Count + " bytes" : "")));
                 var soul = robot.GetType().GetProperty("SoulControl")?.GetValue(robot);
-                if (soul != null)
-                    s_out.WriteLine("soul " + string.Join(", ", new[] { "CurrentLevel", "Experience", "Cores", "BoostRemaining" }
-                        .Select(n => soul.GetType().GetProperty(n)).Where(p => p != null).Select(p => p.Name + " " + Read(p, soul))));
-                if (soul != null)   // the soul's four flag banks in binary, bit 0 last (a bought or gifted trick's bit is set)
-                    s_out.WriteLine("flag banks " + string.Join(" ", new[] { 1, 2, 3, 4 }
-                        .Select(i => soul.GetType().GetProperty("SuperSecretFlagsBank" + i)).Where(p => p != null)
-                        .Select(p => Read(p, soul) is ulong bank ? Convert.ToString((long)bank, 2) : "unknown")));
+                if (soul == null) continue;
+                s_out.WriteLine("soul " + string.Join(", ", new[] { "CurrentLevel", "Experience", "Cores", "BoostRemaining" }
+                    .Select(n => soul.GetType().GetProperty(n)).Where(p => p != null).Select(p => p.Name + " " + Read(p, soul))));
+                // The soul's four flag banks in binary, bit 0 last (a bought or gifted trick's bit is set).
+                s_out.WriteLine("flag banks " + string.Join(" ", new[] { 1, 2, 3, 4 }
+                    .Select(i => soul.GetType().GetProperty("SuperSecretFlagsBank" + i)).Where(p => p != null)
+                    .Select(p => Read(p, soul) is ulong bank ? Convert.ToString((long)bank, 2) : "unknown")));
             }
         }
 
