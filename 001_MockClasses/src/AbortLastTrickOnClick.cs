@@ -10,10 +10,13 @@ public class AbortLastTrickOnClick : MonoBehaviour
 	}
 
 	/// <summary>
-	/// NGUI sends OnPress on both press and release. The second call finds no trick left to abort.
+	/// NGUI sends OnPress on both press and release. Only the press aborts a trick.
 	/// </summary>
 	private void OnPress(bool pressed)
 	{
-		m_trickControl.AbortLastTrick();
+		if (pressed)
+		{
+			m_trickControl.AbortLastTrick();
+		}
 	}
 }
