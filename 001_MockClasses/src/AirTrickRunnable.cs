@@ -37,6 +37,7 @@ public class AirTrickRunnable : ITrickRunnable
 
     void RegisterOrbBasicEvents(Sytavan s)
     {
+        s.ReceivedAsyncMessage -= Sphero_ReceivedAsyncMessage;
         s.ReceivedAsyncMessage += Sphero_ReceivedAsyncMessage; 
     }
     void UnregisterOrbBasicEvents(Sytavan s)
