@@ -109,7 +109,7 @@ public class AnimatedMissionDisplay : MissionDisplay
                 break;
             }
             animatorIndex ++;
-            currentProgress += progressStep;
+            currentProgress = (float)(animatorIndex + 1) / animatorCount;
         }
 
         // Mark the rest as alive
