@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class ChallengeDescriptionBehaviour : MonoBehaviour
 {
-	public string Text { set { m_label.text = value; } }
+	public string Text { set { if (m_label == null) m_label = GetComponentInChildren<UILabel>(); m_label.text = value; } }
 
 	private UILabel m_label;
 	
 	private void Start () 
 	{
-		// Text set before Start runs would hit a null label.
+		// Text set before Start runs fetches the label itself.
 		m_label = GetComponentInChildren<UILabel>();
 	}
 }
