@@ -290,7 +290,7 @@ public class ColorSelectController : MonoBehaviour
         Vector3 point = transform.position;
 
         // Use the ray from the camera to get the intersection with this plane:
-        Vector3 difference = currentTouch.pressedCam.transform.position - point;
+        Vector3 difference = point - r.origin;
         float distanceToPlane = Vector3.Dot( difference, normal );
         float cameraToPlane = Vector3.Dot( r.direction, normal );
         if( cameraToPlane != 0 )
