@@ -60,7 +60,10 @@ public abstract class Colorizable : MonoBehaviour
     {
         // If the object is disabled mid-fade, the coroutine dies with it. Snapping to the target
         // here and clearing the flag lets the next SetColor start a fresh fade.
-        Color = m_fadeStopColor;
+        if (m_fadeCoroutine)
+        {
+            Color = m_fadeStopColor;
+        }
         m_fadeCoroutine = false;
     }
 
