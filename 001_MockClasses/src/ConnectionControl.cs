@@ -393,7 +393,10 @@ public class ConnectionControl : MonoBehaviour
 
     private void RunNeedFirmwareUpdateEvent(Sytavan sphero) 
     {
-        NeedFirmwareUpdateEvent(this, new NeedFirmwareUpdateEventArgs() { Sphero = sphero});
+        if (NeedFirmwareUpdateEvent != null)
+        {
+            NeedFirmwareUpdateEvent(this, new NeedFirmwareUpdateEventArgs() { Sphero = sphero});
+        }
         // Set after the event is raised, so Update switches to the firmware scene on the next
         // frame.
         m_currentState = ConnectionControlState.NeedToUpdateFirmware;
