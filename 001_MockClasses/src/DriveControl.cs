@@ -342,7 +342,7 @@ public class DriveControl : MonoBehaviour, ILocationMonitor, ICalibrationMonitor
     }
 
     /// <summary>
-    /// The three values are passed straight through as Color channels, which Unity treats as 0..1.
+    /// The three values are byte channels 0..255, scaled to the 0..1 range Unity uses.
     /// </summary>
     public void setRgbColor(int[] color) {
         if(color == null || color.Length != 3)
@@ -350,7 +350,7 @@ public class DriveControl : MonoBehaviour, ILocationMonitor, ICalibrationMonitor
             throw new IndexOutOfRangeException();
         }
 
-        RGBColor = new UnityEngine.Color(color[0], color[1], color[2]);
+        RGBColor = new UnityEngine.Color(color[0] / 255f, color[1] / 255f, color[2] / 255f);
     }
 
     /// <summary>
@@ -446,7 +446,7 @@ public class DriveControl : MonoBehaviour, ILocationMonitor, ICalibrationMonitor
     /// the stream running on the robot.
     /// </summary>
     private void TurnOnLocationUpdates() {
-        if(m_locatorRunning) {
+        if(m_locatorRunning || Sphero == null) {
             return;
         }
         Sphero.SensorControl.LocationUpdated += HandleLocationUpdatedEvent;
