@@ -19,7 +19,9 @@ public class EnableUntilTutorialPlays : MonoBehaviour
             // The setter re-evaluates visibility at once; assigning the same tutorial again is a
             // no-op.
             if (value == m_tutorialToMonitor) return;
+            UnregisterEventHandlers();
             m_tutorialToMonitor = value;
+            RegisterEventHandlers();
             UpdateState(m_tutorialToMonitor);
         }
     }
@@ -29,6 +31,7 @@ public class EnableUntilTutorialPlays : MonoBehaviour
         m_tutorialController = TutorialController.Instance;
 
         RegisterEventHandlers();
+        UpdateState(m_tutorialToMonitor);
     }
 
     private void OnDestroy()
@@ -64,8 +67,8 @@ public class EnableUntilTutorialPlays : MonoBehaviour
             m_tutorialController.OnTutorialStarted += HandleTutorialStarted;
         }
 
-        // Subscribes only to the tutorial assigned when Awake runs; a tutorial assigned later
-        // through the setter is not subscribed here.
+        // Subscribes to the tutorial currently assigned; the setter re-subscribes when a
+        // different tutorial is assigned.
         if (TutorialToMonitor != null)
         {
             TutorialToMonitor.OnPrerequsiteMetChanged += HandlePrerequisiteChanging;
@@ -89,7 +92,7 @@ public class EnableUntilTutorialPlays : MonoBehaviour
     {
         // Hides without re-checking prerequisites, since the monitored tutorial has now begun
         // playing.
-        if (tutorial != null && tutorial.Id == TutorialToMonitor.Id)
+        if (tutorial != null && TutorialToMonitor != null && tutorial.Id == TutorialToMonitor.Id)
         {
             gameObject.SetActive(false);
         }
