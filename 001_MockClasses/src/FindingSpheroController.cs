@@ -50,8 +50,7 @@ public class FindingSpheroController : MonoBehaviour {
     }
 
 	/// <summary>
-	/// If the app is missing, the error is logged but m_connectionControl is still used below and
-	/// would throw.
+	/// If the app is missing, the error is logged and no Bluetooth state is requested.
 	/// </summary>
 	void Start () {
 
@@ -71,8 +70,11 @@ public class FindingSpheroController : MonoBehaviour {
         // through the same-state check.
         ShowSearching();
 
-        m_connectionControl.BluetoothStateChanged += ConnectionControl_BluetoothStateChanged;
-        m_connectionControl.RequestBluetoothState();
+        if (m_connectionControl != null)
+        {
+            m_connectionControl.BluetoothStateChanged += ConnectionControl_BluetoothStateChanged;
+            m_connectionControl.RequestBluetoothState();
+        }
     }
 
     private bool _bluetoothEnabled;
