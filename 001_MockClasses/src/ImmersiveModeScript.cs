@@ -20,7 +20,7 @@ ImmersiveModeScript : MonoBehaviour
     {
         // The parameter is true when focus is gained, so this runs on regaining focus despite its
         // name.
-        if( !paused )
+        if( paused )
         {
             SetImmersiveMode();
         }
