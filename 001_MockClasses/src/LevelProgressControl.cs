@@ -419,9 +419,9 @@ public class LevelProgressControl : MonoBehaviour
                 return RedeemStatusReward(left ? reward.StatusRewardLeft : reward.StatusRewardRight);
             case LevelReward.Type.Trick:
                 // Left grants the carried-over trick, then moves LastTrickId to this level's trick
-                // even if the grant failed. Right grants this level's trick and keeps LastTrickId.
+                // only if the grant succeeded. Right grants this level's trick and keeps LastTrickId.
                 bool redeemSucceeded = RedeemTrick(left ? LastTrickId : reward.TrickId);
-                if (left) LastTrickId = reward.TrickId;
+                if (left && redeemSucceeded) LastTrickId = reward.TrickId;
                 return redeemSucceeded;
         }
 
