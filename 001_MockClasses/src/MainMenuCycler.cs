@@ -251,7 +251,6 @@ public class MainMenuCycler : MonoBehaviour
 			// The current tile becomes the last one, which drops the previous last tile straight
 			// away. The new tile then replaces the current one without waiting for its overlap
 			// frame.
-			CycleCurrentAndLastPromos();
 			ShowNextPromo();
 		}
 
