@@ -157,6 +157,7 @@ public class MissionComicController : MonoBehaviour
             } while(time < m_comic.Duration);
 
             NotifyCompletion(m_comic);
+            m_comic = null;
             // Clearing the comic before possible destruction keeps OnDestroy from reporting
             // completion a second time.
             SetComic(null, m_destroyAfterPlayback); // clear the current comic.
