@@ -32,7 +32,7 @@ public class MissionControl : LazySingletonBehaviour<MissionControl>, IMissionAv
     }
 
     public bool IsStarted    {
-        get { return MissionManager.IsStarted;    }
+        get { return MissionManager != null && MissionManager.IsStarted;    }
     }
 
     public bool HasStartedChallenge {
