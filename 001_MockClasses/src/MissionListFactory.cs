@@ -512,6 +512,7 @@ public class MissionListFactory : AbstractMissionListFactory
 		// Fields not assigned in an AutoDrive block keep the value already on the object.
 		AutoDrive.AudioClips.Add(GetLocalizedAudioClipName(English, "TheEvilTetron"));
 	      AutoDrive.AudioClips.Add(GetDefaultLocalizedAudioClipName());
+		AutoDrive.CompletionLevel = 1;
 		AutoDrive.XpLevel = 4.2f;
 		AutoDrive.Name = "MISSION_NAME_AUTODRIVE1";
 		// Speed does not rise steadily. It climbs from 0.65 to 1.0 over levels 1 to 5, restarts at
