@@ -68,7 +68,7 @@ public class NextLevelLabel : MonoBehaviour
 
 	private void HandleLevelUpdated(object sender, LevelEventArgs e)
 	{
-		m_label.SetValue(e.Level);
+		SetLevel(e.Level);
 	}
 
 	#endregion
