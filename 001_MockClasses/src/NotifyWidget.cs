@@ -232,7 +232,7 @@ public class NotifyWidget : MonoBehaviour
 
             // With m_s1repeat off, bursts after the first repeat only when the robot's model
             // number is above 2; otherwise the notification ends.
-            if ( m_s1repeat || SingletonBehaviour<SpheroApp>.Instance.Sphero.ConfigurationControl.Version.ModelNumber > 2 )
+            if ( m_s1repeat || delay <= 0.0f || SingletonBehaviour<SpheroApp>.Instance.Sphero.ConfigurationControl.Version.ModelNumber > 2 )
             {
                 StartTween();
 
