@@ -96,7 +96,7 @@ internal class OrbBasicTrickRunnable : Tricks.ITrickRunnable
 
         // This mirrors the subscription rule in Begin, so a runnable without a sound never touches
         // CollisionMonitor.
-        if (CollisionSound != null)
+        if (CollisionSound != null && CollisionMonitor != null)
         {
             DebugLogManager.Log("OrbBasicTrickRunnable+Abort: unregistering collisions", DebugLogManager.LogLevel.Verbose);
             CollisionMonitor.CollisionEvent -= HandleCollisionEvent;
