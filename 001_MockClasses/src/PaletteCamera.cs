@@ -43,7 +43,7 @@ public class PaletteCamera : PaletteElementBase
 
     protected override void ActiveChanged(bool active)
     {
-        if (m_camera == null)
+        if (m_camera == null || m_useBallColor)
         {
             return;
         }
