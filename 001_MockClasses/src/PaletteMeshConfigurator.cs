@@ -40,11 +40,10 @@ public class PaletteMeshConfigurator : MonoBehaviour
             Transform meshRoot = root.transform.Find(m_rootNodeName);
             if (meshRoot != null)
             {
-                if (m_tutorialsToShowFor != null && m_tutorialsToShowFor.Length > 0)
+                if (m_showForAllTutorials || (m_tutorialsToShowFor != null && m_tutorialsToShowFor.Length > 0))
                 {
-                    // Only added when specific tutorials are listed. m_showForAllTutorials alone
-                    // adds nothing.
-                    ShowElementsDuringTutorials.AddToGameObject(meshRoot.gameObject, m_showForAllTutorials, m_tutorialsToShowFor);
+                    // Added when showing for all tutorials or when specific tutorials are listed.
+                    ShowElementsDuringTutorials.AddToGameObject(meshRoot.gameObject, m_showForAllTutorials, m_tutorialsToShowFor ?? new Tutorial[0]);
                 }
 
                 // Also apply our meshes to all children
