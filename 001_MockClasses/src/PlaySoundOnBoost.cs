@@ -30,6 +30,11 @@ public class PlaySoundOnBoost : MonoBehaviour
 		DriveControl.BoostNotificationEvent += HandleBoostNotificationEvent;
 	}
 	
+	private void OnDestroy()
+	{
+		OnStop();
+	}
+	
 	private void OnStop()
 	{
 		if (DriveControl != null)
@@ -93,9 +98,12 @@ public class PlaySoundOnBoost : MonoBehaviour
 		{
 			// This uses the shared unnamed source; it can be null when no active listener exists.
 			BoostingAudioSource = SoundPlayer.GetAudioSource(m_volume, m_pitch);
-			BoostingAudioSource.loop = true;
-			BoostingAudioSource.clip = m_boostingSound;
-			BoostingAudioSource.Play();
+			if (BoostingAudioSource != null)
+			{
+				BoostingAudioSource.loop = true;
+				BoostingAudioSource.clip = m_boostingSound;
+				BoostingAudioSource.Play();
+			}
 		}
 	}
 }
