@@ -63,15 +63,15 @@ public class RedeemExperienceMultipler : MonoBehaviour {
 	
 	private void RewardPreviousMultipliersForLevel()
 	{
-		// Levels 5, 11 and 17 fall to the final branch and get 1.0, for example level 11 gives 1.0
+		// Level 5 and below fall to the final branch and get 1.0, for example level 11 gives 1.25
 		// while level 12 gives 1.5.
 		if(_sphero.SoulControl.CurrentLevel > 5 && 
-           _sphero.SoulControl.CurrentLevel < 11)
+           _sphero.SoulControl.CurrentLevel <= 11)
 		{
 			_sphero.SoulControl.XpMultiplier = 1.25f;
 		}
 		else if(_sphero.SoulControl.CurrentLevel > 11 &&
-           _sphero.SoulControl.CurrentLevel < 17)
+           _sphero.SoulControl.CurrentLevel <= 17)
 		{
 			_sphero.SoulControl.XpMultiplier = 1.50f;
 		}
