@@ -31,8 +31,8 @@ public class ResetSoulButton : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Stops sensor streaming, then subscribes to PersistentSoulReset before calling ResetSoul, so
-	/// a completion raised at once is not missed.
+	/// Asks for confirmation; a confirmed reset stops sensor streaming, then subscribes to
+	/// PersistentSoulReset before calling ResetSoul, so a completion raised at once is not missed.
 	/// </summary>
 	void ShowConfirmation()
 	{
@@ -42,19 +42,15 @@ public class ResetSoulButton : MonoBehaviour
 		string yesString = localzer.Localize("YES");
 		string noString = localzer.Localize("NO");
 
-		if(m_sphero != null)
-		{
-			m_sphero.SensorControl.StopDataStreaming();
-			m_sphero.SoulControl.PersistentSoulReset += HandleSoulReset;
-			
-			DebugLogManager.Log("Resetting soul");
-			m_sphero.SoulControl.ResetSoul();
-		}
+		EtceteraAndroidManager.alertButtonClickedEvent += OnAlertButtonClicked;
+		EtceteraAndroidManager.alertCancelledEvent += DismissConfirmation;
+		EtceteraAndroid.showAlert(title, message, yesString, noString);
 	}
 	
 	void DismissConfirmation()
 	{
 		EtceteraAndroidManager.alertButtonClickedEvent -= OnAlertButtonClicked;
+		EtceteraAndroidManager.alertCancelledEvent -= DismissConfirmation;
 	}
 	
 	/// <summary>
@@ -68,7 +64,10 @@ public class ResetSoulButton : MonoBehaviour
 		
 		if(button.Equals(yesString) && m_sphero != null)
 		{
+			m_sphero.SensorControl.StopDataStreaming();
 			m_sphero.SoulControl.PersistentSoulReset += HandleSoulReset;
+			
+			DebugLogManager.Log("Resetting soul");
 			m_sphero.SoulControl.ResetSoul();
 			
 			m_analyticsControl.Log( "ResetSoulPressed" );
