@@ -32,10 +32,14 @@ public class ResizeForFullscreenVideo : MonoBehaviour
         float distance = (planePosition - cameraPosition).magnitude;
         DebugLogManager.Log(string.Format("distance = {0}", distance));
 
-        // Both points are taken at the camera-to-plane distance along each ray and put in the
+        // Both points are where each ray meets the plane and are put in the
         // plane's local space, so the scale is relative to the current local scale.
-        Vector3 centerRayIntersection = transform.InverseTransformPoint(centerRay.GetPoint(distance));
-        Vector3 leftRayIntersection = transform.InverseTransformPoint(leftRay.GetPoint(distance));
+        Plane surface = new Plane(camera.transform.forward, planePosition);
+        float centerEnter, leftEnter;
+        surface.Raycast(centerRay, out centerEnter);
+        surface.Raycast(leftRay, out leftEnter);
+        Vector3 centerRayIntersection = transform.InverseTransformPoint(centerRay.GetPoint(centerEnter));
+        Vector3 leftRayIntersection = transform.InverseTransformPoint(leftRay.GetPoint(leftEnter));
 
         float magnitude = (leftRayIntersection - centerRayIntersection).magnitude;
         // A default Unity plane is 10 units wide; the centre-to-left-edge distance doubled is the
