@@ -78,8 +78,11 @@ public class RewardOptionAnimatorControl : MonoBehaviour
             m_rewardUI.OnOptionCancelled += HandleOptionCancelled;
             m_rewardUI.OnStateChanged += HandleStateChanged;
             // Syncs the bool with a state set before this subscribed; it needs m_animator to be
-            // assigned already, so it fails if no mesh exists yet.
-            SetAllRewardsUnlocked(m_rewardUI.CurrentState == RewardOptionUI.State.AllRewardsUnlocked);
+            // assigned already, so it is skipped here if no mesh exists yet and set when one arrives.
+            if (m_animator != null)
+            {
+                SetAllRewardsUnlocked(m_rewardUI.CurrentState == RewardOptionUI.State.AllRewardsUnlocked);
+            }
         }
     }
 
@@ -115,6 +118,10 @@ public class RewardOptionAnimatorControl : MonoBehaviour
     private void HandleMeshGenerated(GameObject generatedMesh)
     {
         SetAnimatorFromGameObject(generatedMesh);
+        if (m_rewardUI != null)
+        {
+            SetAllRewardsUnlocked(m_rewardUI.CurrentState == RewardOptionUI.State.AllRewardsUnlocked);
+        }
     }
 
     private void HandleOptionConfirmed(LevelProgressControl.RewardOption option)
