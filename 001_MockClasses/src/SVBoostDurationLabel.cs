@@ -19,9 +19,9 @@ public class SVBoostDurationLabel : MonoBehaviour
 	void Start () 
 	{
 		SpheroApp app = SpheroApp.Instance;
-		if (app == null)
+		if (app == null || app.Sphero == null)
 		{
-			// With no app, the label still fills in, showing level 0 and 0 seconds.
+			// With no app or no robot, the label still fills in, showing level 0 and 0 seconds.
 			SetBoostDuration(0, 0);
 			return;
 		}
