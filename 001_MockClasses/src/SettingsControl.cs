@@ -107,12 +107,12 @@ public class SettingsControl : MonoBehaviour, IMissionCompletionRecorder {
     #region Device Country
 
     /// <summary>
-    /// The editor always reports "US"; on a device the Android Locale is queried through JNI, which
-    /// only works on an Android player.
+    /// The editor and non-Android players report "US"; on an Android device the Android Locale is
+    /// queried through JNI, which only works on an Android player.
     /// </summary>
     public string DeviceCountryCode {
         get {
-            if (Application.isEditor)
+            if (Application.isEditor || Application.platform != RuntimePlatform.Android)
                 return "US";
             else
                 return GetCountryCode();
