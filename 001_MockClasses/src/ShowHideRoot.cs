@@ -54,7 +54,7 @@ public class ShowHideRoot : MonoBehaviour
 		m_lastTween.IgnoreDepth = true;
 		// Drops any pending OnHideComplete, so an interrupted hide cannot deactivate the now shown
 		// object.
-		m_lastTween.onFinished = null;
+		m_lastTween.onFinished.Clear();
 		gameObject.SetActive(true);
 		m_shown = true;
 		m_animatedOut = false;
