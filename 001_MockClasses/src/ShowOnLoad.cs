@@ -5,12 +5,18 @@ public class ShowOnLoad : MonoBehaviour
 {
 
 	/// <summary>
-	/// Runs in Awake, so the panel animates in as soon as it loads.
+	/// Shows in Start, after every Awake, so the panel animates in as soon as it loads.
 	/// </summary>
+	private ShowHideRoot root;
+
 	void Awake () 
 	{
-	 	ShowHideRoot root = GetComponent<ShowHideRoot>();
+	 	root = GetComponent<ShowHideRoot>();
 		GameUtils.EditorAssert(root != null, "Cannot find root!");
+	}
+
+	void Start ()
+	{
 		root.Show();
 	}
 }
