@@ -60,9 +60,9 @@ public class ShowWebPage : MonoBehaviour
     {
         // android takes data in 160 dpi scale; so, we must also compute size differently depending on hardware
         var dpiScale = GetDPIScale();
-        // Only the top offset is scaled by 160/dpi; the width and height are passed as raw pixels.
+        // The top offset, width and height are all scaled by 160/dpi.
         // Example: at 320 dpi, offset 100 px becomes 50.
-        EtceteraAndroid.inlineWebViewShow(m_webPage, 0, (int)(GetOffsetPixels() * dpiScale), Screen.width, GetHeightPixels());
+        EtceteraAndroid.inlineWebViewShow(m_webPage, 0, (int)(GetOffsetPixels() * dpiScale), (int)(Screen.width * dpiScale), (int)(GetHeightPixels() * dpiScale));
     }
 
     static private void CloseWebView()
