@@ -47,6 +47,8 @@ public class SoulChallengeCompletionRecorder : IMissionCompletionRecorder
         ulong flags = _soulGameplayManager.SuperSecretFlagsBank2;
         ulong locationValue = flags;
         ChallengeRecordLocation location = GetRecordLocationFromId(id);
+        if (location.Length == 0)
+            return;
 
         locationValue = GetClearedValue(locationValue, location);
         // Example: level 3 for Location 8 ORs in 0x300.
