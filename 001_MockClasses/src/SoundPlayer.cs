@@ -155,9 +155,10 @@ public class SoundPlayer
 		AudioSource source = null;
 		if(AudioListener != null && AudioListener.enabled && NGUITools.GetActive(AudioListener.gameObject))
 		{
-			// With ??, an existing AudioSource is reused, so each call changes pitch and volume
+			// An existing AudioSource is reused, so each call changes pitch and volume
 			// for every user of that source.
-			source = AudioListener.GetComponent<AudioSource>() ?? AudioListener.gameObject.AddComponent<AudioSource>();
+			source = AudioListener.GetComponent<AudioSource>();
+			if (source == null) source = AudioListener.gameObject.AddComponent<AudioSource>();
 			source.pitch = pitch;
 			source.volume = volume;
 		}
