@@ -151,8 +151,8 @@ public class SpheroStatsManager : LazySingletonBehaviour<SpheroStatsManager>
 
 	public bool IsTodaySpherosBirthday()
 	{
-		// Compares the full date, year included, so it is true only on the exact day stored.
-		return Birthday.HasValue && DateTime.Today.Date == Birthday.Value.Date;
+		// Compares month and day only, so it is true on every yearly anniversary of the stored date.
+		return Birthday.HasValue && DateTime.Today.Month == Birthday.Value.Month && DateTime.Today.Day == Birthday.Value.Day;
 	}
 
 	public bool RetrievedDataFromWeb { get; private set; }
