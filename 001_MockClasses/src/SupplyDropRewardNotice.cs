@@ -159,6 +159,7 @@ public class SupplyDropRewardNotice : MonoBehaviour
 
     private void AnimateIn ()
     {
+        m_alphaTweenOut.enabled = false;
         m_alphaTweenIn.ResetToBeginning ();
         // Panel alpha is zeroed so the fade-in tween starts from invisible.
         SetVisibility (false);
