@@ -110,14 +110,18 @@ public class SupplyDropTreasureField : MonoBehaviour {
         // Check whether the position overlaps an existing treasure
         int i = 0;
         do {
+            if (i > 0) {
+                theta = UnityEngine.Random.value * 2.0f * Mathf.PI;
+                r = minR + UnityEngine.Random.value * (maxR - minR);
+            }
             pos = new Vector2(Mathf.Cos(theta) * r, Mathf.Sin(theta) * r);
-            if (overlapsExistingTreasure = OverlapsAnyTreasure(pos, r)) {
+            if (!(overlapsExistingTreasure = OverlapsAnyTreasure(pos, treasureRadius))) {
                 break;
             }
         } while (i++ < m_maxTreasurePositionRetries);
 
-        if (!overlapsExistingTreasure) {
-            ResolveOverlapLinearSolver(ref pos, ref r);
+        if (overlapsExistingTreasure) {
+            ResolveOverlapLinearSolver(ref pos, ref treasureRadius);
         }
 
         // Add to list
@@ -134,7 +138,7 @@ public class SupplyDropTreasureField : MonoBehaviour {
         Vector2 direction = (position != Vector2.zero) ? position.normalized : Vector2.up;
 
         bool overlaps = false;
-        for (int i = m_treasureSpotList.Count; i < m_treasureSpotList.Count && !overlaps; i++) {
+        for (int i = 0; i < m_treasureSpotList.Count && !overlaps; i++) {
             overlaps = true;
             foreach (TreasureSpot other in m_treasureSpotList) {
                 if (OverlapsTreasure(position, radius, other)) {
