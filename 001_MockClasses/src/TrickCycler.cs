@@ -89,6 +89,7 @@ public class TrickCycler
     {
         while (true)
         {
+            bool anyUnlocked = false;
             // 遍历所有可用Tricks
             foreach (TrickIndex.Entry trickEntry in m_trickList)
             {
@@ -97,8 +98,13 @@ public class TrickCycler
                 Trick trick = trickEntry.GetTrick(m_trickControl);
                 if (trick != null && trick.IsUnlocked)
                 {
+                    anyUnlocked = true;
                     yield return trickEntry;
                 }
+            }
+            if (!anyUnlocked)
+            {
+                yield return null;
             }
         }
     }
