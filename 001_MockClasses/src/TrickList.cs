@@ -12,11 +12,11 @@ public class TrickList : MonoBehaviour
 
         // The list is copied again on every pass, so changes made through the index show up on the
         // next cycle.
+        int safetyCounter = trickIndex.Count;
+
         while (true)
         {
             List<TrickIndex.Entry> trickEntries = new List<TrickIndex.Entry>(trickIndex.GetEntries());
-
-            int safetyCounter = trickIndex.Count;
 
             foreach (TrickIndex.Entry trickEntry in trickEntries)
             {
@@ -38,6 +38,11 @@ public class TrickList : MonoBehaviour
                 }
 
                 safetyCounter--;
+            }
+
+            if (trickEntries.Count == 0)
+            {
+                yield return null;
             }
         }
     }
