@@ -86,7 +86,7 @@ public class TrickModifierControl : MonoBehaviour {
 			string[] modifierParams = tricksModifiers.Split(commaSplit);
 			if(modifierParams.Length != 4)
 			{
-				return;
+				continue;
 			}
 
 			TrickModifiers modifier = new TrickModifiers();
