@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Builds the trick button grid once, then re-sorts and re-assigns the same button objects on each
-/// refresh rather than creating new ones.
+/// refresh, creating new ones only for entries beyond the existing buttons.
 /// </summary>
 public class TrickSelectRoot : MonoBehaviour 
 {
@@ -121,6 +121,23 @@ public class TrickSelectRoot : MonoBehaviour
             m_trickButtons.Add(button);
             // Add throws on a duplicate Type, so every shown entry needs a distinct Type.
             m_trickButtonLookup.Add(button.Trick.Type, button);
+        }
+
+        for (int i = buttonsToSort.Length; i < _sortedEntries.Count; i++) {
+            TrickSelectButton button = GameUtils.Instantiate(this.transform, m_trickSelectButtonPrefab);
+
+            button.gameObject.layer = this.gameObject.layer;
+            button.Trick = _sortedEntries[i];
+            button.SettingsControl = m_settingsControl;
+            button.OnTrickSelectButtonClicked += TrickSelectButton_OnTrickSelectButtonClicked;
+            button.TrickSelectButtonUseStateSet += TrickSelectButton_OnUsedStateChanged;
+            button = RefreshTrickButtonIcon(button);
+            button.gameObject.SetActive(true);
+
+            button.Toggled = false;
+            m_trickButtons.Add(button);
+            m_trickButtonLookup.Add(button.Trick.Type, button);
+            PositionScrollViewButton(button, i);
         }
     }
 
@@ -252,7 +269,8 @@ public class TrickSelectRoot : MonoBehaviour
             m_newTrickSearchStartIndex = 0;
         }
 
-        for (int i = m_newTrickSearchStartIndex; i < m_trickButtons.Count; i++) {
+        for (int n = 0; n < m_trickButtons.Count; n++) {
+            int i = (m_newTrickSearchStartIndex + n) % m_trickButtons.Count;
             if (!m_trickButtons[i].IsUsed) {
                 m_newTrickSearchStartIndex = i;
                 MoveScrollViewToButton(m_trickButtons[i]);
@@ -356,10 +374,9 @@ public class TrickSelectRoot : MonoBehaviour
 
     void ToggleTrickButton(TrickSelectButton trickSelectButton) {
 
-        // The indexer throws if the previous id is null or no longer in the lookup, so a selection
-        // must exist and still be listed before toggling.
-        TrickSelectButton previousButton = m_trickButtonLookup[m_currentSelectedTrickButton];
-        if (previousButton != trickSelectButton) {
+        // The previous button is untoggled only when a selection exists and is still listed.
+        TrickSelectButton previousButton;
+        if (m_currentSelectedTrickButton != null && m_trickButtonLookup.TryGetValue(m_currentSelectedTrickButton, out previousButton) && previousButton != trickSelectButton) {
             previousButton.Toggled = false;
         }
 
