@@ -56,6 +56,8 @@ public class TrickSelectUI : MonoBehaviour
 
     bool m_shown;
 
+    Coroutine m_animateOutRoutine;
+
     [SerializeField]
     private RandomIdleParticlePlayback m_coreParticlePlayback;
 
@@ -70,6 +72,11 @@ public class TrickSelectUI : MonoBehaviour
 
     void Awake() {
         m_tutorialController = TutorialController.Instance;
+
+        SpheroApp awakeApp = SingletonBehaviour<SpheroApp>.Instance;
+        if (awakeApp != null) {
+            m_trickIndex = awakeApp.TrickIndexManager;
+        }
 
         m_panel = GetComponent<UIPanel>();
         // Starts fully transparent. It becomes visible only through Show, so the build done in
@@ -138,10 +145,18 @@ public class TrickSelectUI : MonoBehaviour
             s_instance = null;
 		}
 
+        if (m_shown && m_tutorialController != null) {
+            m_tutorialController.RemoveTutorialStartCondition(SuppressTutorials);
+        }
+
         UnregisterEventHandlers();
     }
 
 	public void Show() {
+        if (m_animateOutRoutine != null) {
+            StopCoroutine(m_animateOutRoutine);
+            m_animateOutRoutine = null;
+        }
 		DisableBloomUntilDismissed.EnableBloom(false);
         ColorSchemeReplacement.ApplyColorSchemeReplacement();
 
@@ -209,7 +224,7 @@ public class TrickSelectUI : MonoBehaviour
     /// </summary>
     public void Hide() {
         if (m_shown) {
-            StartCoroutine(AnimateOut());
+            m_animateOutRoutine = StartCoroutine(AnimateOut());
 
             if (m_tutorialController != null)
             {
@@ -240,6 +255,7 @@ public class TrickSelectUI : MonoBehaviour
 		DisableBloomUntilDismissed.EnableBloom(true);
 		m_panel.alpha = 0;
         m_shown = false;
+        m_animateOutRoutine = null;
     }
 
     void RegisterEventHandlers() {
