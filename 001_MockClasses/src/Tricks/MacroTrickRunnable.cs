@@ -110,9 +110,8 @@ namespace Tricks
             UnregisterMacroControl();
             ShouldRun = false;
 
-            // Unhooks collisions whenever CollisionSound is set, even if Begin never attached
-            // them; with CollisionMonitor still null, that throws.
-            if (CollisionSound != null)
+            // Unhooks collisions when CollisionSound is set and Begin attached them.
+            if (CollisionSound != null && CollisionMonitor != null)
             {
                 DebugLogManager.Log("MacroTrickRunnable+Abort: unregistering collisions", DebugLogManager.LogLevel.LOG, 1u);
                 CollisionMonitor.CollisionEvent -= HandleCollisionEvent;
