@@ -166,6 +166,11 @@ namespace Tricks
         {
             if ( IsUnlocked && IsAvailableForLevel )
             {
+                    if ( m_runnable == null )
+                    {
+                        DebugLogManager.LogWarning( "Runnable was missing", DebugLogManager.Category.Application );
+                        return;
+                    }
                     m_runnable.Begin();
                     if ( TrickUsed != null )
                 {
