@@ -46,6 +46,7 @@ public class UIToggleButtonIcon : MonoBehaviour
     {
         // Registered in Start so that a button found in Awake is subscribed once the scene is set
         // up.
+        UnregisterEventHandlers(m_toggleButton);
         RegisterEventHandlers(m_toggleButton);
 
         // update for initial state
