@@ -149,9 +149,9 @@ namespace Tests
             Assert.Equal((first, UserNotificationManager.NotificationResultType.No), Assert.Single(answers));
             Assert.Equal(new[] { "Alert", "Saved", "BTN_OK" }, EtceteraAndroid.currentAlert);
 
-            // Dismissing an alert without a button counts as No.
+            // Dismissing an alert without a button counts as Cancel.
             EtceteraAndroidManager.alertCancelled();
-            Assert.Equal((second, UserNotificationManager.NotificationResultType.No), answers[1]);
+            Assert.Equal((second, UserNotificationManager.NotificationResultType.Cancel), answers[1]);
             Assert.Null(EtceteraAndroid.currentAlert);
         }
         [Fact]

@@ -250,8 +250,8 @@ public class UserNotificationManager : LazySingletonBehaviour<UserNotificationMa
     //
     private void OnAlertButtonCancelled()
     {
-        // Dismissing the alert without a button counts as No, not Cancel.
-        HandleNotificationDismissed(NotificationResultType.No);
+        // Dismissing the alert without a button counts as Cancel.
+        HandleNotificationDismissed(NotificationResultType.Cancel);
     }
 
 }
