@@ -348,6 +348,8 @@ namespace Achievements
 
         private void HandleInitialStateRequestFailed(object sender, RequestFailedEventArgs args)
         {
+            m_remoteProvider.AchievementsReceived -= HandleAchievementsReceivedForInitialState;
+            m_remoteProvider.EventEntitiesReceived -= HandleEventEntitiesReceivedForInitialState;
             AssembleInitialState();
         }
 
