@@ -98,6 +98,7 @@ namespace Achievements
             }
 
             JObject loadedDataObject = JObject.Parse(json);
+            m_events.Clear();
             // A missing "progress" member yields null, and the foreach then throws.
             JToken progressToken = loadedDataObject["progress"];
             foreach (JProperty progressEvent in progressToken)
@@ -107,8 +108,7 @@ namespace Achievements
                 var count = (int)progressEvent.Value;
 
                 var eventEntity = new EventEntity(eventString, count);
-                // Progress is appended, not replaced, so each successful fetch adds more entities,
-                // possibly with repeated event strings.
+                // Earlier progress is cleared above, so each successful fetch replaces the entities.
                 AddEventEntity(eventEntity);
             }
 
@@ -151,9 +151,8 @@ namespace Achievements
 
         private void HandleAchievementJsonIsAvailable(object sender, JsonIsAvailableEventArgs e)
         {
-            // With ||, a null e still reaches e.Json, and a null Json reaches SetAchievements,
-            // which clears the list.
-            if (e != null || e.Json != null)
+            // Skipped when e or its Json is null, so the cached list is kept.
+            if (e != null && e.Json != null)
             {
                 SetAchievements(e.Json);
                 var eventArgs = new AchievementsReceivedEventArgs
