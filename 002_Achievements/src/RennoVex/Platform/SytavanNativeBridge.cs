@@ -70,20 +70,20 @@ namespace RennoVex.Platform
         {
             DLog.Verbose("Setting bridge!");
             _bridgeBase = sbb;
-            _RegisterResponseCallback(ReceiveResponse);
-            _RegisterAsyncMessageCallback(ReceiveAsync);
-            _RegisterNotificationCallback(ReceiveNotification);
+            _RegisterResponseCallback(responseCallback = ReceiveResponse);
+            _RegisterAsyncMessageCallback(asyncMessageCallback = ReceiveAsync);
+            _RegisterNotificationCallback(notificationCallback = ReceiveNotification);
             // This registration and the three like it below go to the empty local methods at the
             // bottom of this class, not to a native library.
-            _RegisterEnterBackgroundCallback(EnterBackgroundCallback);
-            _RegisterSignalStrengthCallback(ReceivedSignalStrength);
-            _RegisterRemoteSignalStrengthCallback(ReceivedRemoteSignalStrength);
-            _RegisterByteKeyValueShareLinkChangedStateCallback(ByteKeyValueShareLinkChangedState);
-            _RegisterByteKeyValueShareReceivedDataCallback(ByteKeyValueShareReceivedData);
-            _RegisterBluetoothStateCallback(BluetoothStateHandler);
-            _RegisterFirmwareBridgeNotificationCallback(FirmwareBridgeNotification);
-            _RegisterFirmwareBridgeProgressCallback(FirmwareBridgeProgress);
-            _RegisterFirmwareBridgeErrorCallback(FirmwareBridgeError);
+            _RegisterEnterBackgroundCallback(enterBackgroundCallback = EnterBackgroundCallback);
+            _RegisterSignalStrengthCallback(signalStrengthCallback = ReceivedSignalStrength);
+            _RegisterRemoteSignalStrengthCallback(remoteSignalStrengthCallback = ReceivedRemoteSignalStrength);
+            _RegisterByteKeyValueShareLinkChangedStateCallback(linkChangedStateCallback = ByteKeyValueShareLinkChangedState);
+            _RegisterByteKeyValueShareReceivedDataCallback(receivedDataCallback = ByteKeyValueShareReceivedData);
+            _RegisterBluetoothStateCallback(bluetoothStateCallback = BluetoothStateHandler);
+            _RegisterFirmwareBridgeNotificationCallback(firmwareNotificationCallback = FirmwareBridgeNotification);
+            _RegisterFirmwareBridgeProgressCallback(firmwareProgressCallback = FirmwareBridgeProgress);
+            _RegisterFirmwareBridgeErrorCallback(firmwareErrorCallback = FirmwareBridgeError);
         }
 
         /// <summary>
