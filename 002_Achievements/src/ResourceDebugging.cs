@@ -130,9 +130,7 @@ public static class ResourceDebugging
         System.Array.Sort(meshArray, 
             (Mesh x, Mesh y) =>
             {
-                x.name = x.name.ToLower();
-                y.name = y.name.ToLower();
-                return string.Compare(x.name, y.name);
+                return string.Compare(x.name.ToLower(), y.name.ToLower());
             }
         );
         return meshArray;
@@ -146,9 +144,7 @@ public static class ResourceDebugging
         System.Array.Sort(textureArray,
             (Texture x, Texture y) =>
             {
-                x.name = x.name.ToLower();
-                y.name = y.name.ToLower();
-                return string.Compare(x.name, y.name);
+                return string.Compare(x.name.ToLower(), y.name.ToLower());
             }
         );
         return textureArray;
@@ -162,9 +158,7 @@ public static class ResourceDebugging
         System.Array.Sort(meshArray,
             (Mesh x, Mesh y) =>
             {
-                x.name = x.name.ToLower();
-                y.name = y.name.ToLower();
-                return string.Compare(x.name, y.name);
+                return string.Compare(x.name.ToLower(), y.name.ToLower());
             }
         );
         return meshArray;
@@ -177,9 +171,7 @@ public static class ResourceDebugging
         System.Array.Sort(textureArray,
             (Texture x, Texture y) =>
             {
-                x.name = x.name.ToLower();
-                y.name = y.name.ToLower();
-                return string.Compare(x.name, y.name);
+                return string.Compare(x.name.ToLower(), y.name.ToLower());
             }
         );
         return textureArray;
