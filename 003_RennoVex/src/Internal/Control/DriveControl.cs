@@ -126,8 +126,8 @@ namespace RennoVex.Internal.Control
             if (_robot is Sytavan && ((Sytavan)_robot).SoulManager != null)
             {
                 // When a soul manager is present, speed is capped at 0.9 unless the robot is
-                // boosting, in which case full speed is sent whatever speed was requested.
-                return ((Sytavan)_robot).SoulManager.BoostHandler.IsBoosting ? 1f : Mathf.Clamp(speed, 0f, 0.9f);
+                // boosting, in which case full speed is sent for any positive requested speed.
+                return ((Sytavan)_robot).SoulManager.BoostHandler.IsBoosting && speed > 0f ? 1f : Mathf.Clamp(speed, 0f, 0.9f);
             }
             return Mathf.Clamp(speed, 0f, 1f);
         }
