@@ -13,6 +13,7 @@ namespace RennoVex.Internal.Mock.Firmware
     {
         private const float SecondsBetweenPowerNotifications = 10f;
         bool _powerNotificationsRunning = false;
+        Coroutine _powerNotifications;
         public delegate void PowerStateNeedsUpdateHandler();
         PowerStateNeedsUpdateHandler _powerStateNeedsUpdateInvoker;
 
@@ -58,13 +59,13 @@ namespace RennoVex.Internal.Mock.Firmware
                 return;
             }
             _powerNotificationsRunning = true;
-            StartCoroutine(Coroutine_PowerNotificationsOnDelay());
+            _powerNotifications = StartCoroutine(Coroutine_PowerNotificationsOnDelay());
         }
 
         internal void StopPowerNotifications()
         {
             _powerNotificationsRunning = false;
-            StopCoroutine(Coroutine_PowerNotificationsOnDelay());
+            if (_powerNotifications != null) StopCoroutine(_powerNotifications);
         }
 
         internal void StartFrameUpdates()
@@ -95,7 +96,7 @@ namespace RennoVex.Internal.Mock.Firmware
                 _powerStateNeedsUpdateInvoker();
 
                 // Kickoff the coroutine again so that power notifications are still being received on the interval.
-                StartCoroutine(Coroutine_PowerNotificationsOnDelay());
+                _powerNotifications = StartCoroutine(Coroutine_PowerNotificationsOnDelay());
             }
         }
     }
