@@ -102,7 +102,7 @@ namespace RennoVex.Internal.Oval
 
         internal void LoadCodeLibrary(int stashId, bool clearLibrary = false)
         {
-            // Subscribed per operation. The handler removes itself on the first OvalNotification
+            // Subscribed per operation. The handler removes itself on the first completion notice
             // it sees.
             _responseNotifier.RobotReceivedResponse += HandleRobotReceivedResponse;
 
@@ -176,12 +176,11 @@ namespace RennoVex.Internal.Oval
         {
             if (response is OvalNotification)
             {
-                // It unsubscribes on any OvalNotification, even one that is not a completion
-                // notice.
-                _responseNotifier.RobotReceivedResponse -= HandleRobotReceivedResponse;
                 var notificationResponse = (OvalNotification)response;
                 if (IsLibraryOperationCompleteNotification(notificationResponse.values))
                 {
+                    // It unsubscribes only on a completion notice.
+                    _responseNotifier.RobotReceivedResponse -= HandleRobotReceivedResponse;
                     // values[0] is the stash id and values[1] the operation, matching the
                     // sendAsync order.
                     var stashId = (int)notificationResponse.values[0];
@@ -193,11 +192,13 @@ namespace RennoVex.Internal.Oval
                             {
                                 // Updating stays set until the new hash arrives.
                                 Updating = false;
-                                _stashUpdatedInvoker(stashId, stashHash);
+                                var updated = _stashUpdatedInvoker;
+                                if (updated != null) updated(stashId, stashHash);
                             });
                             break;
                         case OvalLibraryOperation.Load:
-                            _stashLoadedInvoker(stashId);
+                            var loaded = _stashLoadedInvoker;
+                            if (loaded != null) loaded(stashId);
                             break;
                     }
                 }
