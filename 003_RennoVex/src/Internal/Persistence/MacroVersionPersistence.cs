@@ -19,10 +19,11 @@ namespace RennoVex.Internal.Persistence
             // With no file, oldVersion stays 0, so a robot never seen before always needs
             // reinitializing while kVersion is 1 or more.
             if (File.Exists(filePath)) {
-                StreamReader reader = new StreamReader(filePath);
-                string data = reader.ReadToEnd();
-                DLog.Info("Unpersisted: " + data);
-                oldVersion = Convert.ToInt32(data);
+                using (StreamReader reader = new StreamReader(filePath)) {
+                    string data = reader.ReadToEnd();
+                    DLog.Info("Unpersisted: " + data);
+                    oldVersion = Convert.ToInt32(data);
+                }
             }
 
             // Only a strictly lower stored version triggers this; an equal or higher one does not.
