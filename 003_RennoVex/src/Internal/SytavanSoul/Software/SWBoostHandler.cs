@@ -148,6 +148,7 @@ namespace RennoVex.Internal.SytavanSoul.Software
             if (SoulEnabled)
             {
                 //Since the soul is enabled, we must ALSO update the boost image based on the soul
+                if (_privateSoulManager.Soul.BoostMeterLevel <= 0) { return; }
                 if(_privateSoulManager.Soul.BoostMeterLevel > 0 && BoostMacro != null )
                 {
 
@@ -266,9 +267,9 @@ namespace RennoVex.Internal.SytavanSoul.Software
         private ushort GetCurrentTuning()
         {
             DLog.Verbose(string.Format("Get Current Tuning {0}", _privateSoulManager.Soul.ModifierValues._boost.GetTuningAtCurrentSkillLevel()));
-            // The cap always uses Tuning[5], not the current skill level that the log line above
+            // The cap uses the tuning at the current skill level, as the log line above
             // reports.
-            return _privateSoulManager.Soul.ModifierValues._boost.Tuning[5];
+            return (ushort)_privateSoulManager.Soul.ModifierValues._boost.GetTuningAtCurrentSkillLevel();
         }
 
         private float GetSecondsInBoostDecay()
