@@ -55,6 +55,17 @@ namespace RennoVex.Internal.SytavanSoul.Software
             }
         }
 
+        private void RefreshStatus(SoulConsumable target)
+        {
+            for(int i = 0; i < ConsumableStatuses.Length; i++)
+            {
+                if(PrivateSoulManager.Soul.Consumables[i] == target)
+                {
+                    ConsumableStatuses[i] = new ConsumableStatus(true, target.Id, target.AvailableCount);
+                }
+            }
+        }
+
         public void AddCores(long cores)
         {
             // The amount is cast to UInt32 before adding. Negative or oversized values wrap rather
@@ -97,6 +108,7 @@ namespace RennoVex.Internal.SytavanSoul.Software
             // This adds stock without any cost and raises no event. The byte count can wrap past
             // 255.
             target.AvailableCount += amount;
+            RefreshStatus(target);
         }
 
         public void BuyConsumable(SoulConsumable consumable, byte amount)
@@ -123,6 +135,7 @@ namespace RennoVex.Internal.SytavanSoul.Software
             }
 
             target.AvailableCount += amount;
+            RefreshStatus(target);
             PrivateSoulManager.Soul.Cores -= (UInt32)totalCost;
             SendCoresUpdatedEvent();
             if(_consumableUpdatedInvoker != null)
@@ -152,6 +165,7 @@ namespace RennoVex.Internal.SytavanSoul.Software
             }
 
             target.AvailableCount--;
+            RefreshStatus(target);
             // The macro comes from the passed-in consumable, not the stored one. It is saved to
             // slot 0xff and run at once, after the count has already been decremented.
             _sytavan.MacroControl.SaveMacro(consumable.Macro, 0xff, MacroFlags.None);
