@@ -80,10 +80,11 @@ namespace RennoVex.Internal.SytavanSoul.Software
 
         private void OnCollisionEvent( Robot robot, CollisionData data )
         {
-            // A collision only refreshes the status here, and only when shields are enabled and at
-            // least one shield remains.
+            // A collision consumes one shield and refreshes the status, but only when shields are
+            // enabled and at least one shield remains.
             if(_privateSoulManager.Soul.ShieldBankLevel > 0 && ShieldsEnabled)
             {
+                _privateSoulManager.Soul.ShieldBankLevel -= 1;
                 UpdateShieldStatus();
             }
         }
