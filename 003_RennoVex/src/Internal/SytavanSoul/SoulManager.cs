@@ -225,6 +225,7 @@ namespace RennoVex.Internal.SytavanSoul {
 				m_superSecretFlagsBank2 = m_soul.SuperSecretBitMask2;
 				m_superSecretFlagsBank3 = m_soul.SuperSecretBitMask3;
 				m_superSecretFlagsBank4 = m_soul.SuperSecretBitMask4;
+				InitBank4Values();
 			}
 			
 		}
@@ -358,7 +359,7 @@ namespace RennoVex.Internal.SytavanSoul {
 		{
 			DLog.Verbose("Soul Manager is Updating Soul");
 
-			m_soul = soul;
+			Soul = soul;
 
 			if (_soulReadInvoker != null)
 			{
