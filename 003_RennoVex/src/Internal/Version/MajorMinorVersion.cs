@@ -47,7 +47,7 @@ namespace RennoVex.Internal.Version
         /// Goes through the string form of the float, so the result depends on how Convert.ToString
         /// prints the value.
         /// </summary>
-        public MajorMinorVersion(float version) : this(System.Convert.ToString(version))
+        public MajorMinorVersion(float version) : this(System.Convert.ToString(version, System.Globalization.CultureInfo.InvariantCulture))
         {
             
         }
@@ -59,9 +59,13 @@ namespace RennoVex.Internal.Version
         ///
         public int Compare(MajorMinorVersion that)
         {
-            // Major and Minor are compared as strings using culture-aware ordering, not as
-            // numbers. Major decides the result unless the two majors are equal.
-            var majorComparison = String.Compare(Major, that.Major, StringComparison.InvariantCulture);
+            // Major is compared as a number when both majors parse, and Minor as a string in
+            // culture-aware order, matching its decimal representation. Major decides the result unless the two majors are equal.
+            int thisMajor, thatMajor;
+            var majorComparison = int.TryParse(Major, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out thisMajor)
+                && int.TryParse(that.Major, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out thatMajor)
+                ? thisMajor.CompareTo(thatMajor)
+                : String.Compare(Major, that.Major, StringComparison.InvariantCulture);
             if (majorComparison != 0)
             {
                 return majorComparison;
