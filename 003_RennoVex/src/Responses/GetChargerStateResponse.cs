@@ -7,8 +7,10 @@ namespace RennoVex.Responses
         public GetChargerStateResponse(Robot sytavan, ResponseCode code, byte seqNum, byte[] data, DeviceMessage cmd = null)
             : base(sytavan, code, seqNum, data, cmd)
         {
-            // This reads the first byte even when the code is not OK, so the data must hold at
-            // least one byte.
+            // This reads the first byte even when the code is not OK, so empty data leaves the
+            // states at their defaults.
+            if (data == null || data.Length == 0)
+                return;
             var bs = data[0];
 
             var s1 = bs >> 4;
