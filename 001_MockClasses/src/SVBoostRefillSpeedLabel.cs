@@ -19,9 +19,9 @@ public class SVBoostRefillSpeedLabel : MonoBehaviour
 	void Start () 
 	{
 		SpheroApp app = SpheroApp.Instance;
-		if (app == null)
+		if (app == null || app.Sphero == null)
 		{
-			// With no app, shows level 0 and 0 so the label is still filled in.
+			// With no app or no robot, shows level 0 and 0 so the label is still filled in.
 			SetBoostRefill(0, 0);
 			return;
 		}

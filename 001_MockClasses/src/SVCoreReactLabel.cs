@@ -17,7 +17,7 @@ public class SVCoreReactLabel : MonoBehaviour
 	void Start () 
 	{
 		SpheroApp app = SpheroApp.Instance;
-		if (app == null)
+		if (app == null || app.Sphero == null)
 		{
 			SetCoreReactorValues(0, 0);
 			return;

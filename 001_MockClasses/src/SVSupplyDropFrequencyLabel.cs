@@ -19,7 +19,7 @@ public class SVSupplyDropFrequencyLabel : MonoBehaviour
 	void Start () 
 	{
 		SpheroApp app = SpheroApp.Instance;
-		if (app == null)
+		if (app == null || app.Sphero == null)
 		{
 			SetLabel(0, 0);
 			return;
