@@ -52,9 +52,12 @@ public class ColorSelectSound : MonoBehaviour
                 // Each press takes a fresh looping source for the drag sound; release stops
                 // whichever source was taken last.
                 ColorAudioSource = SoundPlayer.GetAudioSource( m_volume, m_pitch );
-                ColorAudioSource.loop = true;
-                ColorAudioSource.clip = m_draggingSound;
-                ColorAudioSource.Play();
+                if( ColorAudioSource != null )
+                {
+                    ColorAudioSource.loop = true;
+                    ColorAudioSource.clip = m_draggingSound;
+                    ColorAudioSource.Play();
+                }
             }
         }
         else

@@ -28,9 +28,12 @@ public class LoopSoundWhileActiveStopOnclick : MonoBehaviour
 		if(m_music != null)
 		{
 			AudioSource = this.SoundPlayer.GetAudioSource(m_volume, m_pitch);
-			AudioSource.loop = true;
-			AudioSource.clip = m_music;						
-			AudioSource.Play();
+			if (AudioSource != null)
+			{
+				AudioSource.loop = true;
+				AudioSource.clip = m_music;						
+				AudioSource.Play();
+			}
 		}
 	}
 	
