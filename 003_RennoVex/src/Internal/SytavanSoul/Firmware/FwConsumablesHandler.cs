@@ -83,6 +83,7 @@ namespace RennoVex.Internal.SytavanSoul.Firmware
         {
             // Free stock: the robot's soul block is written back with the higher count.
             m_privateSoulManager.Soul.Consumables[consumable.Id].AvailableCount += amount;
+            ConsumableStatuses[consumable.Id] = new ConsumableStatus(true, consumable.Id, m_privateSoulManager.Soul.Consumables[consumable.Id].AvailableCount);
             m_privateSoulManager.SaveSoul();
         }
 
@@ -115,6 +116,7 @@ namespace RennoVex.Internal.SytavanSoul.Firmware
                 {
                     UseConsumableResponse useResponse = (UseConsumableResponse)response;
                     m_privateSoulManager.Soul.Consumables[(int)useResponse.Id].AvailableCount = useResponse.QuantityRemaining;
+                    ConsumableStatuses[(int)useResponse.Id] = new ConsumableStatus(true, useResponse.Id, useResponse.QuantityRemaining);
                     if (_consumableUpdatedInvoker != null)
                     {
                         _consumableUpdatedInvoker(new ConsumableStatus(response.IsOK, useResponse.Id, useResponse.QuantityRemaining));
@@ -127,6 +129,7 @@ namespace RennoVex.Internal.SytavanSoul.Firmware
                 {
                     BuyConsumableResponse buyResponse = (BuyConsumableResponse)response;
                     m_privateSoulManager.Soul.Consumables[(int)buyResponse.Id].AvailableCount = buyResponse.Quantity;
+                    ConsumableStatuses[(int)buyResponse.Id] = new ConsumableStatus(true, buyResponse.Id, buyResponse.Quantity);
                     m_privateSoulManager.Soul.Cores = buyResponse.CoresRemaining;
                     NumberOfCores = buyResponse.CoresRemaining;
                     SendCoresUpdatedEvent();
