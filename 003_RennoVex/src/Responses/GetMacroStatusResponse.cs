@@ -14,6 +14,8 @@ namespace RennoVex.Responses
             : base(robot, code, seqNum, data, cmd)
         {
             // Byte 0 is the macro id and bytes 1 and 2 are the command id.
+            if (data == null || data.Length < 3)
+                return;
             id = data[0];
             commandId = BitUtils.ToUInt16(data, 1);
         }

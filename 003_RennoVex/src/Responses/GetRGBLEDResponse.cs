@@ -14,6 +14,8 @@ namespace RennoVex.Responses
             : base(robot, code, seqNum, data, cmd)
         {
             // Each byte from 0 to 255 is scaled to 0 to 1, so 255 gives 1.0.
+            if (data == null || data.Length < 3)
+                return;
             float r = (data[0] / 255f);
             float g = (data[1] / 255f);
             float b = (data[2] / 255f);
