@@ -120,7 +120,10 @@ public class AirTrickRunnable : ITrickRunnable
         Debug.Log("AirTrickRunnable: Abort Cleanup");
         UnregisterOrbBasicEvents(s);
         DriveControl drive = spheroApp.DriveControl;
-        drive.Stabilization = true;
-        drive.TailLightIntensity = 0;
+        if (drive != null)
+        {
+            drive.Stabilization = true;
+            drive.TailLightIntensity = 0;
+        }
     }
 }

@@ -128,9 +128,13 @@ public class FartTrickRunnable : ITrickRunnable
             m_orbBasicControl.AbortProgram();
         }
         UnregisterDriveEvents();
-        // Assumes the app instance still exists at abort time; there is no null check here.
-        SingletonBehaviour<SpheroApp>.Instance.DriveControl.Stabilization = true;
-        SingletonBehaviour<SpheroApp>.Instance.DriveControl.TailLightIntensity = 0;
+        // The app instance or its drive control may be gone at abort time.
+        var spheroApp = SingletonBehaviour<SpheroApp>.Instance;
+        if (spheroApp != null && spheroApp.DriveControl != null)
+        {
+            spheroApp.DriveControl.Stabilization = true;
+            spheroApp.DriveControl.TailLightIntensity = 0;
+        }
     }
 
 }
