@@ -75,6 +75,7 @@ internal class OrbBasicTrickRunnable : Tricks.ITrickRunnable
             CollisionMonitor = SpheroApp.Instance.StreamingControl;
             SoundPlayer = SpheroApp.Instance.SoundPlayer;
 
+            CollisionMonitor.CollisionEvent -= HandleCollisionEvent;
             CollisionMonitor.CollisionEvent += HandleCollisionEvent;
         }
     }
