@@ -12,7 +12,8 @@ public class BuildNumberLabel : MonoBehaviour
 		GameUtils.EditorAssert(app != null, "App is null.");
 		GameUtils.EditorAssert(label != null, "Label is null");
 
-        // The asserts do not stop execution; a null app or label throws here.
+        // The asserts do not stop execution, so a null app or label leaves the label as it is.
+        if (app == null || label == null) return;
         label.SetValue(app.StatusControl.BuildNumber);
 	}
 }

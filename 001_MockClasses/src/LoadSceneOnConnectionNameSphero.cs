@@ -19,12 +19,13 @@ public class LoadSceneOnConnectionNameSphero : MonoBehaviour
 	private SettingsControl m_settings;
 
 	/// <summary>
-	/// The asserts do not stop execution; a null app throws on the next line.
+	/// The asserts do not stop execution; with no app, nothing is registered.
 	/// </summary>
 	void Start ()
 	{
 		SpheroApp app = SpheroApp.Instance;
 		GameUtils.EditorAssert(app != null, "Cannot find SpheroApp");
+		if (app == null) return;
 
         m_connectionControl = app.ConnectionControl;
         GameUtils.EditorAssert(m_connectionControl != null, "Cannot find ConnectionControl");
