@@ -274,7 +274,7 @@ public class TrickActivateButton : SingletonBehaviour<TrickActivateButton>
         else 
         {
             // 立即禁用的Trick
-            if (Entry.CollisionSupressionLength < 0.0f && m_trick.Runnable.AbortOnEnd)
+            if (Entry.CollisionSupressionLength < 0.0f && m_trick.Runnable != null && m_trick.Runnable.AbortOnEnd)
             {
                 s_pressCount--;
             }
