@@ -43,7 +43,8 @@ public class RenderBeneathUIPanel : MonoBehaviour
 
         // Reuses an existing instance so calling Apply twice on the same object never stacks two
         // components.
-        RenderBeneathUIPanel component = go.GetComponent<RenderBeneathUIPanel>() ?? go.AddComponent<RenderBeneathUIPanel>();
+        RenderBeneathUIPanel component = go.GetComponent<RenderBeneathUIPanel>();
+        if (component == null) component = go.AddComponent<RenderBeneathUIPanel>();
 
         component.m_panelToRenderUnderneath = panel;
 
