@@ -105,6 +105,11 @@ namespace Tests
             Assert.Equal(cores + 300, soul.Cores);
             Assert.True(app.LevelControl.Level + app.LevelControl.LevelProgress > level);
             Assert.DoesNotContain(driveDistance, Missions.AvailableChallenges);
+
+            // A mission with no field on the soul (drive inverted) writes nothing over the recorded levels.
+            var recorded = soul.SuperSecretFlagsBank2;
+            new SoulChallengeCompletionRecorder(soul).RecordChallengeCompletion(MissionManager.DRIVE_INVERTED_ID, 2);
+            Assert.Equal(recorded, soul.SuperSecretFlagsBank2);
         }
 
         [Fact]

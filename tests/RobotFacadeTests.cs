@@ -160,6 +160,7 @@ namespace Tests
             var robot = (Sytavan)World.ConnectMockRobot();
             var soul = robot.SoulControl;
             soul.Cores = 500;
+            soul.SupplyDropTokens = 2;
             var resets = new List<Robot>();
             soul.PersistentSoulReset += r => resets.Add(r);
 
@@ -167,7 +168,31 @@ namespace Tests
 
             Assert.Equal(new Robot[] { robot }, resets);
             Assert.Equal(Soul.DefaultS2Soul().Cores, soul.Cores);
+            Assert.Equal(0, soul.SupplyDropTokens);
             Assert.Equal(Soul.DefaultS2Soul().Cores, new Soul(SwReadWriteHandler.ReadPersistentSoul(robot.Identifier)).Cores);
+        }
+
+        [Fact]
+        public void TheResetSoulButtonAsksFirstAndOnlyItsYesResetsTheSoul()
+        {
+            var app = StartAndConnect();
+            EngineLoop.RunFrame(1f / 60f);   // the drive scene loads
+            var soul = app.Sphero.SoulControl;
+            soul.Cores = 500;
+            var button = new GameObject("ResetSoul").AddComponent<ResetSoulButton>();
+            EngineLoop.RunFrame(1f / 60f);
+            string yes = Localizer.DefaultLocalizer.Localize("YES");
+
+            UICamera.Click(button.gameObject, 0, Vector2.zero);
+            Assert.NotNull(EtceteraAndroid.currentAlert);
+            Assert.Equal(500u, soul.Cores);
+            EtceteraAndroidManager.alertCancelled();
+            EtceteraAndroidManager.alertButtonClicked(yes);   // a later alert's YES
+            Assert.Equal(500u, soul.Cores);
+
+            UICamera.Click(button.gameObject, 0, Vector2.zero);
+            EtceteraAndroidManager.alertButtonClicked(yes);
+            Assert.Equal(Soul.DefaultS2Soul().Cores, soul.Cores);
         }
     }
 }

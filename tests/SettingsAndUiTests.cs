@@ -101,6 +101,10 @@ namespace Tests
             Input.SetButton("Boost", true);
             EngineLoop.RunFrame(Frame);
             Assert.True(app.DriveControl.IsBoosting());
+
+            // Calibrating while boosting rolls at speed 0, so the robot stands still.
+            app.DriveControl.Calibrate();
+            Assert.Equal(0, Device.Speed);
         }
 
         [Fact]
