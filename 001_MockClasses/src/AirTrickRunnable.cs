@@ -37,6 +37,7 @@ public class AirTrickRunnable : ITrickRunnable
 
     void RegisterOrbBasicEvents(Sytavan s)
     {
+        s.ReceivedAsyncMessage -= Sphero_ReceivedAsyncMessage;
         s.ReceivedAsyncMessage += Sphero_ReceivedAsyncMessage; 
     }
     void UnregisterOrbBasicEvents(Sytavan s)
@@ -119,7 +120,10 @@ public class AirTrickRunnable : ITrickRunnable
         Debug.Log("AirTrickRunnable: Abort Cleanup");
         UnregisterOrbBasicEvents(s);
         DriveControl drive = spheroApp.DriveControl;
-        drive.Stabilization = true;
-        drive.TailLightIntensity = 0;
+        if (drive != null)
+        {
+            drive.Stabilization = true;
+            drive.TailLightIntensity = 0;
+        }
     }
 }
