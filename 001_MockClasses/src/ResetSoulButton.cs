@@ -36,11 +36,11 @@ public class ResetSoulButton : MonoBehaviour
 	/// </summary>
 	void ShowConfirmation()
 	{
-		Localizer localzer = Localizer.DefaultLocalizer;
-		string title = localzer.Localize("RESET_SOUL_TITLE");
-		string message = localzer.Localize("RESET_SOUL_CONFIRMATION");
-		string yesString = localzer.Localize("YES");
-		string noString = localzer.Localize("NO");
+		Localizer localizer = Localizer.DefaultLocalizer;
+		string title = localizer.Localize("RESET_SOUL_TITLE");
+		string message = localizer.Localize("RESET_SOUL_CONFIRMATION");
+		string yesString = localizer.Localize("YES");
+		string noString = localizer.Localize("NO");
 
 		EtceteraAndroidManager.alertButtonClickedEvent += OnAlertButtonClicked;
 		EtceteraAndroidManager.alertCancelledEvent += DismissConfirmation;
@@ -59,8 +59,8 @@ public class ResetSoulButton : MonoBehaviour
 	/// </summary>
 	void OnAlertButtonClicked( string button )
 	{
-		Localizer localzer = Localizer.DefaultLocalizer;
-		string yesString = localzer.Localize("YES");
+		Localizer localizer = Localizer.DefaultLocalizer;
+		string yesString = localizer.Localize("YES");
 		
 		if(button.Equals(yesString) && m_sphero != null)
 		{

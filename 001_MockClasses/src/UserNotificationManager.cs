@@ -74,11 +74,11 @@ public class UserNotificationManager : LazySingletonBehaviour<UserNotificationMa
         //
         public static Notification CreateConfirmationNotification(string messageKey, NotificationResultHandler resultHandler, string confirmationKey)
         {
-            var lozalizer = Localizer.DefaultLocalizer;
+            var localizer = Localizer.DefaultLocalizer;
             // A null key leaves that text null. For Confirmation this means no button label.
             return new Notification (
-                messageKey != null ? lozalizer.Localize(messageKey) : null,
-                confirmationKey != null ? lozalizer.Localize(confirmationKey) : null,
+                messageKey != null ? localizer.Localize(messageKey) : null,
+                confirmationKey != null ? localizer.Localize(confirmationKey) : null,
                 null,
                 null,
                 resultHandler,
@@ -89,10 +89,10 @@ public class UserNotificationManager : LazySingletonBehaviour<UserNotificationMa
         //
         public static Notification CreateRawConfirmationNotification(string messageText, NotificationResultHandler resultHandler, string confirmationKey)
         {
-            var lozalizer = Localizer.DefaultLocalizer;
+            var localizer = Localizer.DefaultLocalizer;
             return new Notification (
                 messageText,
-                confirmationKey != null ? lozalizer.Localize(confirmationKey) : null,
+                confirmationKey != null ? localizer.Localize(confirmationKey) : null,
                 null, null,
                 resultHandler,
                 NotificationType.Confirmation);
@@ -102,12 +102,12 @@ public class UserNotificationManager : LazySingletonBehaviour<UserNotificationMa
         //
         public static Notification CreateYesNoCancelNotification(string messageKey, NotificationResultHandler resultHandler, string yesKey, string noKey, string cancelKey)
         {
-            var lozalizer = Localizer.DefaultLocalizer;
+            var localizer = Localizer.DefaultLocalizer;
             return new Notification (
-                messageKey != null ? lozalizer.Localize(messageKey) : null,
-                yesKey != null ? lozalizer.Localize(yesKey) : null,
-                noKey != null ? lozalizer.Localize(noKey) : null,
-                cancelKey != null ? lozalizer.Localize(cancelKey) : null,
+                messageKey != null ? localizer.Localize(messageKey) : null,
+                yesKey != null ? localizer.Localize(yesKey) : null,
+                noKey != null ? localizer.Localize(noKey) : null,
+                cancelKey != null ? localizer.Localize(cancelKey) : null,
                 resultHandler,
                 NotificationType.YesNoCancel);
         }
