@@ -192,13 +192,11 @@ namespace RennoVex.Internal.Oval
                             {
                                 // Updating stays set until the new hash arrives.
                                 Updating = false;
-                                var updated = _stashUpdatedInvoker;
-                                if (updated != null) updated(stashId, stashHash);
+                                if (_stashUpdatedInvoker != null) _stashUpdatedInvoker(stashId, stashHash);
                             });
                             break;
                         case OvalLibraryOperation.Load:
-                            var loaded = _stashLoadedInvoker;
-                            if (loaded != null) loaded(stashId);
+                            if (_stashLoadedInvoker != null) _stashLoadedInvoker(stashId);
                             break;
                     }
                 }

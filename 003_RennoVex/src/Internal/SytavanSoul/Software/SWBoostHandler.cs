@@ -269,7 +269,7 @@ namespace RennoVex.Internal.SytavanSoul.Software
             DLog.Verbose(string.Format("Get Current Tuning {0}", _privateSoulManager.Soul.ModifierValues._boost.GetTuningAtCurrentSkillLevel()));
             // The cap uses the tuning at the current skill level, as the log line above
             // reports.
-            return (ushort)_privateSoulManager.Soul.ModifierValues._boost.GetTuningAtCurrentSkillLevel();
+            return _privateSoulManager.Soul.ModifierValues._boost.GetTuningAtCurrentSkillLevel();
         }
 
         private float GetSecondsInBoostDecay()
