@@ -91,9 +91,8 @@ public class TrickSelectRoot : MonoBehaviour
     }
 
     /// <summary>
-    /// Reuses the existing buttons in place. The filtered entries must number at least as many as
-    /// the buttons, or indexing _sortedEntries throws; this holds while the entry list keeps the
-    /// same filter result as when the grid was built.
+    /// Reuses the existing buttons in place and adds one for each entry beyond them. The filtered
+    /// entries must number at least as many as the buttons, or indexing _sortedEntries throws.
     /// </summary>
     void SortButtons(List<TrickIndex.Entry> trickEntries) {
         List<TrickIndex.Entry> validTrickEntries = new List<TrickIndex.Entry>();
