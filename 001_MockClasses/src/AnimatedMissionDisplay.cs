@@ -96,8 +96,8 @@ public class AnimatedMissionDisplay : MissionDisplay
         // Mark the animators that are already dead
         while (animatorIndex < animatorCount)
         {
-            // Epsilon lets a progress that lands exactly on a step boundary count, despite float
-            // rounding.
+            // Each step is (index + 1) / count, the division the progress itself comes from, so a
+            // progress that lands exactly on a step boundary counts.
             if (progress + Mathf.Epsilon >= currentProgress)
             {
                 MarkDead(animatorIndex);
