@@ -60,7 +60,8 @@ namespace RennoVex.Internal.Version
         public int Compare(MajorMinorVersion that)
         {
             // Major is compared as a number when both majors parse, and Minor as a string in
-            // culture-aware order, matching its decimal representation. Major decides the result unless the two majors are equal.
+            // culture-aware order, matching its decimal representation. Major decides the result
+            // unless the two majors are equal.
             int thisMajor, thatMajor;
             var majorComparison = int.TryParse(Major, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out thisMajor)
                 && int.TryParse(that.Major, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out thatMajor)
