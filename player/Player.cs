@@ -165,7 +165,9 @@ namespace Start
                     break;
                 case "click":
                     Need(a, 2, "click <object>");
-                    UICamera.Click(Find(a[1]), FreeFinger(), ScreenCentre);
+                    // A button of the native alert on screen (title, message, then its buttons) answers it.
+                    if (EtceteraAndroid.currentAlert != null && EtceteraAndroid.currentAlert.Skip(2).Contains(a[1])) EtceteraAndroidManager.alertButtonClicked(a[1]);
+                    else UICamera.Click(Find(a[1]), FreeFinger(), ScreenCentre);
                     break;
                 case "press":
                     Need(a, 2, "press <object> [up]");
@@ -274,6 +276,7 @@ namespace Start
             foreach (var slider in Object.FindObjectsOfType<UISlider>()) s_out.WriteLine("slider " + slider.name + ": " + slider.value.ToString("0.00"));
             foreach (var movie in Object.FindObjectsOfType<MMT.MobileMovieTexture>())
                 s_out.WriteLine("movie " + movie.name + ": " + (movie.IsPlaying ? "playing" : "stopped") + " at " + movie.ElapsedTime.ToString("0.00") + " s");
+            if (EtceteraAndroid.currentAlert != null) s_out.WriteLine("alert: " + string.Join(" | ", EtceteraAndroid.currentAlert));
             if (EtceteraAndroid.inlineWebViewUrl != null) s_out.WriteLine("web view: " + EtceteraAndroid.inlineWebViewUrl);
             if (Application.lastOpenedURL != null) s_out.WriteLine("browser: " + Application.lastOpenedURL);
             foreach (var audio in Object.FindObjectsOfType<AudioSource>())
