@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using RennoVex;
 using RennoVex.Internal.Control;
 using RennoVex.Internal.Mock;
+using RennoVex.Responses;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -86,6 +88,11 @@ namespace Tests
             Assert.Equal(1UL << 36, m_soul.SuperSecretFlagsBank2 & (1UL << 36));
             Assert.Equal(bank1, m_soul.SuperSecretFlagsBank1);
             Assert.True(trick.IsUnlocked);
+
+            // A trick built with no level monitor, as its factory allows, is never available to begin.
+            var unmonitored = new Tricks.Trick(new Tricks.BitwiseTrickRecorder(m_soul), app.ConsumableControl, null, null) { RecorderBitLocation = 100 };
+            unmonitored.Begin();
+            Assert.False(unmonitored.IsAvailableForLevel);
         }
 
         [Fact]

@@ -55,13 +55,13 @@ namespace Tricks
         }
 
         /// <summary>
-        /// Reads the level monitor without a null check, so it must be supplied.
+        /// Without a level monitor a trick is never available.
         /// </summary>
         public bool IsAvailableForLevel
         {
             get
             {
-                return m_levelMonitor.Level >= RequiredLevel;
+                return m_levelMonitor != null && m_levelMonitor.Level >= RequiredLevel;
             }
         }
 
