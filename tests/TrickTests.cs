@@ -130,8 +130,11 @@ namespace Tests
             Click(GameObject.Find("Equip"));
             Assert.Equal("ninja", SpheroApp.Instance.SettingsControl.SelectedTrickId);
 
+            var replies = new List<Response>();
+            m_robot.RobotReceivedResponse += (r, response) => replies.Add(response);
             PressTrickButton();
             Assert.Equal(Resources.Load<TextAsset>("Tricks/OrbBasic").bytes, MockNativeRobot.WithIdentifier(m_robot.Identifier).OrbBasicProgram);
+            Assert.Contains(replies, reply => reply is AbortProgramResponse); // running first aborts the old program
         }
 
         [Fact]

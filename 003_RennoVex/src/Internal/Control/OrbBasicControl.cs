@@ -31,8 +31,8 @@ namespace RennoVex.Internal.Control
         private readonly DeviceCommandId AppendFragmentCommandId = new DeviceCommandId(0x2, 0x61);
         private readonly DeviceCommandId ExecuteProgramCommandId = new DeviceCommandId(0x2, 0x62);
         private readonly DeviceCommandId AbortProgramCommandId = new DeviceCommandId(0x2, 0x63);
-        private readonly DeviceCommandId SubmitInputCommandId = new DeviceCommandId(0x2, 0x63);
-        private readonly DeviceCommandId CommitRamProgramToFlashCommandId = new DeviceCommandId(0x2, 0x63);
+        private readonly DeviceCommandId SubmitInputCommandId = new DeviceCommandId(0x2, 0x64);
+        private readonly DeviceCommandId CommitRamProgramToFlashCommandId = new DeviceCommandId(0x2, 0x65);
 
         private int _totalChunks;
         private int _currentChunk;
