@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Achievements;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -12,6 +13,28 @@ namespace Tests
             public string AchievementsJson { get; set; }
             public string ProgressJson { get; set; }
             public string QueuedEventsJson { get; set; }
+        }
+
+        // A state that, on entering, schedules the next one half a second later.
+        class Timed : State<object>
+        {
+            public StateMachine<object> Machine;
+            public State<object> Next = new State<object>();
+            public override void Enter(object target) => Machine.DelayedStateSwitch(Next, 0.5f);
+        }
+
+        [Fact]
+        public void ASwitchThatAStatesEnterSchedulesHappensAfterItsDelay()
+        {
+            var timed = new Timed();
+            timed.Machine = new StateMachine<object>(null, new State<object>());
+            timed.Machine.State = timed;
+            for (int frame = 0; frame < 40; frame++)
+            {
+                EngineLoop.RunFrame(1f / 60f);
+                timed.Machine.Update();
+            }
+            Assert.Same(timed.Next, timed.Machine.State);
         }
 
         [Fact]

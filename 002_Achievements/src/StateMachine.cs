@@ -18,12 +18,13 @@ public class StateMachine<T> {
       // Setting the current state again still runs Exit then Enter and makes Previous equal to it.
       m_previousState = m_currentState;
       m_currentState = value;
+      // Any switch, including the one fired by the timer, drops a pending delayed switch; one that
+      // the new state's Enter schedules stands.
+      CancelDelayedStateSwitch();
 
       if( m_currentState != null ) {
         m_currentState.Enter( m_target );
       }
-      // Any switch, including the one fired by the timer, drops a pending delayed switch.
-      CancelDelayedStateSwitch();
     }
   }
 
