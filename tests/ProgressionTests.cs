@@ -112,8 +112,11 @@ namespace Tests
         public void UpgradingAnAttributeSpendsTheLevelUpPointsAndNeedsEnoughOfThem()
         {
             var level = m_app.LevelControl;
-            level.AddExperience(8); // level 2 brings one attribute point
+            ((SoulManager)m_app.Sphero.SoulManager).Soul.ModifierValues.StartingXp = 50;
+            level.AddExperience(11); // level 2 (150 XP) comes at the 10th minute and brings one attribute point
             Assert.Equal(1, SavedSoul.AttributePoints);
+            // The 11th minute earns 20 XP of level 2's 332 (the starting XP plus 100 * 2^1.5): 15/255.
+            Assert.Equal(15f / 255f, m_soul.Experience, 4);
 
             level.UpgradeAttribute(level.Speed);
             Assert.Equal(0, SavedSoul.AttributePoints);

@@ -345,7 +345,7 @@ namespace RennoVex.Internal.SytavanSoul.Software
             float scale = _privateSoulManager.Soul.ModifierValues.XpPerMinuteScalingFactor;
             float start = _privateSoulManager.Soul.ModifierValues.StartingXpPerMinute;
             float exponent = _privateSoulManager.Soul.ModifierValues.LevelingExponent;
-            float xpBase = _privateSoulManager.Soul.ModifierValues.StartingXpPerMinute;
+            float xpBase = _privateSoulManager.Soul.ModifierValues.StartingXp;
             int level = _privateSoulManager.Soul.RobotLevel;
             
             // The rate grows linearly with level. For example, level 2, scale 0.5 and start 10
