@@ -213,6 +213,22 @@ namespace Tests
         }
 
         [Fact]
+        public void TheCalibrationLoopPlaysWhileAimingAndStopsWhenAimingEnds()
+        {
+            var app = StartApp(clearPlayerPrefs: true);
+            var listener = World.Make<AudioListener>("Camera");
+            World.Make<PlayCalibrationSounds>("CalibrationSounds", ("m_calibrationStartedSound", Resources.Load<AudioClip>("Sounds/Click")),
+                ("m_calibratingSound", Resources.Load<AudioClip>("Sounds/Other"))); // no end sound
+            EngineLoop.RunFrame(Frame);
+
+            app.DriveControl.StartAiming();
+            var source = listener.GetComponent<AudioSource>();
+            Assert.True(source.isPlaying);
+            app.DriveControl.StopAiming();
+            Assert.False(source.isPlaying);
+        }
+
+        [Fact]
         public void TheHandednessButtonMirrorsTheAnchoredUIAndTheChoiceSurvivesARestart()
         {
             var app = StartApp(clearPlayerPrefs: true);

@@ -45,15 +45,13 @@ public class PlayCalibrationSounds : MonoBehaviour
         if (m_calibrationEndedSound != null)
         {
             SoundPlayer.PlaySound(m_calibrationEndedSound, m_volume, m_pitch);
-            // The looping source is stopped only when an end sound is assigned, because this block
-            // sits inside that check.
-            if (CalibratingSource != null)
-            {
-                CalibratingSource.Stop();
-                // Clearing loop keeps the source from repeating the loop clip the next time it is
-                // played.
-                CalibratingSource.loop = false;
-            }
+        }
+        if (CalibratingSource != null)
+        {
+            CalibratingSource.Stop();
+            // Clearing loop keeps the source from repeating the loop clip the next time it is
+            // played.
+            CalibratingSource.loop = false;
         }
     }
 
